@@ -1,0 +1,11 @@
+namespace LanvaRa.Common
+{
+    /// <summary>
+    /// TriPeaks layout variants.
+    /// </summary>
+    public enum TriPeaksLayoutMode
+    {
+        Standard,
+        Modern,
+    }
+}

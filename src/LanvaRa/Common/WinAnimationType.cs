@@ -1,0 +1,11 @@
+namespace LanvaRa.Common
+{
+    /// <summary>
+    /// Animation played on a win.
+    /// </summary>
+    public enum WinAnimationType
+    {
+        FlyAndRotate,
+        Figures,
+    }
+}

@@ -1,0 +1,13 @@
+namespace LanvaRa.Extensions
+{
+    /// <summary>
+    /// Edges of the screen.
+    /// </summary>
+    public enum ScreenEdge
+    {
+        Bottom,
+        Top,
+        Left,
+        Right,
+    }
+}

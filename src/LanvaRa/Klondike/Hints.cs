@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LanvaRa.Klondike
+{
+    /// <summary>
+    /// Hint search for the Klondike engine.
+    /// </summary>
+    public class Hints
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using LanvaRa.Common;
+using UnityEngine;
+
+namespace LanvaRa.Spider
+{
+    public class Hints
+    {
+    }
+}

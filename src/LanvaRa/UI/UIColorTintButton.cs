@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LanvaRa.UI
+{
+    /// <summary>
+    /// Button whose color tint is applied to every Graphic under it, not only the target graphic.
+    /// </summary>
+    public class UIColorTintButton : Button
+    {
+        private Graphic[] _graphics;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            // Gathered once, so graphics added under the button later are not tinted.
+            _graphics = this.GetComponentsInChildren<Graphic>();
+        }
+
+        protected override void DoStateTransition(SelectionState state, bool instant)
+        {
+            // Skipped while inactive; nothing is tinted until the object is shown again.
+            if (!this.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+
+            Transition transition = this.transition;
+            if (transition != Transition.ColorTint)
+            {
+                return;
+            }
+
+            Color color;
+            switch (state)
+            {
+                case SelectionState.Normal:
+                    color = this.colors.normalColor;
+                    break;
+                case SelectionState.Highlighted:
+                    color = this.colors.highlightedColor;
+                    break;
+                case SelectionState.Pressed:
+                    color = this.colors.pressedColor;
+                    break;
+                case SelectionState.Disabled:
+                    color = this.colors.disabledColor;
+                    break;
+                default:
+                    color = Color.black;
+                    break;
+            }
+
+            // The state color multiplies each graphic's current color rather than replacing it.
+            for (int i = 0; i < _graphics.Length; i++)
+            {
+                _graphics[i].color = _graphics[i].color * color;
+            }
+        }
+    }
+}
