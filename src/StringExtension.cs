@@ -18,7 +18,7 @@ public static class StringExtension
         return str;
     }
 
-    public static string GetFormattedTime(float time)
+    public static string GetFormattedTime(this float time)
     {
         string timeFormat;
         // Values at or below 0.001 s or above 1e9 s, including the float.MaxValue "no record"
@@ -43,7 +43,7 @@ public static class StringExtension
         return timeFormat;
     }
 
-    public static string EscapeUrl(string url)
+    public static string EscapeUrl(this string url)
     {
         // Spaces that are escaped as "+" are changed to %20.
         return WWW.EscapeURL(url).Replace("+", "%20");

@@ -12,6 +12,7 @@ namespace LanvaRa.Common
         Random,
         Winning,
         Restart,
-        DailyDeal
+        DailyDeal,
+        Online
     }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Constants;
+using static LanvaRa.Common.Constants;
 
 namespace LanvaRa.Common
 {

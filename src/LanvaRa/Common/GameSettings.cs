@@ -58,7 +58,7 @@ namespace LanvaRa.Common
 		/// </summary>
 		public static CardBackType CardBack
 		{
-			get { return (CardBackType)SettingsResolver.GetSetting<int>("CardBackType", (int)CardBackType.Back_1); }
+			get { return (CardBackType)SettingsResolver.GetSetting<int>("CardBackType", (int)CardBackType.CardBack_1); }
 
 			set
 			{

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
-using Constants;
+using static LanvaRa.Common.Constants;
 
 namespace LanvaRa.Common
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using Constants;
+using static LanvaRa.Common.Constants;
 using LanvaRa.Klondike;
 
 namespace LanvaRa.Common
@@ -155,13 +155,13 @@ namespace LanvaRa.Common
 					// and made non-draggable before the moved cards return.
 					if (sourceDeck.CardsCount > 0 && IsOnFaceDownCard)
 					{
-						sourceDeck.TopCard.Rotate();
+						sourceDeck.TopCard.Rotate(true);
 						sourceDeck.TopCard.IsDragable = false;
 					}
 
 					if (SourceDeck.Type == DeckType.Tableau)
 					{
-						targetDeck.TopCard.Rotate();
+						targetDeck.TopCard.Rotate(true);
 						targetDeck.TopCard.IsDragable = false;
 					}
 
@@ -226,7 +226,7 @@ namespace LanvaRa.Common
 					// card returns on top of it.
 					if (deck.HasCards && deck.Type == DeckType.ExtraDeal)
 					{
-						deck.TopCard.Rotate();
+						deck.TopCard.Rotate(true);
 					}
 
 					card.Deck = deck;
@@ -254,7 +254,7 @@ namespace LanvaRa.Common
 
 						if (secondDeck.HasCards && secondDeck.Type == DeckType.ExtraDeal)
 						{
-							secondDeck.TopCard.Rotate();
+							secondDeck.TopCard.Rotate(true);
 						}
 
 						secondCard.Deck = secondDeck;
@@ -280,7 +280,7 @@ namespace LanvaRa.Common
 						{
 							sourceDeck.GetCardAtIndex(sourceDeck.CardsCount - 2).IsVisible = true;
 						}
-						sourceDeck.TopCard.Rotate();
+						sourceDeck.TopCard.Rotate(true);
 					}
 
 					targetDeck.Draw(sourceDeck, 1);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LanvaRa.Analytics;
 using LanvaRa.Common;
 using UnityEngine;
 using LanvaRa.CrossPromo;

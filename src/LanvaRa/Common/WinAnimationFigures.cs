@@ -104,9 +104,9 @@ namespace LanvaRa.Common
                             card.Sequence.Kill(false);
                         }
                         
-                        if (_cards.Count < maxCards || card.Rank == Rank.A)
+                        if (_cards.Count < maxCards || card.Rank == CardRank.Ace)
                         {
-                            if (_cards.Count < maxCards && card.Rank == Rank.A)
+                            if (_cards.Count < maxCards && card.Rank == CardRank.Ace)
                             {
                                 maxCards++;
                             }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using LanvaRa.Common.ServiceManager;
+using static LanvaRa.Common.ServiceManager;
 using Firebase.Database;
 using Firebase.Storage;
 using UnityEngine;

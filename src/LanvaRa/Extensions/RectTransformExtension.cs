@@ -11,7 +11,7 @@ namespace LanvaRa.Extensions
         /// <summary>
         /// The pivot sits on the chosen edge, so resizing keeps that edge fixed.
         /// </summary>
-        public static Vector2 PivotForScreenEdge(ScreenEdge edge)
+        public static Vector2 PivotForScreenEdge(this ScreenEdge edge)
         {
             switch (edge)
             {
@@ -42,7 +42,7 @@ namespace LanvaRa.Extensions
         /// Gives one full screen height or width beyond the edge, e.g. Bottom with a 1080x1920
         /// screen gives (0, -1920).
         /// </summary>
-        public static Vector2 OffScreenPointForEdge(ScreenEdge edge, Vector2 screenSize)
+        public static Vector2 OffScreenPointForEdge(this ScreenEdge edge, Vector2 screenSize)
         {
             switch (edge)
             {
@@ -71,7 +71,7 @@ namespace LanvaRa.Extensions
         /// <summary>
         /// This is the distance to travel from that edge. None and unknown values give 0.
         /// </summary>
-        public static float SizeForEdge(ScreenEdge edge, Vector2 screenSize)
+        public static float SizeForEdge(this ScreenEdge edge, Vector2 screenSize)
         {
             switch (edge)
             {
@@ -91,7 +91,7 @@ namespace LanvaRa.Extensions
         /// <summary>
         /// None falls back to Bottom, so the result alone cannot tell None from Bottom.
         /// </summary>
-        public static RectTransform.Edge ScreenEdgeToRectTransformEdge(ScreenEdge edge)
+        public static RectTransform.Edge ScreenEdgeToRectTransformEdge(this ScreenEdge edge)
         {
             switch (edge)
             {

@@ -9,5 +9,6 @@ namespace LanvaRa.Extensions
         Top,
         Left,
         Right,
+        None,
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using LanvaRa.Common;
-using LanvaRa.Common.Constants;
+using static LanvaRa.Common.Constants;
 using UnityEngine;
 
 namespace LanvaRa.Klondike

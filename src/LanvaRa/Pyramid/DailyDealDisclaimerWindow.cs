@@ -1,7 +1,6 @@
 using System;
 using I2.Loc;
 using LanvaRa.UI;
-using LanvaRa.UI.Localization;
 using UnityEngine;
 
 namespace LanvaRa.Pyramid

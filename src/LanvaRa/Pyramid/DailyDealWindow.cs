@@ -6,7 +6,6 @@ using LanvaRa.Common;
 using LanvaRa.Klondike;
 using LanvaRa.Klondike.UI;
 using LanvaRa.UI;
-using LanvaRa.UI.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Calendar = LanvaRa.UI.Calendar;
@@ -180,8 +179,8 @@ namespace LanvaRa.Pyramid
 				Debug.LogWarning("show Rewarded ads Failed!");
 				AlertWindow alertWindow = _uiManager.GetWindow<AlertWindow>();
 				alertWindow.Prepare(ScriptLocalization.ERROR_TITLE,
-				ScriptLocalization.CHECK_INTERNET_CONNECTION, text2: "",
-				buttonText: ScriptLocalization.DONE_BUTTON);
+				ScriptLocalization.CHECK_INTERNET_CONNECTION, body_2: "",
+				okTitle: ScriptLocalization.DONE_BUTTON);
 				alertWindow.IsHandleFadeClick = true;
 				_uiManager.OpenWindow(alertWindow, false);
 			}

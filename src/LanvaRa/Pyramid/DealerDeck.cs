@@ -1,5 +1,5 @@
 using LanvaRa.Common;
-using LanvaRa.Common.Constants;
+using static LanvaRa.Common.Constants;
 using UnityEngine;
 using System.Collections;
 
@@ -37,17 +37,17 @@ namespace LanvaRa.Pyramid
             if (MaxCardsSpace > 0)
             {
                 LocalCardSpacerY = CalcLocalCardSpacerY();
-                cardSpacerX = CardSpacerX * MaxCardsSpace / Cards.Count;
+                cardSpacerX = CardSpacerX * MaxCardsSpace / _cards.Count;
             }
 
-            int count = Cards.Count;
+            int count = _cards.Count;
 
             float localCardSpacerY;
 
             Vector3 prevVerticalMove = Vector3.zero;
             for (int i = 0; i < count; i++)
             {
-                Card card = Cards[i];
+                Card card = _cards[i];
                 // Sorting orders step by 20, leaving gaps between the cards.
                 int sortingOrder = i * 20;
 

@@ -1,5 +1,5 @@
 using LanvaRa.Common;
-using LanvaRa.Common.Constants;
+using static LanvaRa.Common.Constants;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

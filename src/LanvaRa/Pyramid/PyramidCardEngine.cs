@@ -255,6 +255,7 @@ namespace LanvaRa.Pyramid
             // The animation setting is copied once so that a change made mid-deal cannot split the
             // deal between animated and instant paths.
             var animDisabled = AnimationDisabled;
+            var cardAnimationDuration = Constants.Animations.MoveDuration;
             
             var prevOrder = PyramidGameSettings.PreviousCardsOrder;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using LanvaRa.Common;
-using LanvaRa.Common.Enumerators;
-using LanvaRa.Common.Enums;
-using LanvaRa.Common.Prefabs;
 using LanvaRa.Klondike;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LanvaRa.Common.Enumerators;
 using UnityEngine.UI.Extensions;
 
 namespace LanvaRa.TriPeaks

@@ -7,5 +7,6 @@ namespace LanvaRa.UI
     {
         Fullscreen,
         Overlay,
+        Exclusive,
     }
 }

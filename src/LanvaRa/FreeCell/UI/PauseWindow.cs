@@ -131,7 +131,7 @@ namespace LanvaRa.FreeCell.UI
         /// <summary>
         /// Handles the localize call.
         /// </summary>
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             SetEqualTextSize();
         }

@@ -1,8 +1,7 @@
 #pragma warning disable 612
 
 using LanvaRa.Common;
-using LanvaRa.Common.Constants;
-using LanvaRa.Klondike.Utils;
+using static LanvaRa.Common.Constants;
 using LanvaRa.UI;
 using System;
 using System.Collections;

@@ -142,7 +142,7 @@ namespace LanvaRa.Klondike.UI
             _uiManager.CloseActiveWindow();
 		}
 
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             SetEqualTextSize();
         }

@@ -539,7 +539,7 @@ namespace LanvaRa.Klondike.UI
         /// <summary>
         /// Translated labels can change length, so the shared font sizes are worked out again.
         /// </summary>
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             SetTextsSizes();
         }

@@ -61,7 +61,7 @@ namespace LanvaRa.Klondike.UI
             base.Close(done);
         }
 
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             UpdateValues();
         }

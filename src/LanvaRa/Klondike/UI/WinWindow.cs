@@ -3,7 +3,7 @@ using System.Collections;
 using DG.Tweening;
 using DG.Tweening.Core;
 using LanvaRa.Common;
-using LanvaRa.Common.Constants;
+using static LanvaRa.Common.Constants;
 using LanvaRa.UI;
 using TMPro;
 using UnityEngine;

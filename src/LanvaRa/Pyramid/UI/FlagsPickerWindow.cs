@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using I2.Loc;
 using LanvaRa.Common;
 using LanvaRa.UI;
-using LanvaRa.UI.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 

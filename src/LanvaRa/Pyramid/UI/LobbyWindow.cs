@@ -50,7 +50,7 @@ namespace LanvaRa.Pyramid.UI
             _uiManager.CloseActiveWindow();
         }
 
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             SetEqualTextSize();
         }

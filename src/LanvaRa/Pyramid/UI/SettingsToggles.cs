@@ -5,7 +5,6 @@ using LanvaRa.Common;
 using LanvaRa.Klondike;
 using LanvaRa.Pyramid;
 using LanvaRa.UI;
-using LanvaRa.UI.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

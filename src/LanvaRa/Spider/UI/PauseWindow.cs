@@ -116,7 +116,7 @@ namespace LanvaRa.Spider.UI
             _uiManager.CloseActiveWindow();
         }
 
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             SetEqualTextSize();
         }

@@ -487,7 +487,7 @@ namespace LanvaRa.Spider.UI
             _uiManager.CloseActiveWindow();
         }
 
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             SetTextsSizes();
         }

@@ -64,7 +64,7 @@ namespace LanvaRa.Spider.UI
             base.Close(done);
         }
 
-        public void OnLocalizeCall()
+        protected override void OnLocalizeCall()
         {
             UpdateValues();
         }

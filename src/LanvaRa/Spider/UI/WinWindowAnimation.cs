@@ -1,6 +1,6 @@
 using DG.Tweening;
 using LanvaRa.Common;
-using LanvaRa.Common.Constants;
+using static LanvaRa.Common.Constants;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,7 @@ namespace UnityEngine.UI.Extensions
     /// <summary>
     /// Marks a field whose inspector drawing is based on the given enum type.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Method)]
     public class EnumActionAttribute : PropertyAttribute
     {          
         public System.Type EnumType;
