@@ -40,6 +40,12 @@ namespace UnityEngine
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 viewport = WorldToViewportPoint(position);
+			return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
+		}
 	}
 
 	public enum FilterMode

@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LanvaRa.Common;
+using LanvaRa.CrossPromo;
+using LanvaRa.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+	/// <summary>
+	/// The scene parts every game shares: the services, camera, event system, the window canvas, the
+	/// cards and the entry point.
+	/// </summary>
+	public static class CommonScene
+	{
+		private static GameObject _prefabs;
+
+		/// <summary>
+		/// A prefab: active itself under a container that never wakes and outlives scene loads.
+		/// </summary>
+		public static GameObject Prefab(string name, params Type[] components)
+		{
+			if (!_prefabs)
+			{
+				_prefabs = SceneKit.Root("Prefabs");
+				Object.DontDestroyOnLoad(_prefabs);
+			}
+
+			return SceneKit.Child(_prefabs, name, components);
+		}
+
+		/// <summary>The service manager and the other objects that live for the whole run.</summary>
+		public static GameObject[] Services(StatisticsManager statisticsPrefab, string game)
+		{
+			GameObject services = SceneKit.Root("ServiceManager", typeof(ServiceManager));
+			var manager = services.GetComponent<ServiceManager>();
+			SceneKit.Set(manager, "_statisticsManager", statisticsPrefab);
+			SceneKit.Set(manager, "_promoController", Prefab("PromoController", typeof(PromoController)).GetComponent<PromoController>());
+			var profile = ScriptableObject.CreateInstance<ProjectProfile>();
+			SceneKit.Values(profile, Profile(game));
+			SceneKit.Fill(profile);
+			SceneKit.Set(manager, "_profile", profile);
+			SceneKit.Fill(services);
+			SceneKit.Fill(_prefabs);
+			PaperPlaneTools.RateBox.Instance.Init("https://example.com/store/" + game);
+
+			GameObject audio = SceneKit.Root("AudioPlayer", typeof(AudioPlayer));
+			SceneKit.Set(audio.GetComponent<AudioPlayer>(), "_clips", Clips());
+			SceneKit.Set(audio.GetComponent<AudioPlayer>(), "_source", audio.GetComponent<AudioSource>());
+			GameObject dispatcher = SceneKit.Root("UnityMainThreadDispatcher", typeof(UnityMainThreadDispatcher));
+			return new[] { services, audio, dispatcher };
+		}
+
+		public static GameObject Camera<T>(int backgrounds, bool keepsSize = false) where T : BackgroundBehaviour
+		{
+			GameObject camera = SceneKit.Root("Main Camera", typeof(Camera), typeof(CameraFit));
+			camera.tag = "MainCamera";
+			camera.transform.position = new Vector3(0, 0, -10);
+			var view = camera.GetComponent<Camera>();
+			view.orthographic = true;
+			view.orthographicSize = 5;
+			GameObject background = SceneKit.Child(camera, "Background", typeof(SpriteRenderer), typeof(T));
+			background.transform.localPosition = new Vector3(0, 0, 20);
+			SceneKit.Set(background.GetComponent<T>(), "_backTiles", SceneKit.Art("Background", backgrounds));
+			if (keepsSize)
+			{
+				SceneKit.Set(background.GetComponent<T>(), "_needSaveSize", true);
+			}
+
+			SceneKit.Fill(camera);
+			return camera;
+		}
+
+		public static GameObject EventSystem()
+		{
+			return SceneKit.Root("EventSystem", typeof(EventSystem));
+		}
+
+		/// <summary>The window canvas: a UIManagerNew with the windows given, the first the default.</summary>
+		public static UIManagerNew Ui(params Type[] windows)
+		{
+			GameObject canvas = SceneKit.Root("Canvas", typeof(RectTransform), typeof(Canvas), typeof(UIManagerNew));
+			var manager = canvas.GetComponent<UIManagerNew>();
+			var list = new List<UIWindow>();
+			foreach (Type type in windows)
+			{
+				GameObject window = SceneKit.Child(canvas, type.Name, typeof(CanvasGroup), type);
+				var rect = (RectTransform)window.transform;
+				rect.anchorMin = Vector2.zero;
+				rect.anchorMax = Vector2.one;
+				rect.sizeDelta = Vector2.zero;
+				list.Add((UIWindow)window.GetComponent(type));
+			}
+
+			SceneKit.Set(manager, "_rectTransform", canvas.transform);
+			SceneKit.Set(manager, "_rootCanvas", canvas.GetComponent<Canvas>());
+			SceneKit.Set(manager, "_windowBase", list.ToArray());
+			SceneKit.Set(manager, "_defaultwindow", list[0]);
+			return manager;
+		}
+
+		/// <summary>Wires the canvas once the game's own references are set.</summary>
+		public static void FinishUi(UIManagerNew manager)
+		{
+			SceneKit.WireButtons(manager.gameObject);
+			SceneKit.Fill(manager.gameObject);
+			foreach (Graphic graphic in manager.GetComponentsInChildren<Graphic>(true))
+			{
+				// Filled-in graphics are decoration: only buttons take the pointer.
+				graphic.raycastTarget = false;
+			}
+		}
+
+		/// <summary>Picker rows, one for each name, indexed in order, with blank icons.</summary>
+		public static PickerSettings Picker(params string[] names)
+		{
+			var settings = ScriptableObject.CreateInstance<PickerSettings>();
+			string items = string.Join(",", names.Select((n, i) => $"{{\"_name\":\"{n}\",\"_term\":\"{n}\",\"_index\":{i}}}"));
+			SceneKit.Values(settings, "{\"_pickerItems\":[" + items + "]}");
+			foreach (PickerItem item in settings.PickerItems)
+			{
+				SceneKit.Set(item, "_icon", SceneKit.Art(item.Name));
+				SceneKit.Set(item, "_settingsIcon", SceneKit.Art(item.Name));
+			}
+
+			return settings;
+		}
+
+		/// <summary>A picker window's rows: toggles in its group, named Row1, Row2, …</summary>
+		public static void PickerRows(UIWindow picker, int count)
+		{
+			SceneKit.Many(picker, "_toggles", Enumerable.Range(1, count).Select(i => "Row" + i).ToArray());
+			var group = SceneKit.Add<ExtensionsToggleGroup>(picker.gameObject, "ToggleGroup");
+			SceneKit.Set(picker, "_toggleGroup", group);
+			foreach (ExtensionsToggle toggle in SceneKit.Get<List<ExtensionsToggle>>(picker, "_toggles"))
+			{
+				toggle.group = group;
+			}
+		}
+
+		public static string[] Names<T>() where T : Enum
+		{
+			return Enum.GetNames(typeof(T));
+		}
+
+		public static GameObject EntryPoint(UIManagerNew manager)
+		{
+			GameObject entry = SceneKit.Root("EntryPoint", typeof(EntryPoint));
+			SceneKit.Set(entry.GetComponent<EntryPoint>(), "_uiManagerNew", manager);
+			return entry;
+		}
+
+		/// <summary>
+		/// The card prefabs: a card with its collider and basis, a face per rank for each face style,
+		/// and the backs.
+		/// </summary>
+		public static void Cards(CardCreator creator, int backs)
+		{
+			GameObject cardObject = Prefab("Card", typeof(Card));
+			cardObject.GetComponent<BoxCollider2D>().size = new Vector2(0.7f, 1f);
+			var basis = SceneKit.Add<SpriteRenderer>(cardObject, "Basis");
+			basis.sprite = SceneKit.Art("Basis");
+			basis.size = new Vector2(0.7f, 1f);
+			SceneKit.Set(cardObject.GetComponent<Card>(), "_basis", basis);
+
+			var decks = new List<CardDeck>();
+			foreach (CardFaceType faceType in Enum.GetValues(typeof(CardFaceType)))
+			{
+				var deck = ScriptableObject.CreateInstance<CardDeck>();
+				var faces = new List<CardFace>();
+				foreach (CardRank rank in Enum.GetValues(typeof(CardRank)))
+				{
+					GameObject face = Prefab($"{faceType}{rank}", typeof(CardFace));
+					var views = new List<CardView>
+					{
+						SceneKit.Child(face, "Rank", typeof(RankView)).GetComponent<RankView>(),
+						SceneKit.Child(face, "Suit", typeof(SuitView)).GetComponent<SuitView>(),
+					};
+					SceneKit.Set(face.GetComponent<CardFace>(), "_views", views);
+					SceneKit.Set(face.GetComponent<CardFace>(), "_overlay", SceneKit.Child(face, "Overlay", typeof(SpriteRenderer)));
+					faces.Add(face.GetComponent<CardFace>());
+				}
+
+				var sprites = new CardSprites();
+				SceneKit.Set(sprites, "_redRanksSprites", SceneKit.Art("Red", 13));
+				SceneKit.Set(sprites, "_blackRanksSprites", SceneKit.Art("Black", 13));
+				SceneKit.Set(sprites, "_suitsSprites", SceneKit.Art("Suit", 4));
+				SceneKit.Set(sprites, "_facesSprites", new List<CardSprites.FacesList>());
+				SceneKit.Set(deck, "_prefabs", faces);
+				SceneKit.Set(deck, "_sprites", sprites);
+				decks.Add(deck);
+			}
+
+			SceneKit.Set(creator, "_cardPrefab", cardObject.GetComponent<Card>());
+			SceneKit.Set(creator, "_cardDecks", decks);
+			SceneKit.Set(creator, "_cardBackPrefab", Prefab("Back", typeof(BackView)).GetComponent<BackView>());
+			SceneKit.Set(creator, "_cardBackSprites", SceneKit.Art("CardBack", backs));
+			SceneKit.Set(creator, "_overlayPrefab", Prefab("Overlay", typeof(SpriteRenderer)));
+		}
+
+		/// <summary>A pile: its collider, its highlight and its suit effect.</summary>
+		public static T Deck<T>(string name, Transform parent = null) where T : Deck
+		{
+			GameObject deck = parent == null ? Prefab(name, typeof(T)) : SceneKit.Child(parent.gameObject, name, typeof(T));
+			deck.GetComponent<BoxCollider2D>().size = new Vector2(0.7f, 1f);
+			var highlight = SceneKit.Add<SpriteRenderer>(deck, "Highlight");
+			highlight.color = new Color(1, 1, 1, 0);
+			SceneKit.Set(deck.GetComponent<T>(), "_highlight", highlight);
+			var effect = SceneKit.Add<SuitEffect>(deck, "SuitEffect");
+			SceneKit.Set(effect, "_suitObjects", Enumerable.Range(0, 4).Select(i => SceneKit.Child(effect, "Suit" + i)).ToArray());
+			return deck.GetComponent<T>();
+		}
+
+		private static List<AudioClip> Clips()
+		{
+			string[] names = { "CardDraw", "CardMove", "CardOpen", "CardRun", "Hint", "MoveFoundation", "Shuffle", "StockShift", "UndoMove", "Victory", "WrongMove" };
+			return names.Select(n => AudioClip.Create(n, 1, 1, 44100, false)).ToList();
+		}
+
+		private static string Profile(string game)
+		{
+			string android(string value) => "{\"PlatformData\":[{\"Platform\":1,\"Data\":\"" + value + "\"}]}";
+			string link = "https://example.com/" + game;
+			return "{\"_bundleId\":\"com.example." + game + "\",\"_version\":\"1.0\",\"_build\":1,"
+				+ "\"_phonePortraitBanner\":" + android("banner") + ",\"_phoneLandscapeBanner\":" + android("banner")
+				+ ",\"_tabletPortraitBanner\":" + android("banner") + ",\"_tabletLandscapeBanner\":" + android("banner")
+				+ ",\"_phonePortraitInterstitial\":" + android("interstitial") + ",\"_phoneLandscapeInterstitial\":" + android("interstitial")
+				+ ",\"_tabletPortraitInterstitial\":" + android("interstitial") + ",\"_tabletLandscapeInterstitial\":" + android("interstitial")
+				+ ",\"_rewarded\":" + android("rewarded") + ",\"_admobAppId\":" + android("app") + ",\"_admobNativeAdId\":" + android("native")
+				+ ",\"_nativeAdsId\":" + android("native") + ",\"_publisherPageLink\":" + android(link + "/publisher")
+				+ ",\"_localizedNameKey\":\"App_Name\",\"_shareLink\":\"" + link + "/share\",\"_removeAdsLink\":\"" + link + "/remove-ads\""
+				+ ",\"_privacyPolicyLink\":\"" + link + "/privacy\",\"_twitterLink\":\"" + link + "/twitter\",\"_fbPageLink\":\"" + link + "/facebook\""
+				+ ",\"_supportEmail\":\"support@example.com\",\"_itunesRateLink\":\"" + link + "/rate\",\"_videoTutorialLink\":\"" + link + "/video\"}";
+		}
+	}
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using LanvaRa.Common;
+using LanvaRa.Pyramid;
+using LanvaRa.Pyramid.UI;
+using LanvaRa.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+	/// <summary>Pyramid's splash scene and its game scene, as the Unity project held them.</summary>
+	public static class PyramidScenes
+	{
+		public static void Register()
+		{
+			SceneManager.Register((int)Scenes.Splash, "Splash", Splash);
+			SceneManager.Register((int)Scenes.Game, "Game", Game);
+		}
+
+		private static void Splash()
+		{
+			GameObject statistics = CommonScene.Prefab("PyramidStatistics", typeof(PyramidStatisticsManager));
+			SceneKit.Values(statistics.GetComponent<PyramidStatisticsManager>(), "{\"_fileName\":\"PyramidStatistics\",\"_projectName\":\"Pyramid\"}");
+			GameObject[] services = CommonScene.Services(statistics.GetComponent<PyramidStatisticsManager>(), "pyramid");
+			GameObject camera = CommonScene.Camera<PyramidBackgroundBehaviour>(Enum.GetValues(typeof(BackgroundType)).Length);
+			GameObject events = CommonScene.EventSystem();
+			UIManagerNew ui = CommonScene.Ui(typeof(SplashScreenWindow));
+			var splash = ui.GetComponentInChildren<SplashScreenWindow>(true);
+			SceneKit.Set(splash, "_cardBackSprites", SceneKit.Art("CardBack", Enum.GetValues(typeof(CardBackType)).Length));
+			SceneKit.Values(splash, "{\"_splashScreenDelay\":1.5}");
+			CommonScene.FinishUi(ui);
+			SceneKit.Activate(services.Concat(new[] { camera, events, ui.gameObject, CommonScene.EntryPoint(ui) }).ToArray());
+		}
+
+		private static void Game()
+		{
+			GameObject camera = CommonScene.Camera<PyramidBackgroundBehaviour>(Enum.GetValues(typeof(BackgroundType)).Length, true);
+			GameObject events = CommonScene.EventSystem();
+			UIManagerNew ui = CommonScene.Ui(typeof(HudWindow), typeof(PauseWindow), typeof(SettingsWindow), Type.GetType("LanvaRa.Pyramid.TutorialWindow, Game"),
+				typeof(ScoringWindow), typeof(StatisticsMenuWindow), typeof(StatisticsWindow), typeof(WinWindow), typeof(DailyDealWindow),
+				typeof(FlagsPickerWindow), typeof(PickerWindow), typeof(AlertWindow));
+			Windows(ui);
+			CommonScene.FinishUi(ui);
+			GameObject engine = Engine(camera.GetComponent<CameraFit>());
+			SceneKit.Activate(camera, events, engine, ui.gameObject, CommonScene.EntryPoint(ui));
+		}
+
+		/// <summary>What the windows' inspectors held beyond plain fresh objects.</summary>
+		private static void Windows(UIManagerNew ui)
+		{
+			var settings = ui.GetComponentInChildren<SettingsWindow>(true);
+			SceneKit.Set(settings, "_cardFacePickerSettings", CommonScene.Picker(CommonScene.Names<CardFaceType>()));
+			SceneKit.Set(settings, "_cardBackPickerSettings", CommonScene.Picker(CommonScene.Names<CardBackType>()));
+			SceneKit.Set(settings, "_backgroundPickerSettings", CommonScene.Picker(CommonScene.Names<BackgroundType>()));
+			SceneKit.Set(settings, "_flagsPickerSettings", CommonScene.Picker(I2.Loc.LocalizationManager.GetAllLanguages(true).ToArray()));
+			CommonScene.PickerRows(ui.GetComponentInChildren<PickerWindow>(true), Enum.GetValues(typeof(CardFaceType)).Length);
+			CommonScene.PickerRows(ui.GetComponentInChildren<FlagsPickerWindow>(true), I2.Loc.LocalizationManager.GetAllLanguages(true).Count);
+			var pause = ui.GetComponentInChildren<PauseWindow>(true);
+			SceneKit.Many(pause, "_landscapeModeButtons", CommonScene.Names<PyramidMode>());
+			SceneKit.Many(pause, "_landscapeButtonModeImages", CommonScene.Names<PyramidMode>());
+		}
+
+		private static GameObject Engine(CameraFit cameraFit)
+		{
+			GameObject root = SceneKit.Root("PyramidCardEngine", typeof(PyramidDeckPositionManager), typeof(PyramidCardEngine));
+			var engine = root.GetComponent<PyramidCardEngine>();
+			SceneKit.Set(engine, "_cameraFit", cameraFit);
+			SceneKit.Set(engine, "_timer", root.GetComponent<Timer>());
+			SceneKit.Set(engine, "_deckPositionManager", root.GetComponent<PyramidDeckPositionManager>());
+			SceneKit.Set(engine, "_previousDealCardsOrder", Enumerable.Range(0, 52).ToList());
+			SceneKit.Values(engine, "{\"_tableauCellsCount\":7,\"_foundationCellsCount\":0,\"_tableauCardSpacer\":{\"x\":-0.4,\"y\":-0.55}}");
+			SceneKit.Set(engine, "_deckPrefab", CommonScene.Deck<TableauDeck>("TableauDeck"));
+			SceneKit.Set(engine, "_modeDeckPrefab", CommonScene.Deck<Deck>("ModeDeck"));
+			SceneKit.Set(engine, "_dealer", CommonScene.Deck<DealerDeck>("Dealer", root.transform));
+			SceneKit.Set(engine, "_extraDealerDeck", CommonScene.Deck<ExtraDealDeck>("Stock", root.transform));
+			SceneKit.Set(engine, "_wasteDeck", CommonScene.Deck<WasteDeck>("Waste", root.transform));
+
+			GameObject drawButton = SceneKit.Child(root, "DrawButton", typeof(DrawButton));
+			drawButton.GetComponent<BoxCollider2D>().size = new Vector2(0.9f, 0.9f);
+			SceneKit.Set(drawButton.GetComponent<DrawButton>(), "_isInteractable", true);
+			SceneKit.Set(drawButton.GetComponent<DrawButton>(), "_label", SceneKit.Add<TextMeshPro>(drawButton, "Label"));
+			SceneKit.Set(drawButton.GetComponent<DrawButton>(), "_highlight", SceneKit.Add<SpriteRenderer>(drawButton, "Highlight"));
+			SceneKit.Get<SpriteRenderer>(drawButton.GetComponent<DrawButton>(), "_highlight").gameObject.SetActive(false);
+			SceneKit.Set(engine, "_drawButton", drawButton.GetComponent<DrawButton>());
+			foreach (string highlight in new[] { "_hintHighlight", "_secondHintHighlight", "_overlappedCardHighlight" })
+			{
+				SceneKit.Set(engine, highlight, SceneKit.Add<SpriteRenderer>(root, highlight.Substring(1)));
+				SceneKit.Get<SpriteRenderer>(engine, highlight).gameObject.SetActive(false);
+			}
+
+			var creator = SceneKit.Add<CardCreator>(root, "CardCreator");
+			CommonScene.Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
+			SceneKit.Set(engine, "_cardCreator", creator);
+			var winAnimation = SceneKit.Add<WinAnimationsManager>(root, "WinAnimationsManager");
+			SceneKit.Set(winAnimation, "_winAnimation", SceneKit.Add<WinAnimationFigures>(winAnimation.gameObject, "Figures"));
+			SceneKit.Set(engine, "_winAnimationManager", winAnimation);
+			SceneKit.Values(root.GetComponent<PyramidDeckPositionManager>(), Layout);
+			SceneKit.Fill(root);
+			return root;
+		}
+
+		/// <summary>Where each kind of pile lies, in portrait and landscape (a 10-unit-high view).</summary>
+		private static readonly string Layout = "{\"_deckLayoutParams\":["
+			+ Pile(DeckType.Dealer, 0, -1, 0, 0, false, 0, -1)
+			+ "," + Pile(DeckType.Tableau, 0, -1, 0.4f, -0.55f, false, -2, -1)
+			+ "," + Pile(DeckType.PyramidGizaTableau, 0, -1, 0.4f, -0.55f, false, -2, -1)
+			+ "," + Pile(DeckType.PyramidSevenTableau, 0, -1, 0.4f, -0.55f, false, -2, -1)
+			+ "," + Pile(DeckType.ExtraDeal, -2, -3.4f, 0, 0, true, 5.5f, 1)
+			+ "," + Pile(DeckType.Waste, -0.8f, -3.4f, 0, 0, true, 5.5f, -0.5f)
+			+ "," + Pile(DeckType.PyramidExtraDealSeven, -2, -3.4f, 0, 0, true, 5.5f, 1)
+			+ "," + Pile(DeckType.PyramidWasteSeven, -0.8f, -3.4f, 0, 0, true, 5.5f, -0.5f)
+			+ "," + Pile(DeckType.PyramidSevenMode, -2.4f, -1.6f, 0.8f, 0, true, -7.5f, -3.5f)
+			+ "," + Pile(DeckType.PyramidGizaMode, -2.45f, -1.3f, 0.7f, 0, true, -7.5f, -3)
+			+ "]}";
+
+		private static string Pile(DeckType type, float x, float y, float spaceX, float spaceY, bool absolute, float landscapeX, float landscapeY)
+		{
+			string param(float px, float py) => FormattableString.Invariant(
+				$"{{\"_startPos\":{{\"x\":{px},\"y\":{py}}},\"_spacing\":{{\"x\":{spaceX},\"y\":{spaceY}}},\"_isIgnoreYOffset\":{(absolute ? "true" : "false")}}}");
+			return $"{{\"_deckType\":{(int)type},\"_portraitParam\":{param(x, y)},\"_landscapeParam\":{param(landscapeX, landscapeY)}}}";
+		}
+	}
+}

@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using LanvaRa.Common;
+using LanvaRa.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+	/// <summary>
+	/// One run of a game: the player's start, then the commands a user gives, one a line.
+	/// </summary>
+	public class Session
+	{
+		/// <summary>Game time that passes after each input, so its animations play out.</summary>
+		public const float Settle = 1.5f;
+
+		public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
+		{
+			{ "pyramid", PyramidScenes.Register },
+		};
+
+		public bool IsQuit { get; private set; }
+
+		public Session(string game, string dataPath)
+		{
+			if (!Games.TryGetValue(game, out Action register))
+			{
+				throw new ArgumentException("unknown game " + game);
+			}
+
+			Directory.CreateDirectory(dataPath);
+			Simulation.Reset(dataPath);
+			Screen.SetResolution(1080, 1920, true);
+			register();
+			SceneManager.LoadScene(0);
+			Simulation.Run(Settle);
+		}
+
+		public string Execute(string line)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				return string.Empty;
+			}
+
+			string argument = words.Length > 1 ? words[1] : null;
+			switch (words[0])
+			{
+				case "tap":
+					Press(Position(argument), true);
+					Press(Position(argument), false);
+					break;
+				case "drag":
+					Drag(Position(argument), Position(words[2]));
+					break;
+				case "click":
+					Find<Button>(argument).onClick.Invoke();
+					break;
+				case "toggle":
+					SetToggle(argument, words.Length < 3 || words[2] == "on");
+					break;
+				case "back":
+					Input.PressKey(KeyCode.Escape);
+					break;
+				case "rotate":
+					Screen.SetResolution(Screen.height, Screen.width, true);
+					break;
+				case "wait":
+					Simulation.Run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
+					return string.Empty;
+				case "show":
+					return Show();
+				case "quit":
+					Simulation.Pause(true);
+					IsQuit = true;
+					return string.Empty;
+				default:
+					return "unknown command: " + words[0];
+			}
+
+			Simulation.Run(Settle);
+			return Application.QuitRequested ? "the game quit" : string.Empty;
+		}
+
+		#region Input
+
+		private static void Press(Vector3 screenPosition, bool pressed)
+		{
+			Input.SetMouse(screenPosition, pressed);
+			Simulation.Frame();
+		}
+
+		private static void Drag(Vector3 from, Vector3 to)
+		{
+			Press(from, true);
+			for (int i = 1; i <= 10; i++)
+			{
+				Press(Vector3.Lerp(from, to, i / 10f), true);
+			}
+
+			Press(to, false);
+		}
+
+		/// <summary>The screen point of a named object on the board: a card, a pile or a button.</summary>
+		private static Vector3 Position(string name)
+		{
+			var target = Object.FindObjectsOfType<Collider2D>()
+				.Where(c => c.enabled && string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase))
+				.OrderBy(c => c.transform.position.z)
+				.FirstOrDefault();
+			if (target == null)
+			{
+				throw new ArgumentException("nothing on the board is called " + name);
+			}
+
+			return Camera.main.WorldToScreenPoint(target.bounds.center);
+		}
+
+		private static void SetToggle(string name, bool isOn)
+		{
+			var extensions = FindOrNull<ExtensionsToggle>(name);
+			if (extensions != null)
+			{
+				extensions.isOn = isOn;
+				return;
+			}
+
+			Find<Toggle>(name).isOn = isOn;
+		}
+
+		/// <summary>A control of the open windows, the top one first.</summary>
+		private static T Find<T>(string name) where T : Component
+		{
+			return FindOrNull<T>(name) ?? throw new ArgumentException($"no {typeof(T).Name} called {name} on the screen");
+		}
+
+		private static T FindOrNull<T>(string name) where T : Component
+		{
+			return OpenWindows().Reverse()
+				.SelectMany(w => w.GetComponentsInChildren<T>())
+				.FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		private static IEnumerable<UIWindow> OpenWindows()
+		{
+			var manager = Object.FindObjectOfType<UIManagerNew>();
+			if (manager == null)
+			{
+				return Enumerable.Empty<UIWindow>();
+			}
+
+			var stack = SceneKit.Get<Stack<UIWindow>>(manager, "_activeWindows");
+			return stack == null ? Enumerable.Empty<UIWindow>() : stack.Reverse().Where(w => w && w.gameObject.activeInHierarchy);
+		}
+
+		#endregion
+
+		#region Screen
+
+		public static string Show()
+		{
+			var text = new StringBuilder();
+			foreach (UIWindow window in OpenWindows())
+			{
+				text.AppendLine($"[{window.GetType().Name}]");
+				foreach (TMP_Text label in window.GetComponentsInChildren<TMP_Text>().Where(l => !string.IsNullOrWhiteSpace(l.text)))
+				{
+					text.AppendLine($"  {label.transform.parent.name}/{label.name}: {label.text.Replace('\n', ' ')}");
+				}
+
+				string[] buttons = window.GetComponentsInChildren<Selectable>().Where(b => b.interactable).Select(Control).ToArray();
+				if (buttons.Length > 0)
+				{
+					text.AppendLine("  controls: " + string.Join(", ", buttons));
+				}
+			}
+
+			var engine = Object.FindObjectOfType<CardEngine>();
+			if (engine != null)
+			{
+				text.AppendLine("[Board]");
+				var decks = new List<Deck> { SceneKit.Get<Deck>(engine, "_dealer") };
+				decks.AddRange(SceneKit.Get<List<Deck>>(engine, "_allDecks"));
+				foreach (Deck deck in decks.Where(d => d && d.gameObject.activeInHierarchy).Distinct())
+				{
+					var cards = Enumerable.Range(0, deck.CardsCount).Select(i => deck.GetCardAtIndex(i)).Select(c => c.IsFaceDown ? "#" + c.name : c.name);
+					text.AppendLine($"  {deck.name}: {string.Join(" ", cards)}");
+				}
+
+				foreach (SpriteRenderer highlight in Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.enabled && r.color.a > 0 && r.name.ToLowerInvariant().Contains("highlight")))
+				{
+					text.AppendLine($"  {highlight.name} at {Nearest(highlight.transform.position)}");
+				}
+			}
+
+			return text.ToString();
+		}
+
+		private static string Control(Selectable control)
+		{
+			switch (control)
+			{
+				case Toggle toggle:
+					return $"{toggle.name}={(toggle.isOn ? "on" : "off")}";
+				case ExtensionsToggle toggle:
+					return $"{toggle.name}={(toggle.isOn ? "on" : "off")}";
+				default:
+					return control.name;
+			}
+		}
+
+		private static string Nearest(Vector3 position)
+		{
+			Collider2D nearest = Object.FindObjectsOfType<Collider2D>()
+				.OrderBy(c => ((Vector2)(c.transform.position - position)).sqrMagnitude)
+				.FirstOrDefault();
+			return nearest != null ? nearest.name : "-";
+		}
+
+		#endregion
+	}
+}
