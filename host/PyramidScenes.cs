@@ -43,6 +43,8 @@ namespace Host
 				typeof(FlagsPickerWindow), typeof(PickerWindow), typeof(AlertWindow));
 			Windows(ui);
 			CommonScene.FinishUi(ui);
+			var hud = ui.GetComponentInChildren<HudWindow>(true);
+			SceneKit.Panels(hud, SceneKit.Get<UIElement>(hud, "_bottomPanel"), SceneKit.Get<UIElement>(hud, "_rightPanel"));
 			GameObject engine = Engine(camera.GetComponent<CameraFit>());
 			SceneKit.Activate(camera, events, engine, ui.gameObject, CommonScene.EntryPoint(ui));
 		}

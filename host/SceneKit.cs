@@ -297,6 +297,20 @@ namespace Host
 			UnityEventTools.AddPersistentListener(button.onClick, call);
 		}
 
+		/// <summary>Puts a window's own buttons under each of its panels (the first gets them, the others copies).</summary>
+		public static void Panels(Component window, params Component[] panels)
+		{
+			foreach (Button button in window.GetComponentsInChildren<Button>(true).Where(b => b.transform.parent == window.transform))
+			{
+				foreach (Component panel in panels.Skip(1))
+				{
+					Object.Instantiate(button, panel.transform).name = button.name;
+				}
+
+				button.transform.SetParent(panels[0].transform, false);
+			}
+		}
+
 		/// <summary>Wakes the roots in the order given, as the scene loads.</summary>
 		public static void Activate(params GameObject[] roots)
 		{

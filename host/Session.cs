@@ -55,8 +55,9 @@ namespace Host
 			switch (words[0])
 			{
 				case "tap":
-					Press(Position(argument), true);
-					Press(Position(argument), false);
+					Vector3 point = argument == null ? EmptyPoint() : Position(argument);
+					Press(point, true);
+					Press(point, false);
 					break;
 				case "drag":
 					Drag(Position(argument), Position(words[2]));
@@ -124,6 +125,24 @@ namespace Host
 			return Camera.main.WorldToScreenPoint(target.bounds.center);
 		}
 
+		/// <summary>A point of the board where nothing lies.</summary>
+		private static Vector3 EmptyPoint()
+		{
+			for (float y = 0.5f; y > 0.05f; y -= 0.05f)
+			{
+				for (float x = 0.05f; x < 1f; x += 0.05f)
+				{
+					var point = new Vector3(x * Screen.width, y * Screen.height);
+					if (Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(point)) == null)
+					{
+						return point;
+					}
+				}
+			}
+
+			throw new ArgumentException("no empty place on the board");
+		}
+
 		private static void SetToggle(string name, bool isOn)
 		{
 			var extensions = FindOrNull<ExtensionsToggle>(name);
@@ -168,15 +187,16 @@ namespace Host
 		public static string Show()
 		{
 			var text = new StringBuilder();
+			text.AppendLine($"screen {Screen.width}x{Screen.height}");
 			foreach (UIWindow window in OpenWindows())
 			{
 				text.AppendLine($"[{window.GetType().Name}]");
-				foreach (TMP_Text label in window.GetComponentsInChildren<TMP_Text>().Where(l => !string.IsNullOrWhiteSpace(l.text)))
+				foreach (TMP_Text label in window.GetComponentsInChildren<TMP_Text>().Where(l => !string.IsNullOrWhiteSpace(l.text) && IsVisible(l)))
 				{
 					text.AppendLine($"  {label.transform.parent.name}/{label.name}: {label.text.Replace('\n', ' ')}");
 				}
 
-				string[] buttons = window.GetComponentsInChildren<Selectable>().Where(b => b.interactable).Select(Control).ToArray();
+				string[] buttons = window.GetComponentsInChildren<Selectable>().Where(b => b.interactable && IsVisible(b)).Select(Control).ToArray();
 				if (buttons.Length > 0)
 				{
 					text.AppendLine("  controls: " + string.Join(", ", buttons));
@@ -192,7 +212,12 @@ namespace Host
 				foreach (Deck deck in decks.Where(d => d && d.gameObject.activeInHierarchy).Distinct())
 				{
 					var cards = Enumerable.Range(0, deck.CardsCount).Select(i => deck.GetCardAtIndex(i)).Select(c => c.IsFaceDown ? "#" + c.name : c.name);
-					text.AppendLine($"  {deck.name}: {string.Join(" ", cards)}");
+					text.AppendLine(FormattableString.Invariant($"  {deck.name} ({deck.transform.position.x:0.0},{deck.transform.position.y:0.0}): {string.Join(" ", cards)}"));
+				}
+
+				foreach (TextMeshPro label in Object.FindObjectsOfType<TextMeshPro>().Where(l => !string.IsNullOrWhiteSpace(l.text)))
+				{
+					text.AppendLine($"  {label.transform.parent.name}/{label.name}: {label.text}");
 				}
 
 				foreach (SpriteRenderer highlight in Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.enabled && r.color.a > 0 && r.name.ToLowerInvariant().Contains("highlight")))
@@ -202,6 +227,12 @@ namespace Host
 			}
 
 			return text.ToString();
+		}
+
+		/// <summary>Not faded out: every canvas group above it shows.</summary>
+		private static bool IsVisible(Component component)
+		{
+			return component.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0);
 		}
 
 		private static string Control(Selectable control)

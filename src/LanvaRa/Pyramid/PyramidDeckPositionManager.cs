@@ -11,7 +11,7 @@ namespace LanvaRa.Pyramid
     {
         #region Private variable
 
-        private PyramidMode _pyramidMode = PyramidMode.Giza;
+        private PyramidMode _pyramidMode = PyramidMode.Standart;
 
         #endregion Private variable
 

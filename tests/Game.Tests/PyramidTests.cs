@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PyramidTests
+	{
+		private static readonly Dictionary<string, int> Ranks = new Dictionary<string, int>
+		{
+			{ "Ace", 1 }, { "Two", 2 }, { "Three", 3 }, { "Four", 4 }, { "Five", 5 }, { "Six", 6 }, { "Seven", 7 },
+			{ "Eight", 8 }, { "Nine", 9 }, { "Ten", 10 }, { "Jack", 11 }, { "Queen", 12 }, { "King", 13 },
+		};
+
+		private static int Rank(string card) => Ranks.First(r => card.EndsWith(r.Key)).Value;
+
+		private static HostRun Dealt()
+		{
+			var run = new HostRun("pyramid");
+			run.Do("click Done", "click StandartMode", "wait 4");
+			return run;
+		}
+
+		/// <summary>The uncovered cards: the last of each pyramid column at the start.</summary>
+		private static string[] BottomRow(HostRun run)
+		{
+			return run.Board.Where(p => p.Key.StartsWith("Tableau")).Select(p => p.Value.Last()).ToArray();
+		}
+
+		[Fact]
+		public void FirstLaunchShowsTheTutorialThenDealsTheChosenMode()
+		{
+			using var run = new HostRun("pyramid");
+			Assert.Contains("[TutorialWindow]", run.Screen);
+
+			run.Do("click Done");
+			Assert.Contains("[PauseWindow]", run.Screen);
+			run.Do("click StandartMode", "wait 4");
+
+			Dictionary<string, string[]> board = run.Board;
+			Assert.Equal(28, board.Where(p => p.Key.StartsWith("Tableau")).Sum(p => p.Value.Length));
+			Assert.Equal(24, board["Stock"].Length);
+			Assert.DoesNotContain(board.Where(p => p.Key.StartsWith("Tableau")).SelectMany(p => p.Value), c => c.StartsWith("#"));
+		}
+	
+		/// <summary>Deals again until the free cards hold what the test needs.</summary>
+		private static T DealUntil<T>(HostRun run, System.Func<string[], T> find) where T : class
+		{
+			for (int i = 0; i < 40; i++)
+			{
+				T found = find(BottomRow(run));
+				if (found != null)
+				{
+					return found;
+				}
+
+				run.Do("click NewGame", "wait 4");
+			}
+
+			throw new Xunit.Sdk.XunitException("no such deal in 40 tries");
+		}
+
+		private static string Score(HostRun run) => run.Screen.Split('\n').First(l => l.Contains("score/value")).Split(':')[1].Trim();
+
+		[Fact]
+		public void TappingAFreeKingRemovesItAndScores()
+		{
+			using HostRun run = Dealt();
+			string king = DealUntil(run, row => row.FirstOrDefault(c => Rank(c) == 13));
+
+			run.Do("tap " + king, "wait 2");
+
+			Assert.DoesNotContain(king, run.Board.Where(p => p.Key.StartsWith("Tableau")).SelectMany(p => p.Value));
+			Assert.NotEqual("0", Score(run));
+		}
+
+		[Fact]
+		public void DraggingACardOntoItsPartnerRemovesBoth()
+		{
+			using HostRun run = Dealt();
+			string[] pair = DealUntil(run, row => row.SelectMany(a => row.Where(b => Rank(a) + Rank(b) == 13).Select(b => new[] { a, b })).FirstOrDefault());
+
+			run.Do($"drag {pair[0]} {pair[1]}", "wait 2");
+
+			string[] tableau = run.Board.Where(p => p.Key.StartsWith("Tableau")).SelectMany(p => p.Value).ToArray();
+			Assert.DoesNotContain(pair[0], tableau);
+			Assert.DoesNotContain(pair[1], tableau);
+		}
+	}
+}
