@@ -59,6 +59,22 @@ namespace Host
 			SceneKit.Set(settings, "_flagsPickerSettings", CommonScene.Picker(I2.Loc.LocalizationManager.GetAllLanguages(true).ToArray()));
 			CommonScene.PickerRows(ui.GetComponentInChildren<PickerWindow>(true), Enum.GetValues(typeof(CardFaceType)).Length);
 			CommonScene.PickerRows(ui.GetComponentInChildren<FlagsPickerWindow>(true), I2.Loc.LocalizationManager.GetAllLanguages(true).Count);
+			var tutorial = ui.GetComponentInChildren(Type.GetType("LanvaRa.Pyramid.TutorialWindow, Game"), true);
+			SceneKit.Set(tutorial, "_pageOne", SceneKit.Child(tutorial, "PageOne"));
+			SceneKit.Set(tutorial, "_pageTwo", SceneKit.Child(tutorial, "PageTwo"));
+			for (int i = 0; i < 7; i++)
+			{
+				SceneKit.Label(SceneKit.Get<GameObject>(tutorial, i < 4 ? "_pageOne" : "_pageTwo"), "Text" + i, "TUTORIAL_TEXT_" + i);
+			}
+
+			var hud = ui.GetComponentInChildren<HudWindow>(true);
+			foreach ((string field, string term) in new[] { ("_score", "SCORE_LABEL"), ("_timer", "TIME_LABEL"), ("_moves", "MOVES_LABEL") })
+			{
+				var label = SceneKit.Add<UILabel>(hud.gameObject, field.Substring(1));
+				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
+				SceneKit.Set(hud, field, label);
+			}
+
 			var pause = ui.GetComponentInChildren<PauseWindow>(true);
 			SceneKit.Many(pause, "_landscapeModeButtons", CommonScene.Names<PyramidMode>());
 			SceneKit.Many(pause, "_landscapeButtonModeImages", CommonScene.Names<PyramidMode>());

@@ -3,7 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using I2.Loc;
 using LanvaRa.Common;
+using TMPro;
 using LanvaRa.UI;
 using UnityEditor.Events;
 using UnityEngine;
@@ -82,6 +84,14 @@ namespace Host
 		public static T Get<T>(object target, string field)
 		{
 			return (T)Find(target.GetType(), field).GetValue(target);
+		}
+
+		/// <summary>A text that shows a term of the languages file.</summary>
+		public static TextMeshProUGUI Label(GameObject parent, string name, string term)
+		{
+			GameObject label = Child(parent, name, typeof(TextMeshProUGUI), typeof(Localize));
+			Set(label.GetComponent<Localize>(), "_term", term);
+			return label.GetComponent<TextMeshProUGUI>();
 		}
 
 		/// <summary>A list or array field of fresh children, one for each name.</summary>

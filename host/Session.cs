@@ -68,6 +68,9 @@ namespace Host
 				case "toggle":
 					SetToggle(argument, words.Length < 3 || words[2] == "on");
 					break;
+				case "pick":
+					OpenWindows().Last().GetComponentsInChildren<ExtensionsToggle>()[int.Parse(argument) - 1].isOn = true;
+					break;
 				case "back":
 					Input.PressKey(KeyCode.Escape);
 					break;

@@ -2,6 +2,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -37,14 +39,51 @@ namespace UnityEngine
 			Debug.Exceptions.Clear();
 		}
 
-		public static void Frame() => Player.Frame();
+		public static void Frame()
+		{
+			var frame = new Task(Player.Frame);
+			frame.RunSynchronously(FrameScheduler.Instance);
+			frame.GetAwaiter().GetResult();
+		}
+
+		/// A continuation that a frame's code schedules (Task.ContinueWith) runs at once on a worker
+		/// thread, off the main thread as on a device, and the frame waits for it, so every run is
+		/// the same.
+		private sealed class FrameScheduler : TaskScheduler
+		{
+			public static readonly FrameScheduler Instance = new FrameScheduler();
+
+			[ThreadStatic]
+			private static bool t_isWorker;
+
+			protected override void QueueTask(Task task)
+			{
+				if (t_isWorker)
+				{
+					TryExecuteTask(task);
+					return;
+				}
+
+				var worker = new Thread(() =>
+				{
+					t_isWorker = true;
+					TryExecuteTask(task);
+				});
+				worker.Start();
+				worker.Join();
+			}
+
+			protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => TryExecuteTask(task);
+
+			protected override IEnumerable<Task> GetScheduledTasks() => Array.Empty<Task>();
+		}
 
 		public static void Run(float seconds)
 		{
 			int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
 			for (int i = 0; i < frames; i++)
 			{
-				Player.Frame();
+				Frame();
 			}
 		}
 

@@ -48,12 +48,19 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Ends the run; an exception the game logged during it fails the test.</summary>
 		public void Dispose()
 		{
+			string exceptions = string.Join("\n", UnityEngine.Debug.Exceptions);
 			UnityEngine.Simulation.Reset(Path.GetTempPath());
 			if (Directory.Exists(Data))
 			{
 				Directory.Delete(Data, true);
+			}
+
+			if (exceptions.Length > 0)
+			{
+				throw new InvalidOperationException("the game logged exceptions:\n" + exceptions);
 			}
 		}
 	}

@@ -86,5 +86,58 @@ namespace Game.Tests
 			Assert.DoesNotContain(pair[0], tableau);
 			Assert.DoesNotContain(pair[1], tableau);
 		}
+	
+		private static string Label(HostRun run, string name) => run.Screen.Split('\n').First(l => l.Contains(name + "/value")).Split(": ")[1].Trim();
+
+		[Fact]
+		public void QuittingAndStartingAgainResumesTheGameInProgress()
+		{
+			using HostRun run = Dealt();
+			run.Do("tap DrawButton");
+			Dictionary<string, string[]> before = run.Board;
+
+			run.Do("quit");
+			run.Start("pyramid");
+
+			Assert.Equal(before.Where(p => p.Key.StartsWith("Tableau") || p.Key == "Waste").Select(p => string.Join(" ", p.Value)),
+				run.Board.Where(p => p.Key.StartsWith("Tableau") || p.Key == "Waste").Select(p => string.Join(" ", p.Value)));
+			Assert.DoesNotContain("[TutorialWindow]", run.Screen);
+		}
+
+		[Fact]
+		public void ClockRunsWhilePlayingAndStopsOnPause()
+		{
+			using HostRun run = Dealt();
+			run.Do("tap DrawButton", "wait 5");
+			string running = Label(run, "timer");
+			Assert.NotEqual("00:00", running);
+
+			run.Do("click Play", "wait 5");
+			Assert.Contains("[PauseWindow]", run.Screen);
+			Assert.Equal(running, Label(run, "timer"));
+		}
+
+		[Fact]
+		public void RotatingTheScreenLaysTheBoardOutAgain()
+		{
+			using HostRun run = Dealt();
+			string portrait = run.Screen.Split('\n').First(l => l.Contains("Stock ("));
+
+			run.Do("rotate");
+
+			Assert.Contains("screen 1920x1080", run.Screen);
+			Assert.NotEqual(portrait.Split(':')[0], run.Screen.Split('\n').First(l => l.Contains("Stock (")).Split(':')[0]);
+		}
+
+		[Fact]
+		public void TapOnTheEmptyBoardHidesAndShowsTheHudButtons()
+		{
+			using HostRun run = Dealt();
+			run.Do("tap");
+			Assert.DoesNotContain("NewGame", run.Screen);
+
+			run.Do("tap");
+			Assert.Contains("NewGame", run.Screen);
+		}
 	}
 }
