@@ -33,17 +33,21 @@ namespace Host
 			return SceneKit.Child(_prefabs, name, components);
 		}
 
-		/// <summary>The service manager and the other objects that live for the whole run.</summary>
-		public static GameObject[] Services(StatisticsManager statisticsPrefab, string game)
+		/// <summary>
+		/// The service manager and the other objects that live for the whole run. The profile's
+		/// game values (achievements, leaderboards) come as inspector JSON.
+		/// </summary>
+		public static GameObject[] Services(StatisticsManager statisticsPrefab, string game, string profile = "{}")
 		{
 			GameObject services = SceneKit.Root("ServiceManager", typeof(ServiceManager));
 			var manager = services.GetComponent<ServiceManager>();
 			SceneKit.Set(manager, "_statisticsManager", statisticsPrefab);
 			SceneKit.Set(manager, "_promoController", Prefab("PromoController", typeof(PromoController)).GetComponent<PromoController>());
-			var profile = ScriptableObject.CreateInstance<ProjectProfile>();
-			SceneKit.Values(profile, Profile(game));
-			SceneKit.Fill(profile);
-			SceneKit.Set(manager, "_profile", profile);
+			var projectProfile = ScriptableObject.CreateInstance<ProjectProfile>();
+			SceneKit.Values(projectProfile, Profile(game));
+			SceneKit.Values(projectProfile, profile);
+			SceneKit.Fill(projectProfile);
+			SceneKit.Set(manager, "_profile", projectProfile);
 			SceneKit.Fill(services);
 			SceneKit.Fill(_prefabs);
 			PaperPlaneTools.RateBox.Instance.Init("https://example.com/store/" + game);
