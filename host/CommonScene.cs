@@ -112,6 +112,12 @@ namespace Host
 		{
 			SceneKit.WireButtons(manager.gameObject);
 			SceneKit.Fill(manager.gameObject);
+			foreach (AlertWindow alert in manager.GetComponentsInChildren<AlertWindow>(true))
+			{
+				SceneKit.Press(SceneKit.Get<UIButton>(alert, "_okButton"), alert.HandleOkButtonClicked);
+				SceneKit.Press(SceneKit.Get<UIButton>(alert, "_cancelButton"), alert.HandleCancelButtonClicked);
+			}
+
 			foreach (Graphic graphic in manager.GetComponentsInChildren<Graphic>(true))
 			{
 				// Filled-in graphics are decoration: only buttons take the pointer.

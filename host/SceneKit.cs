@@ -298,12 +298,16 @@ namespace Host
 
 		private static void AddButton(MonoBehaviour owner, string name, UnityEngine.Events.UnityAction call)
 		{
-			if (owner.transform.Find(name) != null)
+			if (owner.transform.Find(name) == null)
 			{
-				return;
+				Press(Add<Button>(owner.gameObject, name), call);
 			}
+		}
 
-			var button = Add<Button>(owner.gameObject, name);
+		/// <summary>The object becomes a button that calls the handler, as the inspector wired it.</summary>
+		public static void Press(Component target, UnityEngine.Events.UnityAction call)
+		{
+			Button button = target.GetComponent<Button>() ?? target.gameObject.AddComponent<Button>();
 			UnityEventTools.AddPersistentListener(button.onClick, call);
 		}
 

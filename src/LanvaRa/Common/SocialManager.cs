@@ -215,7 +215,7 @@ namespace LanvaRa.Common
                 {
                     if (achievements[j].id == achievement.GsId)
                     {
-                        achievement.CurrentCount = (int)(achievements[j].percentCompleted * achievement.RequiredCount);
+                        achievement.CurrentCount = (int)(achievements[j].percentCompleted / 100 * achievement.RequiredCount);
                         break;
                     }
                 }

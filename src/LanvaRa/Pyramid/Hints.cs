@@ -300,6 +300,14 @@ namespace LanvaRa.Pyramid
                     }
                     else
                     {
+                        foreach (Deck deck2 in new Deck[] { _engine.ExtraDealDeck, _engine.WasteDeck })
+                        {
+                            if (deck2.HasCards && _engine.IsPair(deck1.TopCard, deck2.TopCard))
+                            {
+                                cardsPairs.Add(new CardsPair(deck1.TopCard, deck2.TopCard));
+                            }
+                        }
+
                         // Each mode deck is compared only with the decks after it, so every pair
                         // appears once.
                         if (i != decksCount - 1)

@@ -206,9 +206,7 @@ namespace LanvaRa.Pyramid
         {
             get
             {
-                // This divides by _totalWins while testing _totalMoves. Both only grow together
-                // inside UpdateWin.
-                if (_totalMoves > 0)
+                if (_totalWins > 0)
                 {
                     return _totalMoves / _totalWins;
                 }

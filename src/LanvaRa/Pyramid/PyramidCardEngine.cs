@@ -945,7 +945,18 @@ namespace LanvaRa.Pyramid
 
         protected override void DoRedo(Move move)
         {
+            if (move != null && move.Type == MoveType.Match)
+            {
+                _scoreSystem.AddScore(GetRowScore(move) + (move.Cards.Count > 1 ? 100 : 200));
+            }
+
+            if (move != null && move.Type == MoveType.Recycle)
+            {
+                _extraDealerDeck.CurrStockRuns -= 1;
+            }
+
             CalculateDragableCards();
+            SaveGameCardState();
         }
 
         public void HandleDraw()
@@ -1498,6 +1509,7 @@ namespace LanvaRa.Pyramid
                 _pyramidStockRuns = gameCardsState.StockRuns;
                 _extraDealerDeck.CurrStockRuns = gameCardsState.CurrStockRuns;
                 _clearAllMode = gameCardsState.ClearAllMode;
+                _previousDealCardsOrder = PyramidGameSettings.PreviousCardsOrder;
                 ((PyramidStatisticsManager)ServiceManager.StatisticsManager).PyramidMode = _pyramidMode;
                 ((PyramidStatisticsManager)ServiceManager.StatisticsManager).ClearAllMode = _clearAllMode;
                 ((PyramidDeckPositionManager)_deckPositionManager).SetPyramidMode(_pyramidMode);

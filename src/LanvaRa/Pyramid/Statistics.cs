@@ -140,29 +140,28 @@ namespace LanvaRa.Pyramid
         public float CalcBestTime()
         {
             var time = -1f;
-            // The "time <= 0f" test lets the first record replace the -1 start value, and it also
-            // lets a later record replace a 0 taken from an unplayed earlier record.
-            if (Standard.BestTime < time || time <= 0f)
+            // The "time <= 0f" test lets the first record replace the -1 start value.
+            if (Standard.BestTime > 0f && (Standard.BestTime < time || time <= 0f))
             {
                 time = Standard.BestTime;
             }
-            if (ClearAllStandart.BestTime < time || time <= 0f)
+            if (ClearAllStandart.BestTime > 0f && (ClearAllStandart.BestTime < time || time <= 0f))
             {
                 time = ClearAllStandart.BestTime;
             }
-            if (Giza.BestTime < time || time <= 0f)
+            if (Giza.BestTime > 0f && (Giza.BestTime < time || time <= 0f))
             {
                 time = Giza.BestTime;
             }
-            if (ClearAllGiza.BestTime < time || time <= 0f)
+            if (ClearAllGiza.BestTime > 0f && (ClearAllGiza.BestTime < time || time <= 0f))
             {
                 time = ClearAllGiza.BestTime;
             }
-            if (Seven.BestTime < time || time <= 0f)
+            if (Seven.BestTime > 0f && (Seven.BestTime < time || time <= 0f))
             {
                 time = Seven.BestTime;
             }
-            if (ClearAllSeven.BestTime < time || time <= 0f)
+            if (ClearAllSeven.BestTime > 0f && (ClearAllSeven.BestTime < time || time <= 0f))
             {
                 time = ClearAllSeven.BestTime;
             }
@@ -211,32 +210,32 @@ namespace LanvaRa.Pyramid
         public int CalcLeastMoves()
         {
             var leastMoves = -1;
-            if (Standard.LeastMoves < leastMoves || leastMoves <= 0)
+            if (Standard.LeastMoves > 0 && (Standard.LeastMoves < leastMoves || leastMoves <= 0))
             {
                 leastMoves = Standard.LeastMoves;
             }
 
-            if (ClearAllStandart.LeastMoves < leastMoves || leastMoves <= 0)
+            if (ClearAllStandart.LeastMoves > 0 && (ClearAllStandart.LeastMoves < leastMoves || leastMoves <= 0))
             {
                 leastMoves = ClearAllStandart.LeastMoves;
             }
 
-            if (Giza.LeastMoves < leastMoves || leastMoves <= 0)
+            if (Giza.LeastMoves > 0 && (Giza.LeastMoves < leastMoves || leastMoves <= 0))
             {
                 leastMoves = Giza.LeastMoves;
             }
 
-            if (ClearAllGiza.LeastMoves < leastMoves || leastMoves <= 0)
+            if (ClearAllGiza.LeastMoves > 0 && (ClearAllGiza.LeastMoves < leastMoves || leastMoves <= 0))
             {
                 leastMoves = ClearAllGiza.LeastMoves;
             }
 
-            if (Seven.LeastMoves < leastMoves || leastMoves <= 0)
+            if (Seven.LeastMoves > 0 && (Seven.LeastMoves < leastMoves || leastMoves <= 0))
             {
                 leastMoves = Seven.LeastMoves;
             }
 
-            if (ClearAllSeven.LeastMoves < leastMoves || leastMoves <= 0)
+            if (ClearAllSeven.LeastMoves > 0 && (ClearAllSeven.LeastMoves < leastMoves || leastMoves <= 0))
             {
                 leastMoves = ClearAllSeven.LeastMoves;
             }

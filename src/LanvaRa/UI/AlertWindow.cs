@@ -48,6 +48,7 @@ namespace LanvaRa.UI
             // The game is paused only on a real open; the guard above keeps a repeat Open from
             // pausing again.
             ServiceManager.Communicator.Pause(true);
+            _buttonClicked = false;
 
             base.Open(done);
 

@@ -53,7 +53,6 @@ namespace LanvaRa.Pyramid.UI
 		{
 			base.Start();
 			_settingsToggles.Init();
-			_settingsToggles.Init();
 			// Card face icons are looked up by picker position, not by enum value, since picker
 			// items can carry their own Index.
 			_cardFaceIcon.sprite = _cardFacePickerSettings.PickerItems[GetCardFaceIndex()].SettingsIcon;
