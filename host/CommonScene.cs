@@ -212,6 +212,18 @@ namespace Host
 			SceneKit.Set(creator, "_overlayPrefab", Prefab("Overlay", typeof(SpriteRenderer)));
 		}
 
+		/// <summary>The win animations: cards fly along a figure's path.</summary>
+		public static WinAnimationsManager WinAnimations(GameObject parent)
+		{
+			var manager = SceneKit.Add<WinAnimationsManager>(parent, "WinAnimationsManager");
+			var figures = SceneKit.Add<WinAnimationFigures>(manager.gameObject, "Figures");
+			var figure = ScriptableObject.CreateInstance<LanvaRa.Klondike.WinAnimation>();
+			SceneKit.Values(figure, "{\"_duration\":3,\"_cardScale\":{\"x\":0.6,\"y\":0.6,\"z\":1}}");
+			SceneKit.Set(figures, "_winAnimations", new List<LanvaRa.Klondike.WinAnimation> { figure });
+			SceneKit.Set(manager, "_winAnimation", figures);
+			return manager;
+		}
+
 		/// <summary>A pile: its collider, its highlight and its suit effect.</summary>
 		public static T Deck<T>(string name, Transform parent = null) where T : Deck
 		{
@@ -223,6 +235,17 @@ namespace Host
 			var effect = SceneKit.Add<SuitEffect>(deck, "SuitEffect");
 			SceneKit.Set(effect, "_suitObjects", Enumerable.Range(0, 4).Select(i => SceneKit.Child(effect, "Suit" + i)).ToArray());
 			return deck.GetComponent<T>();
+		}
+
+		/// <summary>
+		/// The profile's achievements (id, required count, condition, incremental) and leaderboards,
+		/// each signed in under its own id.
+		/// </summary>
+		public static string Goals((string id, int count, ConditionType condition, bool incremental)[] achievements, params string[] leaderboards)
+		{
+			string gsId(string id) => "{\"PlatformData\":[{\"Platform\":1,\"Data\":\"" + id + "\"}]}";
+			return "{\"_achievements\":[" + string.Join(",", achievements.Select(a => $"{{\"_id\":\"{a.id}\",\"_requiredCount\":{a.count},\"_gsId\":{gsId(a.id)},\"_condition\":{(int)a.condition},\"_incremental\":{(a.incremental ? "true" : "false")}}}"))
+				+ "],\"_leaderboards\":[" + string.Join(",", leaderboards.Select(l => $"{{\"_id\":\"{l}\",\"_gsId\":{gsId(l)}}}")) + "]}";
 		}
 
 		private static List<AudioClip> Clips()

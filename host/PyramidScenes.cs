@@ -23,7 +23,15 @@ namespace Host
 		{
 			GameObject statistics = CommonScene.Prefab("PyramidStatistics", typeof(PyramidStatisticsManager));
 			SceneKit.Values(statistics.GetComponent<PyramidStatisticsManager>(), "{\"_fileName\":\"PyramidStatistics\",\"_projectName\":\"Pyramid\"}");
-			GameObject[] services = CommonScene.Services(statistics.GetComponent<PyramidStatisticsManager>(), "pyramid");
+			GameObject[] services = CommonScene.Services(statistics.GetComponent<PyramidStatisticsManager>(), "pyramid", CommonScene.Goals(new[]
+			{
+				(PyramidConstants.Achievements.FirstWin, 1, ConditionType.GreaterOrEqual, false), (PyramidConstants.Achievements.Beginner, 10, ConditionType.GreaterOrEqual, true),
+				(PyramidConstants.Achievements.Amateur, 50, ConditionType.GreaterOrEqual, true), (PyramidConstants.Achievements.Professional, 100, ConditionType.GreaterOrEqual, true),
+				(PyramidConstants.Achievements.Expert, 500, ConditionType.GreaterOrEqual, true), (PyramidConstants.Achievements.QuickThinker, 300, ConditionType.LessOrEqual, false),
+				(PyramidConstants.Achievements.FastAsLightning, 180, ConditionType.LessOrEqual, false), (PyramidConstants.Achievements.WarpSpeed, 90, ConditionType.LessOrEqual, false),
+				(PyramidConstants.Achievements.StepByStep, 60, ConditionType.LessOrEqual, false), (PyramidConstants.Achievements.Competent, 45, ConditionType.LessOrEqual, false),
+				(PyramidConstants.Achievements.MasterOfStrategy, 35, ConditionType.LessOrEqual, false), (PyramidConstants.Achievements.Share, 1, ConditionType.GreaterOrEqual, false),
+			}, PyramidConstants.Leaderboards.HighScore, PyramidConstants.Leaderboards.TotalWins, PyramidConstants.Leaderboards.BestTime, PyramidConstants.Leaderboards.LeastMoves));
 			GameObject camera = CommonScene.Camera<PyramidBackgroundBehaviour>(Enum.GetValues(typeof(BackgroundType)).Length);
 			GameObject events = CommonScene.EventSystem();
 			UIManagerNew ui = CommonScene.Ui(typeof(SplashScreenWindow));
@@ -43,6 +51,9 @@ namespace Host
 				typeof(FlagsPickerWindow), typeof(PickerWindow), typeof(AlertWindow));
 			Windows(ui);
 			CommonScene.FinishUi(ui);
+			var toggles = ui.GetComponentInChildren<SettingsToggles>(true);
+			SceneKit.Group(toggles, "_orientationAutoToggle", "_orientationPortraitToggle", "_orientationLandscapeToggle");
+			SceneKit.Group(toggles, "_stockRunsOneToggle", "_stockRunsThreeToggle", "_stockRunsFiveToggle");
 			var hud = ui.GetComponentInChildren<HudWindow>(true);
 			SceneKit.Panels(hud, SceneKit.Get<UIElement>(hud, "_bottomPanel"), SceneKit.Get<UIElement>(hud, "_rightPanel"));
 			GameObject engine = Engine(camera.GetComponent<CameraFit>());
@@ -74,6 +85,12 @@ namespace Host
 				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
 				SceneKit.Set(hud, field, label);
 			}
+
+			var win = ui.GetComponentInChildren<WinWindow>(true);
+			SceneKit.Many(win, "_winWindowSkins", CommonScene.Names<PyramidMode>());
+			SceneKit.Many(win, "_scores", "Score", "Time", "Moves");
+			string white = "{\"r\":1,\"g\":1,\"b\":1,\"a\":1}";
+			SceneKit.Values(win, $"{{\"_labelColors\":[{white},{white},{white}],\"_scoreColors\":[{white},{white},{white},{white}]}}");
 
 			var pause = ui.GetComponentInChildren<PauseWindow>(true);
 			SceneKit.Many(pause, "_landscapeModeButtons", CommonScene.Names<PyramidMode>());
@@ -111,9 +128,7 @@ namespace Host
 			var creator = SceneKit.Add<CardCreator>(root, "CardCreator");
 			CommonScene.Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
 			SceneKit.Set(engine, "_cardCreator", creator);
-			var winAnimation = SceneKit.Add<WinAnimationsManager>(root, "WinAnimationsManager");
-			SceneKit.Set(winAnimation, "_winAnimation", SceneKit.Add<WinAnimationFigures>(winAnimation.gameObject, "Figures"));
-			SceneKit.Set(engine, "_winAnimationManager", winAnimation);
+			SceneKit.Set(engine, "_winAnimationManager", CommonScene.WinAnimations(root));
 			SceneKit.Values(root.GetComponent<PyramidDeckPositionManager>(), Layout);
 			SceneKit.Fill(root);
 			return root;

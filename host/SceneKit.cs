@@ -94,6 +94,16 @@ namespace Host
 			return label.GetComponent<TextMeshProUGUI>();
 		}
 
+		/// <summary>Toggles of one choice: turning one on turns the others off.</summary>
+		public static void Group(Component owner, params string[] fields)
+		{
+			var group = Get<Toggle>(owner, fields[0]).gameObject.AddComponent<ToggleGroup>();
+			foreach (string field in fields)
+			{
+				Get<Toggle>(owner, field).group = group;
+			}
+		}
+
 		/// <summary>A list or array field of fresh children, one for each name.</summary>
 		public static void Many(Component owner, string field, params string[] names)
 		{

@@ -71,6 +71,9 @@ namespace Host
 				case "pick":
 					OpenWindows().Last().GetComponentsInChildren<ExtensionsToggle>()[int.Parse(argument) - 1].isOn = true;
 					break;
+				case "answer":
+					PaperPlaneTools.Alert.Press(argument);
+					break;
 				case "back":
 					Input.PressKey(KeyCode.Escape);
 					break;
@@ -229,7 +232,33 @@ namespace Host
 				}
 			}
 
+			Outside(text);
 			return text.ToString();
+		}
+
+		/// <summary>What the app asked of the device and the services: links, intents, sign-in, push tags, dialogs.</summary>
+		private static void Outside(StringBuilder text)
+		{
+			foreach (PaperPlaneTools.Alert alert in PaperPlaneTools.Alert.Shown)
+			{
+				text.AppendLine($"[Dialog] {alert.Title}: {alert.Message}");
+			}
+
+			var lines = new List<string>();
+			lines.AddRange(Application.OpenedUrls.Concat(InAppBrowser.Opened).Select(u => "opened " + u));
+			lines.AddRange(AndroidJavaObject.Calls.Where(c => c.Contains("putExtra") || c.Contains("startActivity")).Select(c => "intent " + c));
+			if (Social.Active is UnityEngine.SocialPlatforms.Local local)
+			{
+				lines.AddRange(local.Achievements.Select(a => FormattableString.Invariant($"achievement {a.Key} {a.Value:0}%")));
+				lines.AddRange(local.Scores.Select(a => $"score {a.Key} {a.Value}"));
+			}
+
+			lines.AddRange(OneSignal.Tags.Select(t => $"push tag {t.Key}={t.Value}"));
+			if (lines.Count > 0)
+			{
+				text.AppendLine("[Outside]");
+				lines.ForEach(l => text.AppendLine("  " + l));
+			}
 		}
 
 		/// <summary>Not faded out: every canvas group above it shows.</summary>

@@ -139,5 +139,54 @@ namespace Game.Tests
 			run.Do("tap");
 			Assert.Contains("NewGame", run.Screen);
 		}
+	
+		/// <summary>
+		/// A saved game one move from the win: a lone King on the pyramid, every other card in the
+		/// waste; the program then resumes it.
+		/// </summary>
+		private static HostRun OneMoveFromWin()
+		{
+			HostRun run = Dealt();
+			run.Do("quit");
+			string file = System.IO.Path.Combine(run.Data, "SaveFile.es3");
+			var save = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(file));
+			var state = Newtonsoft.Json.Linq.JObject.Parse((string)save["GameCardsState"]["value"]);
+			var cards = state.SelectTokens("$.._cardModelList[*]").Cast<Newtonsoft.Json.Linq.JObject>().ToList();
+			var king = cards.First(c => (int)c["_rank"] == 12);
+			foreach (var pile in state["_tableauModels"])
+			{
+				pile["_cardModelList"] = new Newtonsoft.Json.Linq.JArray();
+			}
+
+			state["_tableauModels"][0]["_cardModelList"] = new Newtonsoft.Json.Linq.JArray(king);
+			state["_extraDealerDeckModel"]["_cardModelList"] = new Newtonsoft.Json.Linq.JArray();
+			state["_wasteDeckModel"]["_cardModelList"] = new Newtonsoft.Json.Linq.JArray(cards.Where(c => c != king));
+			state["_undoHistory"] = new Newtonsoft.Json.Linq.JArray();
+			save["GameCardsState"]["value"] = state.ToString(Newtonsoft.Json.Formatting.None);
+			System.IO.File.WriteAllText(file, save.ToString());
+			run.Start("pyramid");
+			return run;
+		}
+
+		[Fact]
+		public void ClearingThePyramidWinsWithBonusAnimationWindowAndStatistics()
+		{
+			using HostRun run = OneMoveFromWin();
+			string king = run.Board["Tableau0"].Single();
+			run.Do("tap " + king, "wait 10");
+
+			string screen = run.Screen;
+			Assert.Contains("[WinWindow]", screen);
+			Assert.Contains("achievement First Win 100%", screen);
+			Assert.Contains("score High Score", screen);
+			Assert.True(int.Parse(Score(run)) > 200, "the time and moves bonus is added");
+
+			run.Do("click Share");
+			Assert.Contains("achievement Share The Fun 100%", run.Screen);
+			Assert.Contains("intent", run.Screen);
+
+			run.Do("click Done");
+			Assert.DoesNotContain("[WinWindow]", run.Screen);
+		}
 	}
 }

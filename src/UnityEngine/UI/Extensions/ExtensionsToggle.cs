@@ -48,8 +48,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private TextMeshProUGUI _titleLabel;
         [SerializeField]
-        private Localize _titleLocalize;
-        [SerializeField]
         private Image _icon;
         [SerializeField]
         private GameObject _separator;
@@ -253,13 +251,10 @@ namespace UnityEngine.UI
                 return;
             }
 
-            if (_titleLocalize != null)
+            if (_titleLabel != null)
             {
-                _titleLocalize.SetTerm(_title);
-            }
-            else if (_titleLabel != null)
-            {
-                _titleLabel.text = LocalizationManager.GetTranslation(_title) ?? _title;
+                string text = LocalizationManager.GetTranslation(_title);
+                _titleLabel.text = string.IsNullOrEmpty(text) ? _title : text;
             }
         }
 
