@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using LanvaRa.Common;
 using LanvaRa.CrossPromo;
 using LanvaRa.UI;
@@ -112,6 +113,17 @@ namespace Host
 		{
 			SceneKit.WireButtons(manager.gameObject);
 			SceneKit.Fill(manager.gameObject);
+			// The default window stays; the back key on it runs its exit handler.
+			var hud = SceneKit.Get<UIWindow>(manager, "_defaultwindow");
+			SceneKit.Set(hud, "_isEscapable", false);
+			MethodInfo exit = hud.GetType().GetMethod("HandleExitClicked");
+			if (exit != null)
+			{
+				var onEscape = new UnityEngine.Events.UnityEvent();
+				UnityEditor.Events.UnityEventTools.AddPersistentListener(onEscape, () => exit.Invoke(hud, null));
+				SceneKit.Set(manager, "_onEscape", onEscape);
+			}
+
 			foreach (AlertWindow alert in manager.GetComponentsInChildren<AlertWindow>(true))
 			{
 				SceneKit.Press(SceneKit.Get<UIButton>(alert, "_okButton"), alert.HandleOkButtonClicked);
@@ -210,6 +222,17 @@ namespace Host
 			SceneKit.Set(creator, "_cardBackPrefab", Prefab("Back", typeof(BackView)).GetComponent<BackView>());
 			SceneKit.Set(creator, "_cardBackSprites", SceneKit.Art("CardBack", backs));
 			SceneKit.Set(creator, "_overlayPrefab", Prefab("Overlay", typeof(SpriteRenderer)));
+		}
+
+		/// <summary>Statistics rows of a list field, each showing the statistics property it names.</summary>
+		public static void Rows(Component owner, string field, string prefix, params string[] properties)
+		{
+			SceneKit.Many(owner, field, properties.Select(p => prefix + p).ToArray());
+			foreach (UIRow row in SceneKit.Get<IEnumerable<UIRow>>(owner, field))
+			{
+				SceneKit.Set(row, "_propertyName", row.name.Substring(prefix.Length));
+				SceneKit.Set(row, "_valueLabel", SceneKit.Add<TMPro.TextMeshProUGUI>(row.gameObject, "value"));
+			}
 		}
 
 		/// <summary>The win animations: cards fly along a figure's path.</summary>

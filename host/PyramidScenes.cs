@@ -32,6 +32,9 @@ namespace Host
 				(PyramidConstants.Achievements.StepByStep, 60, ConditionType.LessOrEqual, false), (PyramidConstants.Achievements.Competent, 45, ConditionType.LessOrEqual, false),
 				(PyramidConstants.Achievements.MasterOfStrategy, 35, ConditionType.LessOrEqual, false), (PyramidConstants.Achievements.Share, 1, ConditionType.GreaterOrEqual, false),
 			}, PyramidConstants.Leaderboards.HighScore, PyramidConstants.Leaderboards.TotalWins, PyramidConstants.Leaderboards.BestTime, PyramidConstants.Leaderboards.LeastMoves));
+			GameObject dailyDeals = SceneKit.Root("DailyDealManager", typeof(LanvaRa.Klondike.DailyDealManager));
+			SceneKit.Values(dailyDeals.GetComponent<LanvaRa.Klondike.DailyDealManager>(), "{\"_startYear\":2026,\"_startMonth\":11}");
+			services = services.Append(dailyDeals).ToArray();
 			GameObject camera = CommonScene.Camera<PyramidBackgroundBehaviour>(Enum.GetValues(typeof(BackgroundType)).Length);
 			GameObject events = CommonScene.EventSystem();
 			UIManagerNew ui = CommonScene.Ui(typeof(SplashScreenWindow));
@@ -91,6 +94,43 @@ namespace Host
 			SceneKit.Many(win, "_scores", "Score", "Time", "Moves");
 			string white = "{\"r\":1,\"g\":1,\"b\":1,\"a\":1}";
 			SceneKit.Values(win, $"{{\"_labelColors\":[{white},{white},{white}],\"_scoreColors\":[{white},{white},{white},{white}]}}");
+
+			var statistics = ui.GetComponentInChildren<StatisticsWindow>(true);
+			foreach ((string field, PyramidMode mode) in new[] { ("_standartStatistics", PyramidMode.Standart), ("_gizaStatistics", PyramidMode.Giza), ("_sevenStatistics", PyramidMode.Seven) })
+			{
+				var rows = SceneKit.Add<StatisticsRows>(statistics.gameObject, mode.ToString());
+				SceneKit.Set(rows, "_pyramidMode", mode);
+				CommonScene.Rows(rows, "_rows", string.Empty, "TotalWins", "TotalLosses", "FormattedRate", "HighScore", "AverageScore", "FormattedBestTime", "FormattedAverageTime", "LeastMoves", "AverageMoves", "StreakCurrent", "StreakBest");
+				CommonScene.Rows(rows, "_clearAllModeRows", "ClearAll", "TotalWins", "HighScore", "FormattedBestTime", "LeastMoves");
+				SceneKit.Set(statistics, field, rows);
+			}
+
+			var scoring = ui.GetComponentInChildren<ScoringWindow>(true);
+			SceneKit.Label(scoring.gameObject, "Title", "SCORING_TITLE");
+			SceneKit.Label(scoring.gameObject, "Body", "SCORING_BODY_PYRAMID");
+
+			var hint = SceneKit.Add<LanvaRa.Pyramid.UI.UIHintLabel>(hud.gameObject, "hintLabel");
+			SceneKit.Set(hud, "_hintLabel", hint);
+			SceneKit.Set(hint, "_hintText", SceneKit.Label(hint.gameObject, "hintText", null));
+			SceneKit.Set(hint, "_localize", SceneKit.Get<TextMeshProUGUI>(hint, "_hintText").GetComponent<I2.Loc.Localize>());
+			var dailyDealHint = SceneKit.Add<UIDailyDealHint>(hud.gameObject, "dailyDealHint");
+			SceneKit.Set(hud, "_dailyDealHint", dailyDealHint);
+			foreach (Component label in new Component[] { hint, dailyDealHint })
+			{
+				SceneKit.Set(label, "_canvasGroup", label.gameObject.AddComponent<CanvasGroup>());
+				SceneKit.Get<CanvasGroup>(label, "_canvasGroup").alpha = 0;
+			}
+
+			var daily = ui.GetComponentInChildren<DailyDealWindow>(true);
+			var calendar = SceneKit.Add<Calendar>(daily.gameObject, "calendar");
+			SceneKit.Set(daily, "_calendar", calendar);
+			SceneKit.Set(calendar, "_daysOfWeek", Enumerable.Range(0, 7).Select(i => SceneKit.Label(calendar.gameObject, "Weekday" + i, null).GetComponent<I2.Loc.Localize>()).ToList());
+			GameObject item = CommonScene.Prefab("Day", typeof(RectTransform), typeof(CalendarItem));
+			SceneKit.Set(item.GetComponent<CalendarItem>(), "_dateText", SceneKit.Add<TextMeshProUGUI>(item, "date"));
+			SceneKit.Set(item.GetComponent<CalendarItem>(), "_button", item.AddComponent<UnityEngine.UI.Button>());
+			SceneKit.Press(item.GetComponent<CalendarItem>(), item.GetComponent<CalendarItem>().OnClick);
+			SceneKit.Fill(item);
+			SceneKit.Set(calendar, "_calendarItemPrefab", item.GetComponent<CalendarItem>());
 
 			var pause = ui.GetComponentInChildren<PauseWindow>(true);
 			SceneKit.Many(pause, "_landscapeModeButtons", CommonScene.Names<PyramidMode>());

@@ -236,7 +236,8 @@ namespace Host
 					}
 				}
 
-				Component made = Child(owner, name, type).GetComponent(type);
+				// A localized text sits on the text it fills.
+				Component made = (type == typeof(Localize) ? Child(owner, name, typeof(TextMeshProUGUI), type) : Child(owner, name, type)).GetComponent(type);
 				scene.Add(made);
 				return made;
 			}

@@ -19,11 +19,12 @@ namespace Host
 	public class Session
 	{
 		/// <summary>Game time that passes after each input, so its animations play out.</summary>
-		public const float Settle = 1.5f;
+		public const float Settle = 0.75f;
 
 		public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
 		{
 			{ "pyramid", PyramidScenes.Register },
+			{ "spider", SpiderScenes.Register },
 		};
 
 		public bool IsQuit { get; private set; }
@@ -63,13 +64,15 @@ namespace Host
 					Drag(Position(argument), Position(words[2]));
 					break;
 				case "click":
-					Find<Button>(argument).onClick.Invoke();
+					Button button = Find<Button>(argument);
+					Handle(() => button.onClick.Invoke());
 					break;
 				case "toggle":
-					SetToggle(argument, words.Length < 3 || words[2] == "on");
+					Handle(() => SetToggle(argument, words.Length < 3 || words[2] == "on"));
 					break;
 				case "pick":
-					OpenWindows().Last().GetComponentsInChildren<ExtensionsToggle>()[int.Parse(argument) - 1].isOn = true;
+					ExtensionsToggle row = OpenWindows().Last().GetComponentsInChildren<ExtensionsToggle>()[int.Parse(argument) - 1];
+					Handle(() => row.isOn = true);
 					break;
 				case "answer":
 					PaperPlaneTools.Alert.Press(argument);
@@ -99,6 +102,19 @@ namespace Host
 
 		#region Input
 
+		/// <summary>As the event system does, an exception of a handler is logged and play goes on.</summary>
+		private static void Handle(Action input)
+		{
+			try
+			{
+				input();
+			}
+			catch (Exception e) when (!(e is ArgumentException))
+			{
+				Debug.LogException(e is System.Reflection.TargetInvocationException ? e.InnerException : e);
+			}
+		}
+
 		private static void Press(Vector3 screenPosition, bool pressed)
 		{
 			Input.SetMouse(screenPosition, pressed);
@@ -116,9 +132,28 @@ namespace Host
 			Press(to, false);
 		}
 
-		/// <summary>The screen point of a named object on the board: a card, a pile or a button.</summary>
+		/// <summary>
+		/// The screen point of a named object on the board: a card, a pile or a button. A card is
+		/// also named by its pile and place, 0 the bottom and -1 the top (Tableau3:-1); the point is
+		/// then on its strip that shows.
+		/// </summary>
 		private static Vector3 Position(string name)
 		{
+			string[] place = name.Split(':');
+			if (place.Length == 2)
+			{
+				Deck deck = Object.FindObjectsOfType<Deck>().FirstOrDefault(d => string.Equals(d.name, place[0], StringComparison.OrdinalIgnoreCase));
+				int index = int.Parse(place[1]);
+				index = index < 0 && deck != null ? deck.CardsCount + index : index;
+				if (deck != null && deck.IsExistCardAtIndex(index))
+				{
+					Bounds bounds = deck.GetCardAtIndex(index).GetComponent<Collider2D>().bounds;
+					return Camera.main.WorldToScreenPoint(new Vector3(bounds.center.x, bounds.max.y - 0.05f));
+				}
+
+				name = place[0];
+			}
+
 			var target = Object.FindObjectsOfType<Collider2D>()
 				.Where(c => c.enabled && string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase))
 				.OrderBy(c => c.transform.position.z)
@@ -171,7 +206,7 @@ namespace Host
 		{
 			return OpenWindows().Reverse()
 				.SelectMany(w => w.GetComponentsInChildren<T>())
-				.FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase));
+				.FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Caption(c), name, StringComparison.OrdinalIgnoreCase));
 		}
 
 		private static IEnumerable<UIWindow> OpenWindows()
@@ -197,7 +232,7 @@ namespace Host
 			foreach (UIWindow window in OpenWindows())
 			{
 				text.AppendLine($"[{window.GetType().Name}]");
-				foreach (TMP_Text label in window.GetComponentsInChildren<TMP_Text>().Where(l => !string.IsNullOrWhiteSpace(l.text) && IsVisible(l)))
+				foreach (TMP_Text label in window.GetComponentsInChildren<TMP_Text>().Where(l => !string.IsNullOrWhiteSpace(l.text) && IsVisible(l) && l.GetComponentInParent<Selectable>() == null))
 				{
 					text.AppendLine($"  {label.transform.parent.name}/{label.name}: {label.text.Replace('\n', ' ')}");
 				}
@@ -276,8 +311,15 @@ namespace Host
 				case ExtensionsToggle toggle:
 					return $"{toggle.name}={(toggle.isOn ? "on" : "off")}";
 				default:
-					return control.name;
+					return Caption(control) == null ? control.name : $"{control.name}[{Caption(control)}]";
 			}
+		}
+
+		/// <summary>The text a button shows on itself, if any.</summary>
+		private static string Caption(Component control)
+		{
+			string caption = control.GetComponentsInChildren<TMP_Text>().Select(t => t.text).FirstOrDefault(t => !string.IsNullOrWhiteSpace(t));
+			return caption?.Replace(' ', '_');
 		}
 
 		private static string Nearest(Vector3 position)

@@ -54,16 +54,15 @@ namespace LanvaRa.Common
         }
 
 		/// <summary>
-		/// Get Card Back
+		/// Get Card Back: the one value the cards and the splash show, kept by the Pyramid settings.
 		/// </summary>
 		public static CardBackType CardBack
 		{
-			get { return (CardBackType)SettingsResolver.GetSetting<int>("CardBackType", (int)CardBackType.CardBack_1); }
+			get { return Pyramid.PyramidGameSettings.CardBack; }
 
 			set
 			{
-				SettingsResolver.SetSetting<int>("CardBackType", (int)value);
-				ServiceManager.Communicator.ChangeCardBack();
+				Pyramid.PyramidGameSettings.CardBack = value;
 			}
 		}
 

@@ -126,19 +126,25 @@ namespace LanvaRa.Common
 				}
 				case MoveType.DrawSpiderWinStack:
 				{
+					// Cleared by the animation when the King lands.
+					CardEngine.IsCardAnimated = true;
+					sourceDeck.DrawSpiderWinStackAnimate(targetDeck);
 					break;
 				}
 				case MoveType.DrawSpiderDealOne:
 				{
+					_cardEngine = cardEngine;
 					((LanvaRa.Spider.DealOneExtraDeck)sourceDeck).ExtraDealerDeal(OnExtraDealerDealFinished);
 					break;
 				}
 			}
 		}
 
+		private CardEngine _cardEngine;
+
 		private void OnExtraDealerDealFinished()
 		{
-
+			((LanvaRa.Spider.SpiderCardEngine)_cardEngine).HandleDealOneFinished();
 		}
 
 		public void Undo(CardEngine cardEngine)
@@ -161,7 +167,7 @@ namespace LanvaRa.Common
 
 					if (SourceDeck.Type == DeckType.Tableau)
 					{
-						targetDeck.TopCard.Rotate(true);
+						targetDeck.TopCard.Rotate(false);
 						targetDeck.TopCard.IsDragable = false;
 					}
 
@@ -296,6 +302,32 @@ namespace LanvaRa.Common
 						});
 					break;
 				}
+				case MoveType.DrawSpiderDealOne:
+				{
+					((LanvaRa.Spider.DealOneExtraDeck)sourceDeck).ExtraDealerUndo();
+					break;
+				}
+				case MoveType.DrawSpiderWinStack:
+				{
+					if (sourceDeck.CardsCount > 0 && IsOnFaceDownCard)
+					{
+						sourceDeck.TopCard.Rotate(true);
+						sourceDeck.TopCard.IsDragable = false;
+					}
+
+					// The foundation holds the run Ace first, so taking its top card each time puts
+					// the King back on the pile first.
+					for (int i = 0; targetDeck.HasCards; i++)
+					{
+						Card card = targetDeck.TopCard;
+						card.SortingOrder = 1000 + i * 20;
+						card.SetDeckWithoutUpdate(sourceDeck);
+					}
+
+					sourceDeck.UpdateCards(false);
+					targetDeck.UpdateCards(false);
+					break;
+				}
 				case MoveType.Recycle:
 				{
 					// Blocks input until the last card's animation callback clears the flag.
@@ -343,7 +375,7 @@ namespace LanvaRa.Common
 			}
 		}
 
-		private bool CheckHaveWinStack(Deck tableau)
+		public static bool CheckHaveWinStack(Deck tableau)
 		{
 			// Returns false unless there are at least 13 cards, the minimum for Ace to King. The
 			// >= 12 check below always holds once this passes.

@@ -47,9 +47,26 @@ namespace LanvaRa.Common
 			Score = 0;
 		}
 
+		/// <summary>
+		/// Standard starts at 0; Vegas starts at the stake below zero, and Vegas cumulative carries
+		/// the running total on with the new stake taken off.
+		/// </summary>
 		public void ResetKlondike(KlondikeScoreMode scoreMode, int cumulativeScore)
 		{
-			
+			_needReset = true;
+			_canBeLessZero = scoreMode != KlondikeScoreMode.Standart;
+			switch (scoreMode)
+			{
+				case KlondikeScoreMode.Standart:
+					Score = 0;
+					break;
+				case KlondikeScoreMode.Vegas:
+					Score = Klondike.KlondikeConstants.Solitaire.VegasStartScore;
+					break;
+				case KlondikeScoreMode.VegasCumulative:
+					Score = cumulativeScore + Klondike.KlondikeConstants.Solitaire.VegasStartScore;
+					break;
+			}
 		}
 
 		public void Penalty(int penalty)

@@ -121,8 +121,13 @@ namespace LanvaRa.Klondike
         [SerializeField] private TextAsset _dailyDealLevelsText;
         [SerializeField] private int _startYear;
         [SerializeField] private int _startMonth;
+        /// <summary>
+        /// The Klondike app serves its days as DailyData; the Pyramid app as PyramidDailyData.
+        /// </summary>
+        [SerializeField] private bool _isKlondike;
 
         private Dictionary<string, PyramidDailyData> _dailyDealLevels;
+        private Dictionary<string, DailyData> _dailyDatas;
         private Dictionary<string, WinLevelResults> _dailyDealPassedlevels;
 
         protected override void Awake()
@@ -228,10 +233,20 @@ namespace LanvaRa.Klondike
             return _dailyData;
         }
 
+        /// <summary>
+        /// A Klondike day, or null when no level exists for the date.
+        /// </summary>
+        public DailyData GetDailyData(DateTime date)
+        {
+            DailyData dailyData;
+            _dailyDatas.TryGetValue(ConvertDateToString(date), out dailyData);
+            return dailyData;
+        }
+
         public bool IsContainDailyDealPuzzle(DateTime date)
         {
             string _key = ConvertDateToString(date);
-            return _dailyDealLevels.ContainsKey(_key);
+            return _isKlondike ? _dailyDatas.ContainsKey(_key) : _dailyDealLevels.ContainsKey(_key);
         }
 
         public bool IsDailyDealPuzzlePassed(DateTime date)
@@ -328,7 +343,14 @@ namespace LanvaRa.Klondike
             _dailyDealLevels = null;
             // The level table is read from a Resources file, while passed results use the default
             // save location.
-            _dailyDealLevels = ES3.Load<Dictionary<string, PyramidDailyData>>("DailyDealsDatas", "PyramidDailyDeals.bytes", eS3Settings);
+            if (_isKlondike)
+            {
+                _dailyDatas = ES3.Load<Dictionary<string, DailyData>>("DailyDealsDatas", "KlondikeDailyDeals.bytes", eS3Settings);
+            }
+            else
+            {
+                _dailyDealLevels = ES3.Load<Dictionary<string, PyramidDailyData>>("DailyDealsDatas", "PyramidDailyDeals.bytes", eS3Settings);
+            }
 
             // The current save key wins; the legacy ES2 key is only read as a fallback and is
             // written back under the new key on the next save.

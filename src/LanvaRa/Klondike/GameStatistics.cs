@@ -235,8 +235,8 @@ namespace LanvaRa.Klondike
 		}
 
 		/// <summary>
-		/// Restores the constructor's sentinels for shortest time, least moves and high Vegas
-		/// score, but sets HighCumulativeVegasScore to 0, not int.MinValue. Name is kept.
+		/// Restores the constructor's sentinels for shortest time, least moves and the high Vegas
+		/// scores. Name is kept.
 		/// </summary>
 		public void Reset()
 		{
@@ -254,7 +254,7 @@ namespace LanvaRa.Klondike
 			HighStandardScore = 0;
 			HighVegasScore = int.MinValue;
 			CurrentCumulativeVegasScore = 0;
-			HighCumulativeVegasScore = 0;
+			HighCumulativeVegasScore = int.MinValue;
 			CurrentWinningStreak = 0;
 			LongestWinningStreak = 0;
 			CurrentLosingStreak = 0;

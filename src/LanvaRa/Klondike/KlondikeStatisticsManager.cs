@@ -143,13 +143,11 @@ namespace LanvaRa.Klondike
 					DrawCardMode == KlondikeDrawCardMode.DrawOne
 						? KlondikeConstants.Leaderboards.DrawOneHighStandard
 						: KlondikeConstants.Leaderboards.DrawThreeHighStandard, score);
-				// Passes the old high score, not the new one.
-				UpdateHighScoreAchievements(statistics.HighStandardScore);
+				UpdateHighScoreAchievements(score);
 			}
 
-			// With no win recorded, the shortest time reads 0, so this check fails on the first
-			// win.
-			if (elapsedTime < statistics.ShortestWinningTime)
+			// The first win is always the best time, whatever the empty record reads.
+			if (statistics.GamesWon == 0 || elapsedTime < statistics.ShortestWinningTime)
 			{
 				UpdateTimeAchievements((int) elapsedTime);
 			}
@@ -326,7 +324,11 @@ namespace LanvaRa.Klondike
 		public void CheckAchievements()
 		{
 			UpdateHighScoreAchievements(DrawOneStatistics.HighStandardScore);
-			UpdateTimeAchievements((int)DrawOneStatistics.ShortestWinningTime);
+			// With no win the best time is infinity, which has no whole-second value to report.
+			if (DrawOneStatistics.GamesWon > 0)
+			{
+				UpdateTimeAchievements((int)DrawOneStatistics.ShortestWinningTime);
+			}
 			UpdateCommonAchievements(DrawOneStatistics);
 			UpdateWinAchievements(DrawOneStatistics.GamesWon);
 			ServiceManager.AchievementsManager.UpdateAchievement(KlondikeConstants.Achievements.Streak, DrawOneStatistics.CurrentWinningStreak);

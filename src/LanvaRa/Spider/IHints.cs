@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using LanvaRa.Common;
+using UnityEngine;
+
 namespace LanvaRa.Spider
 {
     /// <summary>
@@ -5,5 +9,20 @@ namespace LanvaRa.Spider
     /// </summary>
     public interface IHints
     {
+        List<Deck> TableauCells { get; }
+
+        List<Deck> ExtraDealerDecks { get; }
+
+        SpriteRenderer HintHighlight { get; }
+
+        /// <summary>
+        /// Whether a row may be dealt while a tableau pile is empty.
+        /// </summary>
+        bool UnrestrictedDeal { get; }
+
+        /// <summary>
+        /// Whether the card, with the cards on it, may be put on the pile.
+        /// </summary>
+        bool CanPlace(Card card, Deck deck);
     }
 }

@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using I2.Loc;
+using LanvaRa.Common;
 
 namespace LanvaRa.FreeCell.UI
 {
@@ -29,8 +30,38 @@ namespace LanvaRa.FreeCell.UI
             _hintText.color = new Color(_hintText.color.r, _hintText.color.g, _hintText.color.b, 0);
         }
 
+        /// <summary>
+        /// parameters[0] is the HintType; a move hint takes its number and the count of hints, the
+        /// limit hint the longest run that can move, the empty free cells and the empty piles.
+        /// </summary>
         public void ShowHintText(params object[] parameters)
         {
+            _isFlashAnim = false;
+            StopAllCoroutines();
+            switch ((HintType)parameters[0])
+            {
+                case HintType.Move:
+                    SetText("HINT_MOVE_TEXT", parameters[1], parameters[2]);
+                    break;
+                case HintType.Limit:
+                    SetText("HINT_LIMIT_TEXT", parameters[1], parameters[2], parameters[3]);
+                    break;
+                case HintType.NoUsefulMoves:
+                    SetText("HINT_NO_MOVES_TEXT");
+                    break;
+                default:
+                    Clear();
+                    return;
+            }
+
+            FadeIn();
+        }
+
+        private void SetText(string term, params object[] values)
+        {
+            _localize.SetTerm(term);
+            _localize.OnLocalize(true);
+            _hintText.text = string.Format(_hintText.text.ToUpper(), values);
         }
 
         private void Clear()

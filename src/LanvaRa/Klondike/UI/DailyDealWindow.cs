@@ -139,7 +139,7 @@ namespace LanvaRa.Klondike.UI
                     _calendar.SelectedDate, 
                     _calendar.CupProgress + cupProgress, 
                     _calendar.MonthDaysCount,
-                    DailyDealManager.Instance.GetDailyDealPuzzle(_calendar.SelectedDate)
+                    DailyDealManager.Instance.GetDailyData(_calendar.SelectedDate)
                 )
             );
 

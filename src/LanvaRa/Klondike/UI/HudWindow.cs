@@ -159,6 +159,8 @@ namespace LanvaRa.Klondike.UI
             // The shared Alert window is reused for several prompts, so its callbacks are
             // reassigned each time it opens.
             AlertWindow alert = _uiManager.GetWindow<AlertWindow>();
+            alert.Prepare(I2.Loc.ScriptLocalization.TUTORIAL_TITLE, I2.Loc.LocalizationManager.GetTranslation("KLONDIKE_RULES_PROMPT"), string.Empty,
+                I2.Loc.ScriptLocalization.YES_BUTTON, I2.Loc.ScriptLocalization.NO_BUTTON);
             alert.IsHandleFadeClick = true;
             alert.OnOkButtonClicked = HandleAlertOkClicked;
             alert.OnCancelButtonClicked = HandleAlertCancelClicked;
@@ -365,6 +367,8 @@ namespace LanvaRa.Klondike.UI
             // forcing an explicit answer.
             _autocompletePromptDone = done;
             AlertWindow window = _uiManager.GetWindow<AlertWindow>();
+            window.Prepare(I2.Loc.ScriptLocalization.ALERT_TITLE, I2.Loc.LocalizationManager.GetTranslation("AUTOCOMPLETE_BODY"), string.Empty,
+                I2.Loc.ScriptLocalization.YES_BUTTON, I2.Loc.ScriptLocalization.NO_BUTTON);
             window.IsHandleFadeClick = false;
             window.OnOkButtonClicked = HandleAutocompletePromptOkClicked;
             window.OnCancelButtonClicked = HandleAutocompletePromptCancelClicked;

@@ -4,6 +4,8 @@ namespace LanvaRa.Klondike.UI
 
     using DG.Tweening;
 
+    using LanvaRa.Common;
+
     using I2.Loc;
 
     using TMPro;
@@ -39,6 +41,34 @@ namespace LanvaRa.Klondike.UI
 
         public void ShowHintText(params object[] parameters)
         {
+            // parameters[0] picks the hint; a move hint adds its number and the count.
+            HintType hintType = (HintType)parameters[0];
+            this._isFlashAnim = false;
+            this.StopAllCoroutines();
+            switch (hintType)
+            {
+                case HintType.Clear:
+                    this.Clear();
+                    return;
+                case HintType.Move:
+                    this._localize.SetTerm("HINT_MOVE_TEXT");
+                    this._localize.OnLocalize(true);
+                    this._hintText.text = string.Format(this._hintText.text.ToUpper(), parameters[1], parameters[2]);
+                    break;
+                case HintType.DrawDealer:
+                    this._localize.SetTerm("HINT_DRAW_A_CARD_TEXT");
+                    break;
+                case HintType.TapToContinue:
+                    this._localize.SetTerm("HINT_TAP_TO_CONTINUE_TEXT");
+                    this._isFlashAnim = true;
+                    this.StartCoroutine(this.FlashRoutine());
+                    break;
+                default:
+                    this._localize.SetTerm("HINT_NO_MOVES_TEXT");
+                    break;
+            }
+
+            this.FadeIn();
         }
 
         private void Clear()

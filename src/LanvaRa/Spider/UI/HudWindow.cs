@@ -105,6 +105,10 @@ namespace LanvaRa.Spider.UI
         {
             base.Start();
             StartCoroutine(SwitchOffLayoutGroupsRoutine());
+            if (SpiderGameSettings.IsLeftHanded)
+            {
+                HandleLeftHanded();
+            }
         }
 
         #endregion
@@ -228,14 +232,26 @@ namespace LanvaRa.Spider.UI
             _timer.Value = value.GetFormattedTime();
         }
 
+        /// <summary>
+        /// The bottom buttons run the other way round for the other hand, and are laid out again.
+        /// </summary>
         public void HandleLeftHanded()
         {
+            var buttons = _buttonsLayoutGroup.transform;
+            for (var i = buttons.childCount - 2; i >= 0; i--)
+            {
+                buttons.GetChild(i).SetAsLastSibling();
+            }
 
+            HandleOrientationChanged(CurrentOrientation, ScreenSize);
         }
         
+        /// <summary>
+        /// A resumed game shows its time and moves as the setting says.
+        /// </summary>
         public void HandleStartPreviousGame()
         {
-
+            HandleTimeMovesChanged();
         }
 
         private static double ConvertToTimestamp(DateTime value)
@@ -307,9 +323,18 @@ namespace LanvaRa.Spider.UI
             _uiManager.OpenWindow(window, false);
         }
         
+        /// <summary>
+        /// The answer comes from the alert's buttons; a tap beside the alert does not count.
+        /// </summary>
         public void HandleShowAutocompletePrompt(Action<bool> done)
         {
-
+            var alert = _uiManager.GetWindow<AlertWindow>();
+            alert.Prepare(I2.Loc.ScriptLocalization.ALERT_TITLE, I2.Loc.LocalizationManager.GetTranslation("AUTOCOMPLETE_BODY"), string.Empty,
+                I2.Loc.ScriptLocalization.YES_BUTTON, I2.Loc.ScriptLocalization.NO_BUTTON);
+            alert.IsHandleFadeClick = false;
+            alert.OnOkButtonClicked = () => done(true);
+            alert.OnCancelButtonClicked = () => done(false);
+            _uiManager.OpenWindow(alert, false);
         }
 
         private void TestShowWinWindow()

@@ -222,8 +222,7 @@ namespace LanvaRa.Spider.UI
                     Debug.LogWarning("Not supported cardFace " + cardFace);
                 }
             }
-            // Uses Icon here while Start and the other pickers use SettingsIcon.
-            _cardFaceIcon.sprite = _cardFacePickerSettings.PickerItems[cardFace].Icon;
+            _cardFaceIcon.sprite = _cardFacePickerSettings.PickerItems[cardFace].SettingsIcon;
             _cardFaceIcon.SetNativeSize();
         }
 

@@ -61,6 +61,7 @@ namespace LanvaRa.Spider.UI
 
         public override void Close(Action done)
         {
+            ServiceManager.Communicator.Pause(false);
             base.Close(done);
         }
 

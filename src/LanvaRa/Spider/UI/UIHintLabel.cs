@@ -33,9 +33,56 @@ namespace LanvaRa.Spider.UI
 			_hintText.color = new Color(_hintText.color.r, _hintText.color.g, _hintText.color.b, 0);
 		}
 
+		/// <summary>
+		/// parameters[0] is the HintType; a Move hint also takes its number and the count of hints.
+		/// Tap to continue flashes until cleared.
+		/// </summary>
 		public void ShowHintText(params object[] parameters)
 		{
-			
+			var hintType = (HintType)parameters[0];
+			switch (hintType)
+			{
+				case HintType.Clear:
+					Clear();
+					return;
+				case HintType.Move:
+					SetText("HINT_MOVE_TEXT");
+					_hintText.text = string.Format(_hintText.text, parameters[1], parameters[2]);
+					break;
+				case HintType.DealCard:
+					SetText("HINT_DEAL_TEXT");
+					break;
+				case HintType.UnrestrictedDeal:
+					SetText("HINT_FILL_PILES_TEXT");
+					break;
+				case HintType.TapToContinue:
+					SetText("HINT_TAP_TO_CONTINUE_TEXT");
+					break;
+				default:
+					SetText("HINT_NO_MOVES_TEXT");
+					break;
+			}
+
+			StopAllCoroutines();
+			_isFlashAnim = hintType == HintType.TapToContinue;
+			if (_isFlashAnim)
+			{
+				StartCoroutine(FlashRoutine());
+			}
+
+			FadeIn();
+		}
+
+		private void SetText(string term)
+		{
+			if (_localize != null)
+			{
+				_localize.SetTerm(term);
+			}
+			else
+			{
+				_hintText.text = LocalizationManager.GetTranslation(term);
+			}
 		}
 
 		private void Clear()

@@ -116,6 +116,8 @@ namespace LanvaRa.Spider.UI
 
         void LocalizeLabel()
         {
+            _suitsModeLabel.text = LocalizationManager.GetTranslation(_suitCountMode == SuitCountMode.OneSuit ? "ONE_SUIT_LABEL"
+                : _suitCountMode == SuitCountMode.TwoSuit ? "TWO_SUITS_LABEL" : "FOUR_SUITS_LABEL");
         }
 
         #endregion
