@@ -247,6 +247,26 @@ namespace Host
 			return manager;
 		}
 
+		/// <summary>
+		/// A daily deal window's calendar: weekday labels, a day prefab that is a button, and the
+		/// window's own raycaster that the calendar reads swipes with.
+		/// </summary>
+		public static Calendar Calendar(UIWindow window)
+		{
+			window.gameObject.AddComponent<Canvas>();
+			window.gameObject.AddComponent<GraphicRaycaster>();
+			var calendar = SceneKit.Add<Calendar>(window.gameObject, "calendar");
+			SceneKit.Set(window, "_calendar", calendar);
+			SceneKit.Set(calendar, "_daysOfWeek", Enumerable.Range(0, 7).Select(i => SceneKit.Label(calendar.gameObject, "Weekday" + i, null).GetComponent<I2.Loc.Localize>()).ToList());
+			var item = Prefab("Day", typeof(RectTransform), typeof(CalendarItem)).GetComponent<CalendarItem>();
+			SceneKit.Set(item, "_dateText", SceneKit.Add<TMPro.TextMeshProUGUI>(item.gameObject, "date"));
+			SceneKit.Set(item, "_button", item.gameObject.AddComponent<Button>());
+			SceneKit.Press(item, item.OnClick);
+			SceneKit.Fill(item.gameObject);
+			SceneKit.Set(calendar, "_calendarItemPrefab", item);
+			return calendar;
+		}
+
 		/// <summary>A pile: its collider, its highlight and its suit effect.</summary>
 		public static T Deck<T>(string name, Transform parent = null) where T : Deck
 		{

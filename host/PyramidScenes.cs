@@ -82,9 +82,10 @@ namespace Host
 			}
 
 			var hud = ui.GetComponentInChildren<HudWindow>(true);
+			SceneKit.Set(hud, "_labelsPanel", SceneKit.Add<UIElement>(hud.gameObject, "labelsPanel"));
 			foreach ((string field, string term) in new[] { ("_score", "SCORE_LABEL"), ("_timer", "TIME_LABEL"), ("_moves", "MOVES_LABEL") })
 			{
-				var label = SceneKit.Add<UILabel>(hud.gameObject, field.Substring(1));
+				var label = SceneKit.Add<UILabel>(SceneKit.Get<UIElement>(hud, "_labelsPanel").gameObject, field.Substring(1));
 				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
 				SceneKit.Set(hud, field, label);
 			}
@@ -150,6 +151,13 @@ namespace Host
 			SceneKit.Set(engine, "_modeDeckPrefab", CommonScene.Deck<Deck>("ModeDeck"));
 			SceneKit.Set(engine, "_dealer", CommonScene.Deck<DealerDeck>("Dealer", root.transform));
 			SceneKit.Set(engine, "_extraDealerDeck", CommonScene.Deck<ExtraDealDeck>("Stock", root.transform));
+			foreach ((string mark, string text) in new[] { ("_stockRunsArrows", "recycle"), ("_stockRunsDisabled", "no more runs") })
+			{
+				GameObject sign = SceneKit.Child(engine.ExtraDealDeck, mark.Substring(1));
+				SceneKit.Add<TextMeshPro>(sign, "mark").text = text;
+				SceneKit.Set(engine.ExtraDealDeck, mark, sign);
+			}
+
 			SceneKit.Set(engine, "_wasteDeck", CommonScene.Deck<WasteDeck>("Waste", root.transform));
 
 			GameObject drawButton = SceneKit.Child(root, "DrawButton", typeof(DrawButton));

@@ -24,7 +24,9 @@ namespace Host
 		public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
 		{
 			{ "pyramid", PyramidScenes.Register },
+			{ "klondike", KlondikeScenes.Register },
 			{ "spider", SpiderScenes.Register },
+			{ "freecell", FreeCellScenes.Register },
 		};
 
 		public bool IsQuit { get; private set; }

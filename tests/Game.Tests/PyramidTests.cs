@@ -153,6 +153,7 @@ namespace Game.Tests
 			var state = Newtonsoft.Json.Linq.JObject.Parse((string)save["GameCardsState"]["value"]);
 			var cards = state.SelectTokens("$.._cardModelList[*]").Cast<Newtonsoft.Json.Linq.JObject>().ToList();
 			var king = cards.First(c => (int)c["_rank"] == 12);
+			king["_isFaceDown"] = false;
 			foreach (var pile in state["_tableauModels"])
 			{
 				pile["_cardModelList"] = new Newtonsoft.Json.Linq.JArray();
@@ -179,7 +180,7 @@ namespace Game.Tests
 			Assert.Contains("[WinWindow]", screen);
 			Assert.Contains("achievement First Win 100%", screen);
 			Assert.Contains("score High Score", screen);
-			Assert.True(int.Parse(Score(run)) > 200, "the time and moves bonus is added");
+			Assert.True(int.Parse(Line(run, "WinWindow/currentScoreLabel").Split(": ")[1]) > 200, "the time and moves bonus is added");
 
 			run.Do("click Share");
 			Assert.Contains("achievement Share The Fun 100%", run.Screen);
@@ -187,6 +188,138 @@ namespace Game.Tests
 
 			run.Do("click Done");
 			Assert.DoesNotContain("[WinWindow]", run.Screen);
+		}
+	
+		private static string Line(HostRun run, string start) => run.Screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start));
+
+		[Fact]
+		public void EachModeDealsItsOwnLayout()
+		{
+			using var run = new HostRun("pyramid");
+			run.Do("click Done", "click GizaMode", "wait 4");
+			Dictionary<string, string[]> board = run.Board;
+			Assert.Equal(8, board.Count(p => p.Key.StartsWith("PyramidGizaMode") && p.Value.Length == 3));
+			Assert.False(board.ContainsKey("Stock"));
+
+			run.Do("click Play", "click SevenMode", "wait 4");
+			board = run.Board;
+			Assert.Equal(7, board.Count(p => p.Key.StartsWith("PyramidSevenMode") && p.Value.Length == 1));
+			Assert.Equal(17, board["Stock"].Length);
+		}
+
+		[Fact]
+		public void StockRunsAndClearAllFromSettingsChangeTheNextDeal()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle stockRunsOneToggle on", "toggle clearAllModesToggle on", "click Done", "click NewGame", "wait 4");
+
+			Assert.Contains("no more runs", run.Screen);
+			Assert.Contains("_clearAllMode\\\":true", System.IO.File.ReadAllText(System.IO.Path.Combine(run.Data, "SaveFile.es3")));
+		}
+
+		[Fact]
+		public void DrawButtonDrawsThenRecyclesWhileStockRunsRemain()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle stockRunsThreeToggle on", "click Done", "click NewGame", "wait 4");
+			Assert.Equal("2", Line(run, "Stock/stockRunsCounter").Split(": ")[1]);
+
+			for (int i = 0; i < 24; i++)
+			{
+				run.Do("tap DrawButton");
+			}
+
+			Assert.Equal(24, run.Board["Waste"].Length);
+			run.Do("tap DrawButton", "wait 2");
+			Assert.Equal(24, run.Board["Stock"].Length);
+			Assert.Equal("1", Line(run, "Stock/stockRunsCounter").Split(": ")[1]);
+		}
+	
+		[Fact]
+		public void UndoGivesBackAMatchAndRedoTakesItAgainWithItsScore()
+		{
+			using HostRun run = Dealt();
+			string king = DealUntil(run, row => row.FirstOrDefault(c => Rank(c) == 13));
+			run.Do("tap " + king, "wait 2");
+			string scored = Score(run);
+
+			run.Do("click Undo", "wait 2");
+			Assert.Contains(king, run.Board.Values.SelectMany(p => p));
+			Assert.Equal("0", Score(run));
+
+			run.Do("click Redo", "wait 2");
+			Assert.DoesNotContain(king, run.Board.Where(p => p.Key.StartsWith("Tableau")).SelectMany(p => p.Value));
+			Assert.Equal(scored, Score(run));
+		}
+
+		[Fact]
+		public void HintHighlightsAPairWithItsCountElsePointsAtTheDrawButton()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Hint");
+			string screen = run.Screen;
+			Assert.True(screen.Contains("hintHighlight at") && screen.Contains("HINT 1 OF") || screen.Contains("Highlight at DrawButton"), screen);
+		}
+
+		[Fact]
+		public void StatisticsCountTheWinPerModeAndResetClearsThem()
+		{
+			using HostRun run = OneMoveFromWin();
+			run.Do("tap " + run.Board["Tableau0"].Single(), "wait 10", "click Done", "click Settings", "click Statistics", "click PyramidMode.Standart");
+			Assert.Equal("1", Line(run, "TotalWins/value").Split(": ")[1]);
+
+			run.Do("click Reset", "click okButton");
+			Assert.Equal("0", Line(run, "TotalWins/value").Split(": ")[1]);
+		}
+
+		[Fact]
+		public void SettingsTakeEffectAndAreKeptAfterARestart()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle timeMovesToggle off", "toggle soundsToggle off", "click Done");
+			Assert.DoesNotContain("timer/value", run.Screen);
+
+			run.Do("quit");
+			run.Start("pyramid");
+			run.Do("click Settings");
+			Assert.Contains("timeMovesToggle=off", run.Screen);
+			Assert.Contains("soundsToggle=off", run.Screen);
+		}
+
+		[Fact]
+		public void LanguagePickerSwitchesTheOpenWindows()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "click Flag", "pick 2", "click Done");
+			Assert.Contains("score/title: Puntos", run.Screen);
+		}
+
+		[Fact]
+		public void SettingsLinksReachTheirServices()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "click Like", "click Follow", "click PrivacyPolicy", "click CustomerSupport", "click MoreGames", "click Invite", "click Rate");
+			string screen = run.Screen;
+			foreach (string expected in new[] { "/facebook", "/twitter", "/privacy", "mailto:support@example.com", "/publisher", "EXTRA_TEXT", "[Dialog] Rate" })
+			{
+				Assert.Contains(expected, screen);
+			}
+
+			run.Do("answer positive");
+			Assert.Contains("opened https://example.com/store/pyramid", run.Screen);
+		}
+
+		[Fact]
+		public void BackClosesTheTopWindowAndOnTheHudAsksToQuit()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "back");
+			Assert.DoesNotContain("[SettingsWindow]", run.Screen);
+
+			run.Do("back");
+			Assert.Contains("Do you want to quit the game?", run.Screen);
+			run.Do("click cancelButton");
+			Assert.DoesNotContain("[AlertWindow]", run.Screen);
 		}
 	}
 }

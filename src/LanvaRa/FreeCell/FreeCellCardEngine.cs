@@ -27,6 +27,7 @@ namespace LanvaRa.FreeCell
         {
             CreateCells(_freeCellsCount, _freeCellPrefab, 0f, 1, DeckType.Free, _freeCells);
             _hintHighlight.gameObject.SetActive(false);
+            _scoreSystem.Reset();
         }
 
         protected override void DoChangeOrientation(bool isLandscape)

@@ -272,13 +272,25 @@ namespace LanvaRa.FreeCell.UI
             _uiManager.OpenWindow(window, false);
         }
 
+        /// <summary>
+        /// done gets true for yes; no, the back key or the fade give false.
+        /// </summary>
         public void HandleShowAutocompletePrompt(Action<bool> done)
         {
-           
+            var window = (AlertWindow)_uiManager.GetWindow<AlertWindow>();
+            window.Prepare(ScriptLocalization.ALERT_TITLE, LocalizationManager.GetTranslation("AUTOCOMPLETE_BODY"), String.Empty, ScriptLocalization.YES_BUTTON, ScriptLocalization.NO_BUTTON);
+            window.OnOkButtonClicked = () => done(true);
+            window.OnCancelButtonClicked = () => done(false);
+            window.IsHandleFadeClick = true;
+            _uiManager.OpenWindow(window, false);
         }
 
+        /// <summary>
+        /// A tap on the cards gathered after a win opens the pause window for the next game.
+        /// </summary>
         public void HandleClickOnDealerInIdle()
         {
+            _uiManager.OpenWindow(_uiManager.GetWindow<PauseWindow>(), false);
         }
 
         /// <summary>

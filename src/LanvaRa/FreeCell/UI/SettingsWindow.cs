@@ -124,10 +124,9 @@ namespace LanvaRa.FreeCell.UI
             if (GameSettings.CardFace != (CardFaceType)cardFace)
             {
                 GameSettings.CardFace = (CardFaceType)cardFace;
-                // Analytics takes the name from the picker row whose number equals the card face
-                // value. That number is the mapped Index, not the row, so the logged name can
-                // belong to another row when the two differ.
-                if (cardFace >= 0 && cardFace < _cardFacePickerSettings.PickerItems.Count)
+                // Analytics takes the name from the picker row of the new card face.
+                int row = GetCardFaceIndex();
+                if (row >= 0 && row < _cardFacePickerSettings.PickerItems.Count)
                 {
                     ServiceManager.AnalyticsManager.LogEvent(new AnalyticsEvent()
                     {
@@ -135,7 +134,7 @@ namespace LanvaRa.FreeCell.UI
                         Name = "Set",
                         Parameters = new Dictionary<string, object>(1)
                         {
-                            { "CardFace", _cardFacePickerSettings.PickerItems[cardFace].Name }
+                            { "CardFace", _cardFacePickerSettings.PickerItems[row].Name }
                         }
                     });
                 }

@@ -72,6 +72,7 @@ namespace LanvaRa.FreeCell.UI
             if (CurrentScore > BestScore)
             {
                 _currentScoreLabel.color = _bestColor;
+                BestScore = CurrentScore;
             }
             else
             {
@@ -84,6 +85,7 @@ namespace LanvaRa.FreeCell.UI
             if (CurrentTime < BestTime || BestTime <= 0f)
             {
                 _currentTimeLabel.color = _bestColor;
+                BestTime = CurrentTime;
             }
             else
             {
@@ -95,6 +97,7 @@ namespace LanvaRa.FreeCell.UI
             if (CurrentMoves < BestMoves || BestMoves == 0)
             {
                 _currentMovesLabel.color = _bestColor;
+                BestMoves = CurrentMoves;
             }
             else
             {
@@ -122,10 +125,8 @@ namespace LanvaRa.FreeCell.UI
         /// </summary>
         public void OnDoneButtonClicked()
         {
+            // Closing sends CloseWinWindow from the close callback.
             _uiManager.CloseActiveWindow();
-            // CloseWinWindow is also called in the close callback, so pressing Done makes it run
-            // twice.
-            ServiceManager.Communicator.CloseWinWindow();
         }
         #endregion
 
