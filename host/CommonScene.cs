@@ -208,8 +208,8 @@ namespace Host
 				}
 
 				var sprites = new CardSprites();
-				SceneKit.Set(sprites, "_redRanksSprites", SceneKit.Art("Red", 13));
-				SceneKit.Set(sprites, "_blackRanksSprites", SceneKit.Art("Black", 13));
+				SceneKit.Set(sprites, "_redRanksSprites", SceneKit.Art(faceType + "Red", 13));
+				SceneKit.Set(sprites, "_blackRanksSprites", SceneKit.Art(faceType + "Black", 13));
 				SceneKit.Set(sprites, "_suitsSprites", SceneKit.Art("Suit", 4));
 				SceneKit.Set(sprites, "_facesSprites", new List<CardSprites.FacesList>());
 				SceneKit.Set(deck, "_prefabs", faces);

@@ -127,7 +127,10 @@ namespace Host
 
 			SceneKit.Many(win, "_leftTubes", "LeftTube0", "LeftTube1", "LeftTube2");
 			SceneKit.Many(win, "_rightTubes", "RightTube0", "RightTube1", "RightTube2");
-			CommonScene.Calendar(ui.GetComponentInChildren<DailyDealWindow>(true));
+			// Opened from the pause menu, the calendar takes its place.
+			var daily = ui.GetComponentInChildren<DailyDealWindow>(true);
+			SceneKit.Values(daily, "{\"_mode\":" + (int)WindowMode.Exclusive + "}");
+			CommonScene.Calendar(daily);
 		}
 
 		private static GameObject Engine(CameraFit cameraFit)

@@ -32,9 +32,6 @@ namespace Host
 				(PyramidConstants.Achievements.StepByStep, 60, ConditionType.LessOrEqual, false), (PyramidConstants.Achievements.Competent, 45, ConditionType.LessOrEqual, false),
 				(PyramidConstants.Achievements.MasterOfStrategy, 35, ConditionType.LessOrEqual, false), (PyramidConstants.Achievements.Share, 1, ConditionType.GreaterOrEqual, false),
 			}, PyramidConstants.Leaderboards.HighScore, PyramidConstants.Leaderboards.TotalWins, PyramidConstants.Leaderboards.BestTime, PyramidConstants.Leaderboards.LeastMoves));
-			GameObject dailyDeals = SceneKit.Root("DailyDealManager", typeof(LanvaRa.Klondike.DailyDealManager));
-			SceneKit.Values(dailyDeals.GetComponent<LanvaRa.Klondike.DailyDealManager>(), "{\"_startYear\":2026,\"_startMonth\":11}");
-			services = services.Append(dailyDeals).ToArray();
 			GameObject camera = CommonScene.Camera<PyramidBackgroundBehaviour>(Enum.GetValues(typeof(BackgroundType)).Length);
 			GameObject events = CommonScene.EventSystem();
 			UIManagerNew ui = CommonScene.Ui(typeof(SplashScreenWindow));
@@ -60,7 +57,9 @@ namespace Host
 			var hud = ui.GetComponentInChildren<HudWindow>(true);
 			SceneKit.Panels(hud, SceneKit.Get<UIElement>(hud, "_bottomPanel"), SceneKit.Get<UIElement>(hud, "_rightPanel"));
 			GameObject engine = Engine(camera.GetComponent<CameraFit>());
-			SceneKit.Activate(camera, events, engine, ui.gameObject, CommonScene.EntryPoint(ui));
+			GameObject dailyDeals = SceneKit.Root("DailyDealManager", typeof(LanvaRa.Klondike.DailyDealManager));
+			SceneKit.Values(dailyDeals.GetComponent<LanvaRa.Klondike.DailyDealManager>(), "{\"_startYear\":2026,\"_startMonth\":11}");
+			SceneKit.Activate(camera, events, dailyDeals, engine, ui.gameObject, CommonScene.EntryPoint(ui));
 		}
 
 		/// <summary>What the windows' inspectors held beyond plain fresh objects.</summary>
@@ -123,6 +122,12 @@ namespace Host
 			}
 
 			var daily = ui.GetComponentInChildren<DailyDealWindow>(true);
+			foreach ((string toggle, UnityEngine.Events.UnityAction handler) in new (string, UnityEngine.Events.UnityAction)[] { ("_portraitPushToggle", daily.OnPushPortraitNotificationsClicked), ("_landscapePushToggle", daily.OnPushLandscapeNotificationsClicked) })
+			{
+				SceneKit.Set(daily, toggle, SceneKit.Add<UnityEngine.UI.Toggle>(daily.gameObject, toggle.Substring(1)));
+				UnityEditor.Events.UnityEventTools.AddPersistentListener(SceneKit.Get<UnityEngine.UI.Toggle>(daily, toggle).onValueChanged, _ => handler());
+			}
+
 			var calendar = SceneKit.Add<Calendar>(daily.gameObject, "calendar");
 			SceneKit.Set(daily, "_calendar", calendar);
 			SceneKit.Set(calendar, "_daysOfWeek", Enumerable.Range(0, 7).Select(i => SceneKit.Label(calendar.gameObject, "Weekday" + i, null).GetComponent<I2.Loc.Localize>()).ToList());
@@ -130,6 +135,8 @@ namespace Host
 			SceneKit.Set(item.GetComponent<CalendarItem>(), "_dateText", SceneKit.Add<TextMeshProUGUI>(item, "date"));
 			SceneKit.Set(item.GetComponent<CalendarItem>(), "_button", item.AddComponent<UnityEngine.UI.Button>());
 			SceneKit.Press(item.GetComponent<CalendarItem>(), item.GetComponent<CalendarItem>().OnClick);
+			SceneKit.Set(item.GetComponent<CalendarItem>(), "_passed", SceneKit.Add<UnityEngine.UI.Image>(item, "passed"));
+			SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<Component>(item.GetComponent<CalendarItem>(), "_passed").gameObject, "mark").text = "passed";
 			SceneKit.Fill(item);
 			SceneKit.Set(calendar, "_calendarItemPrefab", item.GetComponent<CalendarItem>());
 

@@ -258,6 +258,19 @@ namespace Host
 					text.AppendLine(FormattableString.Invariant($"  {deck.name} ({deck.transform.position.x:0.0},{deck.transform.position.y:0.0}): {string.Join(" ", cards)}"));
 				}
 
+				var card = Object.FindObjectOfType<Card>();
+				if (card != null)
+				{
+					text.AppendLine($"  cards: face {card.GetComponentInChildren<RankView>(true)?.GetComponent<SpriteRenderer>().sprite?.name}, back {card.BackView?.GetComponent<SpriteRenderer>().sprite?.name}");
+				}
+
+				var background = Object.FindObjectOfType<BackgroundBehaviour>();
+				if (background != null)
+				{
+					IEnumerable<string> shown = background.GetComponentsInChildren<Transform>().Where(t => t != background.transform).Select(t => t.name);
+					text.AppendLine($"  background: {background.GetComponent<SpriteRenderer>().sprite?.name} {string.Join(" ", shown)}");
+				}
+
 				foreach (TextMeshPro label in Object.FindObjectsOfType<TextMeshPro>().Where(l => !string.IsNullOrWhiteSpace(l.text)))
 				{
 					text.AppendLine($"  {label.transform.parent.name}/{label.name}: {label.text}");

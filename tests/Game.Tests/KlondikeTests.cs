@@ -41,9 +41,9 @@ namespace Game.Tests
 		/// The game in progress laid out as given (# marks a face-down card) and resumed by the
 		/// program; the cards not named lie face down in the stock.
 		/// </summary>
-		private static HostRun Saved(string[] tableau, string[] foundations = null, string waste = "", int score = 100)
+		private static HostRun Saved(string[] tableau, string[] foundations = null, string waste = "", int score = 100, HostRun run = null)
 		{
-			HostRun run = Dealt();
+			run = run ?? Dealt();
 			run.Do("quit");
 			string file = Path.Combine(run.Data, "SaveFile.es3");
 			JObject save = JObject.Parse(File.ReadAllText(file));
@@ -63,10 +63,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>Every card home but the Jacks, Queens and Kings; the last face-down card lies under the Jack of Hearts.</summary>
-		private static HostRun OneMoveFromAllFaceUp()
+		private static HostRun OneMoveFromAllFaceUp(HostRun run = null)
 		{
 			return Saved(new[] { "#HeartsKing HeartsJack", "SpadesKing HeartsQueen", "DiamondsKing SpadesQueen DiamondsJack", "ClubsKing DiamondsQueen ClubsJack", "ClubsQueen", "SpadesJack" },
-				Suits.Select(s => Up(s, 10)).ToArray());
+				Suits.Select(s => Up(s, 10)).ToArray(), run: run);
 		}
 
 		[Fact]
@@ -118,15 +118,16 @@ namespace Game.Tests
 			run.Do("tap Stock");
 			Assert.Equal(3, run.Board["Waste"].Length);
 			Assert.Equal(21, run.Board["Stock"].Length);
+			// Each pass after the first starts by turning the waste over.
 			for (int pass = 0; pass < 3; pass++)
 			{
-				foreach (string c in Enumerable.Repeat("tap Stock", pass == 0 ? 7 : 9)) { run.Do(c); File.AppendAllText("/tmp/kdbg3.txt", Pile(run, "Stock") + " | " + Pile(run, "Waste") + "\n"); }
+				run.Do((pass == 0 ? new string[0] : new[] { "tap Stock", "wait 1" }).Concat(Enumerable.Repeat("tap Stock", pass == 0 ? 7 : 8)).ToArray());
 				Assert.Equal(24, run.Board["Waste"].Length);
 			}
 
 			run.Do("tap Stock");
 			run.Do("wait 1");
-			Assert.Empty(run.Board["Stock"]);
+			Assert.Equal(24, run.Board["Waste"].Length);
 			Assert.Equal("Cross", RecycleSign());
 		}
 
@@ -140,14 +141,12 @@ namespace Game.Tests
 		public void AnEmptyStockTurnsTheWasteOverForItsPenaltyAndUndoGivesItBack()
 		{
 			string waste = string.Join(" ", Suits.Take(2).SelectMany(s => Ranks.Take(12).Select(r => s + r)));
-			using HostRun run = Saved(new[] { "HeartsKing", "DiamondsKing" }, null, waste, 500);
+			using HostRun run = Saved(new[] { "HeartsKing", "DiamondsKing" }, new[] { Up("Clubs", 13), Up("Spades", 13), null, null }, waste, 500);
 			Assert.Equal("Recycle", RecycleSign());
 
-			File.WriteAllText("/tmp/kdbg1.txt", run.Screen);
 			run.Do("tap Stock", "wait 1");
-			File.AppendAllText("/tmp/kdbg1.txt", run.Screen + string.Join("\n", UnityEngine.Debug.Exceptions));
 			Assert.Empty(run.Board["Waste"]);
-			Assert.Equal(waste.Split(' ').Reverse().Select(c => "#" + c), run.Board["Stock"].Skip(26));
+			Assert.Equal(waste.Split(' ').Reverse().Select(c => "#" + c), run.Board["Stock"]);
 			Assert.Equal("400", Label(run, "score"));
 
 			run.Do("click Undo", "wait 1");
@@ -203,19 +202,24 @@ namespace Game.Tests
 
 			run.Do("tap HeartsAce", "click Hint");
 			Assert.Contains("Draw a card", run.Screen);
+
+			// Standard scoring loses 2 points every 10 seconds of play, and none while paused.
+			int score = int.Parse(Label(run, "score"));
+			run.Do("wait 10");
+			Assert.Equal(score - 2, int.Parse(Label(run, "score")));
+			run.Do("click Play", "wait 20");
+			Assert.Equal(score - 2, int.Parse(Label(run, "score")));
 		}
 
 		[Fact]
 		public void AllCardsFaceUpOffersAutocompleteThatWinsWithBonusWindowAndStatistics()
 		{
 			using HostRun run = OneMoveFromAllFaceUp();
-			run.Do("tap HeartsJack");
+			// The signed-in player's achievements load a while after the start.
+			run.Do("wait 10", "tap HeartsJack");
 			Assert.Contains("Finish the game automatically?", run.Screen);
 
-			run.Do("click okButton", "wait 5");
-			File.WriteAllText("/tmp/kdbg2.txt", run.Screen);
-			run.Do("tap", "wait 2");
-			File.AppendAllText("/tmp/kdbg2.txt", run.Screen);
+			run.Do("click okButton", "wait 5", "tap", "wait 2");
 			string screen = run.Screen;
 			Assert.Contains("[WinWindow]", screen);
 			Assert.All(Enumerable.Range(0, 4), i => Assert.Empty(run.Board["Foundation" + i]));
@@ -242,6 +246,66 @@ namespace Game.Tests
 			run.Do("click Undo", "wait 1");
 			Assert.Single(run.Board["Waste"]);
 			Assert.StartsWith("#", run.Board["Stock"].Last());
+		}
+
+		[Fact]
+		public void TheDailyDealWindowDealsTodaysLevelAndAWinKeepsItsResult()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Play", "click DailyDeal", "click Play", "wait 3");
+			string file = Path.Combine(UnityEngine.Simulation.ResourcesPath, "KlondikeDailyDeals.bytes");
+			string level = (string)JObject.Parse(File.ReadAllText(file))["DailyDealsDatas"]["value"][DateTime.Now.ToString("yyyy_MM_dd")]["Level"];
+			string[] cards = System.Text.RegularExpressions.Regex.Matches(level, "([DHCS])(10|.)").Select(m => Suits.First(n => n[0] == m.Groups[1].Value[0])
+				+ Ranks[m.Groups[2].Value == "10" ? 9 : "A23456789_JQK".IndexOf(m.Groups[2].Value[0])]).ToArray();
+			Assert.Equal(cards[0], Pile(run, "Tableau0"));
+			Assert.Equal($"#{cards[1]} {cards[2]}", Pile(run, "Tableau1"));
+
+			OneMoveFromAllFaceUp(run);
+			run.Do("tap HeartsJack", "click okButton", "wait 5", "tap", "wait 2");
+			Assert.Contains($"dailyDealCupProgressLabel: 1 / {DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month)}", run.Screen);
+			Assert.Contains(DateTime.Now.ToString("yyyy_MM_dd"), JObject.Parse(File.ReadAllText(Path.Combine(run.Data, "SaveFile.es3")))["DailyDealsPassedLevelsEasySave3"].ToString());
+		}
+
+		[Fact]
+		public void VegasCumulativeCarriesTheScoreAndStatisticsShowEachDrawModeUntilReset()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle vegasCumulativeToggle on", "click Done", "click Play", "click Deal.Random", "wait 3");
+			Assert.Equal("-52", Label(run, "score"));
+			run.Do("click Play", "click Deal.Random", "wait 3");
+			Assert.Equal("-104", Label(run, "score"));
+
+			run.Do("click Settings", "click Statistics", "wait 1");
+			Assert.Contains("GamesLost/drawOneValue: 2", run.Screen);
+			Assert.Contains("CurrentCumulativeVegasScore/drawOneValue: -104$", run.Screen);
+			Assert.Contains("HighCumulativeVegasScore/drawOneValue: -52$", run.Screen);
+			run.Do("click DrawThree", "wait 1");
+			Assert.Contains("GamesLost/drawThreeValue: 0", run.Screen);
+
+			run.Do("click Reset", "click okButton", "click DrawOne", "wait 1");
+			Assert.Contains("GamesLost/drawOneValue: 0", run.Screen);
+			Assert.Contains("HighCumulativeVegasScore/drawOneValue: -", run.Screen);
+		}
+
+		[Fact]
+		public void SettingsTurnTheLayoutTheCardBackAndOpenTheLinks()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle leftHandedToggle on");
+			Assert.Contains("Stock (2.3,", run.Screen);
+
+			run.Do("click CardBack", "pick 3", "click Done");
+			Assert.Contains("back CardBack_3", run.Screen);
+			run.Do("click VideoTutorial", "click RemoveAds", "click Buy");
+			Assert.Contains("opened https://example.com/klondike/video", run.Screen);
+			Assert.Contains("opened https://example.com/klondike/remove-ads", run.Screen);
+
+			run.Do("toggle orientationLandscapeToggle on");
+			Assert.Contains("screen 1920x1080", run.Screen);
+			run.Do("back", "back");
+			Assert.Contains("Do you want to quit the game?", run.Screen);
+			run.Do("click cancelButton");
+			Assert.DoesNotContain("[AlertWindow]", run.Screen);
 		}
 	}
 }

@@ -182,6 +182,10 @@ namespace Game.Tests
 			Assert.Contains("score High Score", screen);
 			Assert.True(int.Parse(Line(run, "WinWindow/currentScoreLabel").Split(": ")[1]) > 200, "the time and moves bonus is added");
 
+			var order = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(run.Data, "SaveFile.es3")))["PyramidPreviousCardsOrder"]["value"];
+			string deal = string.Concat(order.Select(i => ((int)i).ToString("00")));
+			Assert.Contains(deal, System.IO.File.ReadAllText(System.IO.Path.Combine(run.Data, "firebase-database.json")));
+
 			run.Do("click Share");
 			Assert.Contains("achievement Share The Fun 100%", run.Screen);
 			Assert.Contains("intent", run.Screen);
@@ -270,6 +274,14 @@ namespace Game.Tests
 
 			run.Do("click Reset", "click okButton");
 			Assert.Equal("0", Line(run, "TotalWins/value").Split(": ")[1]);
+
+			var shown = new System.IO.StringWriter();
+			System.IO.TextWriter console = System.Console.Out;
+			System.Console.SetOut(shown);
+			run.Do("click Done", "click Achievements", "click Leaderboards");
+			System.Console.SetOut(console);
+			Assert.Contains("First Win: 100%", shown.ToString());
+			Assert.Contains("Total Wins: 1", shown.ToString());
 		}
 
 		[Fact]
@@ -320,6 +332,156 @@ namespace Game.Tests
 			Assert.Contains("Do you want to quit the game?", run.Screen);
 			run.Do("click cancelButton");
 			Assert.DoesNotContain("[AlertWindow]", run.Screen);
+		}
+	
+		/// <summary>
+		/// Today's daily deal made plain to win: Kings and the low cards on the pyramid, their
+		/// partners in the stock.
+		/// </summary>
+		private static HostRun WinnableDailyDeal()
+		{
+			string resources = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lanvara-resources-" + System.Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(resources);
+			foreach (string file in System.IO.Directory.GetFiles(UnityEngine.Simulation.ResourcesPath))
+			{
+				System.IO.File.Copy(file, System.IO.Path.Combine(resources, System.IO.Path.GetFileName(file)));
+			}
+
+			IEnumerable<int> cards = Enumerable.Range(0, 52);
+			string hand = string.Concat(cards.Where(c => c % 13 >= 6 && c % 13 <= 11).Concat(cards.Where(c => c % 13 < 6 || c % 13 == 12)).Select(c => c.ToString("00")));
+			string deal = "{\"DailyDealsDatas\":{\"value\":{\"" + System.DateTime.Now.ToString("yyyy_MM_dd") + "\":{\"Game\":\"Standart\",\"StockRuns\":\"Five\",\"ClearAll\":false,\"Hand\":\"" + hand + "\"}}}}";
+			System.IO.File.WriteAllText(System.IO.Path.Combine(resources, "PyramidDailyDeals.bytes"), deal);
+			string shipped = UnityEngine.Simulation.ResourcesPath;
+			UnityEngine.Simulation.ResourcesPath = resources;
+			try
+			{
+				HostRun run = Dealt();
+				run.Do("click Play", "click DailyDeals", "click PlayDailyDeal", "click Close", "wait 4");
+				return run;
+			}
+			finally
+			{
+				UnityEngine.Simulation.ResourcesPath = shipped;
+			}
+		}
+
+		/// <summary>Plays the pyramid out: Kings alone, a free card onto its partner on the stock or waste, else draws.</summary>
+		private static void PlayOut(HostRun run)
+		{
+			for (int step = 0; step < 300; step++)
+			{
+				Dictionary<string, string[]> board = run.Board;
+				string[][] columns = Enumerable.Range(0, 7).Select(c => board["Tableau" + c]).ToArray();
+				if (columns.All(c => c.Length == 0))
+				{
+					return;
+				}
+
+				string[] free = Enumerable.Range(0, 7).Where(c => columns[c].Length > 0 && (c == 6 || columns[c + 1].Length < columns[c].Length)).Select(c => columns[c].Last()).ToArray();
+				string[] tops = new[] { board["Stock"].LastOrDefault(), board["Waste"].LastOrDefault() }.Where(t => t != null && !t.StartsWith("#")).ToArray();
+				string king = free.FirstOrDefault(c => Rank(c) == 13);
+				string card = free.FirstOrDefault(f => tops.Any(t => Rank(f) + Rank(t) == 13));
+				run.Do(king != null ? "tap " + king : card != null ? $"drag {card} {tops.First(t => Rank(card) + Rank(t) == 13)}" : "tap DrawButton");
+			}
+
+			throw new Xunit.Sdk.XunitException("the pyramid was not cleared");
+		}
+
+		[Fact]
+		public void DailyDealPlaysTheDayAndAWinMarksItPassed()
+		{
+			using HostRun run = WinnableDailyDeal();
+			Assert.Contains("Game mode: Standard, Stock runs: 5", run.Screen);
+
+			PlayOut(run);
+			run.Do("wait 10");
+			Assert.Contains("[WinWindow]", run.Screen);
+
+			run.Do("click Done", "click Play", "click DailyDeals");
+			Assert.Contains("[passed]", run.Screen);
+		}
+	
+		[Fact]
+		public void PickersChangeTheCardFaceBackAndBackground()
+		{
+			using HostRun run = Dealt();
+			Assert.Contains("background: Background_4 leaves", run.Screen);
+
+			run.Do("click Settings", "click CardFace", "pick 2", "click Done", "click CardBack", "pick 3", "click Done", "click BackgroundChange", "pick 2", "click Done");
+			Assert.Contains("cards: face Face_2Red_1, back CardBack_3", run.Screen);
+			Assert.Contains("background: Background_2 \n", run.Screen);
+		}
+
+		[Fact]
+		public void ScoringAndTutorialOpenFromSettings()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "click Rules");
+			Assert.Contains("Body: ", run.Screen);
+			run.Do("back", "click Tutorial", "click NextPage");
+			Assert.Contains("2/2", run.Screen);
+		}
+
+		[Fact]
+		public void DailyDealsCalendarTurnsMonthsAndItsPushToggleSetsTheTag()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Play", "click DailyDeals");
+			string month = Line(run, "calendar/monthText");
+			run.Do("click PreviousMonth", "wait 1");
+			Assert.NotEqual(month, Line(run, "calendar/monthText"));
+
+			run.Do("toggle portraitPushToggle on");
+			Assert.Contains("push tag", run.Screen);
+		}
+
+		[Fact]
+		public void ResumedGameKeepsItsUndo()
+		{
+			using HostRun run = Dealt();
+			run.Do("tap DrawButton", "quit");
+			run.Start("pyramid");
+			Assert.Single(run.Board["Waste"]);
+
+			run.Do("click Undo", "wait 1");
+			Assert.Empty(run.Board["Waste"]);
+		}
+
+		[Fact]
+		public void StatisticsOfTheOldSaveFormatAreKeptOnUpgrade()
+		{
+			using var run = new HostRun("pyramid");
+			run.Do("quit");
+			System.IO.File.Delete(System.IO.Path.Combine(run.Data, "ES3PyramidStatistics"));
+			ES2.Save(new LanvaRa.Pyramid.ModeStatistics { TotalWins = 7 }, "Statistics.txt?tag=StandardMode");
+			ES2.Save(new LanvaRa.Pyramid.ModeStatistics(), "Statistics.txt?tag=ClearAllMode");
+
+			run.Start("pyramid");
+			run.Do("click Done", "click StandartMode", "wait 4", "click Settings", "click Statistics", "click PyramidMode.Standart");
+			Assert.Equal("7", Line(run, "TotalWins/value").Split(": ")[1]);
+		}
+
+		[Fact]
+		public void AlertCancelsOnBackAfterAnEarlierButtonPress()
+		{
+			using HostRun run = Dealt();
+			run.Do("back", "click cancelButton", "back");
+			Assert.Contains("[AlertWindow]", run.Screen);
+
+			run.Do("back", "back");
+			Assert.Contains("[AlertWindow]", run.Screen);
+		}
+	
+		[Fact]
+		public void OrientationAndHandSettingsLayTheBoardOut()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle orientationLandscapeToggle on", "wait 1");
+			Assert.Contains("screen 1920x1080", run.Screen);
+			string stock = Line(run, "Stock (");
+
+			run.Do("toggle rightHandOnToggle off", "wait 1");
+			Assert.NotEqual(stock.Split(':')[0], Line(run, "Stock (").Split(':')[0]);
 		}
 	}
 }

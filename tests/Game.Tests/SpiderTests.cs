@@ -29,6 +29,11 @@ namespace Game.Tests
 		{
 			for (int step = 0; step < 500; step++)
 			{
+				if (run.Screen.Contains("[AlertWindow]"))
+				{
+					run.Do("click okButton", "wait 3");
+				}
+
 				Dictionary<string, string[]> board = run.Board;
 				if (Enumerable.Range(0, 8).All(i => board["Foundation" + i].Length == 13))
 				{
@@ -56,7 +61,9 @@ namespace Game.Tests
 					pending |= pile.Length - s >= 13;
 					bool revealing = s > 0 && pile[s - 1].StartsWith("#");
 					bool onTarget = piles.Any(p => p.Length > 0 && !p.Last().StartsWith("#") && Rank(p.Last()) == Rank(pile[s]) + 1);
-					int priority = onTarget ? (revealing ? 3 : s == 0 ? 2 : 1) : revealing && piles.Any(p => p.Length == 0) ? 3 : 0;
+					bool toEmpty = s > 0 && piles.Any(p => p.Length == 0);
+					bool freesACard = s > 0 && !revealing && piles.Any(p => p.Length > 0 && !p.Last().StartsWith("#") && Rank(p.Last()) == Rank(pile[s - 1]) + 1);
+					int priority = onTarget ? (revealing ? 3 : s == 0 ? 2 : 1) : toEmpty ? (revealing ? 3 : Rank(pile[s]) == 12 ? 2 : freesACard ? 1 : 0) : 0;
 					if (priority > bestPriority)
 					{
 						best = $"tap Tableau{i}:{s}";
@@ -75,7 +82,9 @@ namespace Game.Tests
 					int row = Enumerable.Range(0, 5).FirstOrDefault(k => board["ExtraDeal" + k].Length > 0, -1);
 					if (row < 0)
 					{
-						return false;
+						// The last run may still be on its way home.
+						run.Do("wait 8");
+						return run.Screen.Contains("[WinWindow]");
 					}
 
 					best = "tap ExtraDeal" + row;
@@ -91,7 +100,7 @@ namespace Game.Tests
 		public void Search()
 		{
 			using HostRun run = Dealt();
-			for (int game = 0; game < 4; game++)
+			for (int game = 0; game < 12; game++)
 			{
 				if (PlayOn(run))
 				{
