@@ -43,7 +43,7 @@ namespace Host
 			GameObject services = SceneKit.Root("ServiceManager", typeof(ServiceManager));
 			var manager = services.GetComponent<ServiceManager>();
 			SceneKit.Set(manager, "_statisticsManager", statisticsPrefab);
-			SceneKit.Set(manager, "_promoController", Prefab("PromoController", typeof(PromoController)).GetComponent<PromoController>());
+			SceneKit.Set(manager, "_promoController", Promo());
 			var projectProfile = ScriptableObject.CreateInstance<ProjectProfile>();
 			SceneKit.Values(projectProfile, Profile(game));
 			SceneKit.Values(projectProfile, profile);
@@ -58,6 +58,19 @@ namespace Host
 			SceneKit.Set(audio.GetComponent<AudioPlayer>(), "_source", audio.GetComponent<AudioSource>());
 			GameObject dispatcher = SceneKit.Root("UnityMainThreadDispatcher", typeof(UnityMainThreadDispatcher));
 			return new[] { services, audio, dispatcher };
+		}
+
+		/// <summary>The cross-promotion popup: its own canvas, hidden until a promo shows.</summary>
+		private static PromoController Promo()
+		{
+			var controller = Prefab("PromoController", typeof(RectTransform), typeof(Canvas), typeof(PromoController)).GetComponent<PromoController>();
+			GameObject view = SceneKit.Child(controller, "PromoView", typeof(CanvasGroup), typeof(PromoView));
+			SceneKit.Set(controller, "_promoView", view.GetComponent<PromoView>());
+			SceneKit.Fill(view);
+			SceneKit.Press(SceneKit.Get<Component>(view.GetComponent<PromoView>(), "_okLabel"), controller.HandleOkClicked);
+			SceneKit.Press(SceneKit.Get<Component>(view.GetComponent<PromoView>(), "_cancelLabel"), controller.HandleCancelClicked);
+			view.SetActive(false);
+			return controller;
 		}
 
 		public static GameObject Camera<T>(int backgrounds, bool keepsSize = false) where T : BackgroundBehaviour

@@ -162,6 +162,7 @@ namespace Host
 			{
 				GameObject sign = SceneKit.Child(engine.ExtraDealDeck, mark.Substring(1));
 				SceneKit.Add<TextMeshPro>(sign, "mark").text = text;
+				sign.SetActive(false);
 				SceneKit.Set(engine.ExtraDealDeck, mark, sign);
 			}
 

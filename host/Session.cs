@@ -211,16 +211,13 @@ namespace Host
 				.FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Caption(c), name, StringComparison.OrdinalIgnoreCase));
 		}
 
-		private static IEnumerable<UIWindow> OpenWindows()
+		/// <summary>The open windows, the bottom one first, and the cross-promotion popup over them.</summary>
+		private static IEnumerable<MonoBehaviour> OpenWindows()
 		{
 			var manager = Object.FindObjectOfType<UIManagerNew>();
-			if (manager == null)
-			{
-				return Enumerable.Empty<UIWindow>();
-			}
-
-			var stack = SceneKit.Get<Stack<UIWindow>>(manager, "_activeWindows");
-			return stack == null ? Enumerable.Empty<UIWindow>() : stack.Reverse().Where(w => w && w.gameObject.activeInHierarchy);
+			var stack = manager == null ? null : SceneKit.Get<Stack<UIWindow>>(manager, "_activeWindows");
+			IEnumerable<MonoBehaviour> windows = stack == null ? Enumerable.Empty<UIWindow>() : stack.Reverse().Where(w => w && w.gameObject.activeInHierarchy);
+			return windows.Concat(Object.FindObjectsOfType<LanvaRa.CrossPromo.PromoView>());
 		}
 
 		#endregion
@@ -231,7 +228,7 @@ namespace Host
 		{
 			var text = new StringBuilder();
 			text.AppendLine($"screen {Screen.width}x{Screen.height}");
-			foreach (UIWindow window in OpenWindows())
+			foreach (MonoBehaviour window in OpenWindows())
 			{
 				text.AppendLine($"[{window.GetType().Name}]");
 				foreach (TMP_Text label in window.GetComponentsInChildren<TMP_Text>().Where(l => !string.IsNullOrWhiteSpace(l.text) && IsVisible(l) && l.GetComponentInParent<Selectable>() == null))

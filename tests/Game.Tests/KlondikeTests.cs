@@ -39,7 +39,8 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The game in progress laid out as given (# marks a face-down card) and resumed by the
-		/// program; the cards not named lie face down in the stock.
+		/// program; the cards not named lie face down in the stock. Its clock starts at 0, so the
+		/// first time penalty comes 10 seconds into the run.
 		/// </summary>
 		private static HostRun Saved(string[] tableau, string[] foundations = null, string waste = "", int score = 100, HostRun run = null)
 		{
@@ -125,8 +126,7 @@ namespace Game.Tests
 				Assert.Equal(24, run.Board["Waste"].Length);
 			}
 
-			run.Do("tap Stock");
-			run.Do("wait 1");
+			run.Do("tap Stock", "wait 1");
 			Assert.Equal(24, run.Board["Waste"].Length);
 			Assert.Equal("Cross", RecycleSign());
 		}
@@ -181,7 +181,7 @@ namespace Game.Tests
 			run.Do("drag DiamondsFive SpadesSix", "tap HeartsAce");
 			Assert.Equal("120", Label(run, "score"));
 
-			run.Do("click Undo", "click Undo", "wait 1");
+			run.Do("click Undo", "click Undo");
 			Assert.Equal("#SpadesTwo HeartsAce", Pile(run, "Tableau0"));
 			Assert.Equal("#ClubsTwo DiamondsFive", Pile(run, "Tableau1"));
 			Assert.Equal("96", Label(run, "score"));
@@ -226,6 +226,7 @@ namespace Game.Tests
 			Assert.True(int.Parse(screen.Split('\n').First(l => l.Contains("currentScoreLabel:")).Split(": ")[1]) > 10000, "the time and moves bonus is added");
 			Assert.Contains("achievement First Win 100%", screen);
 			Assert.Contains("achievement High Score 100%", screen);
+			Assert.Contains("score DrawOneBestTime", screen);
 
 			run.Do("click Done", "click Settings", "click Statistics", "wait 1");
 			Assert.Contains("GamesWon/drawOneValue: 1 (100.00%)", run.Screen);

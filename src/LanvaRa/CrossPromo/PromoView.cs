@@ -54,6 +54,7 @@ namespace LanvaRa.CrossPromo
 			_description.text = model.Description;
 			_icon.sprite = model.Icon == null ? _defaultIcon : model.Icon;
 			_okLabel.text = model.OkText;
+			_cancelLabel.text = model.CancelText;
 			gameObject.SetActive(true);
 
 			CompleteSequence(() =>

@@ -42,6 +42,8 @@ namespace LanvaRa.UI {
             Debug.Log("GameSettings.SessionCount " + GameSettings.SessionCount);
 
             ServiceManager.CrossPromoController.NotShowCrossPromo = PyramidGameSettings.IsNewVersionFirstLoad;
+            ServiceManager.CrossPromoController.OnInitCompleted += HandlePromoControllerInitCompleted;
+            ServiceManager.CrossPromoController.Init();
 
             StartCoroutine(AsyncSceneLoading());
         }
@@ -54,6 +56,7 @@ namespace LanvaRa.UI {
             loading.allowSceneActivation = false;
 
             yield return new WaitForSeconds(_splashScreenDelay);
+            ServiceManager.Communicator.StopSplashAnim(HandleSplashAnimStopped);
 
             // With activation disabled, Unity stops loading progress at 0.9, so this loop ends
             // once loading is done and waits for activation.
