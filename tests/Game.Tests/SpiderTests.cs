@@ -54,7 +54,8 @@ namespace Game.Tests
 				rest.Remove(card);
 			}
 
-			return order.Select(c => c >= 0 ? c : rest[0] + (rest.RemoveAt(0) is var _ ? 0 : 0)).ToList();
+			var others = new Queue<int>(rest);
+			return order.Select(c => c >= 0 ? c : others.Dequeue()).ToList();
 		}
 
 		private static string[][] Tableau(HostRun run)
@@ -62,6 +63,10 @@ namespace Game.Tests
 			Dictionary<string, string[]> board = run.Board;
 			return Enumerable.Range(0, 10).Select(i => board["Tableau" + i]).ToArray();
 		}
+
+		/// <summary>The dealt cards counted by suit.</summary>
+		private static string Suits(HostRun run) => string.Join(" ", run.Board.Where(p => p.Key.StartsWith("Tableau") || p.Key.StartsWith("ExtraDeal"))
+			.SelectMany(p => p.Value).GroupBy(Suit).OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count()));
 
 		private static string Label(HostRun run, string name) => run.Screen.Split('\n').First(l => l.Contains(name + "/value")).Split(": ")[1].Trim();
 
@@ -155,7 +160,7 @@ namespace Game.Tests
 
 			string[][] piles = Tableau(run);
 			Assert.Equal(new[] { 6, 6, 6, 6, 5, 5, 5, 5, 5, 5 }, piles.Select(p => p.Length));
-			Assert.All(piles, p => Assert.Equal(p.Length - 1, p.Count(c => c.StartsWith("#")) + (p.Last().StartsWith("#") ? 1 : 0)));
+			Assert.All(piles, p => Assert.Equal(p.Select((c, i) => i < p.Length - 1), p.Select(c => c.StartsWith("#"))));
 			Assert.All(Enumerable.Range(0, 5), k => Assert.Equal(10, run.Board["ExtraDeal" + k].Count(c => c.StartsWith("#"))));
 			Assert.All(piles.SelectMany(p => p), c => Assert.Equal("Spades", Suit(c)));
 		}
@@ -186,16 +191,14 @@ namespace Game.Tests
 		{
 			using HostRun run = Dealt();
 			run.Do("click Settings", "toggle suitModeTwoToggle on", "click Done", "click Play", "click Deal.Random", "wait 4");
-			Dictionary<string, string[]> board = run.Board;
-			IEnumerable<string> cards = board.Where(p => p.Key.StartsWith("Tableau") || p.Key.StartsWith("ExtraDeal")).SelectMany(p => p.Value);
-			Assert.Equal("Hearts:52 Spades:52", string.Join(" ", cards.GroupBy(Suit).OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
+			Assert.Equal("Hearts:52 Spades:52", Suits(run));
 
 			// Four suits: 5♥ and 6♥, 6♠ and 7♣, 7♦; Kings elsewhere on top and beneath the cards moved.
 			run.Do("click Settings", "toggle suitModeFourToggle on", "click Done");
 			Restart(run, Order((0, 5, Card(0, 13)), (1, 5, Card(1, 13)), (2, 5, Card(2, 13)), (3, 5, Card(3, 13)), (8, 4, Card(0, 13)),
 				(4, 4, Card(0, 5)), (4, 3, Card(1, 13)), (5, 4, Card(3, 6)), (5, 3, Card(2, 13)), (6, 4, Card(2, 7)),
 				(7, 4, Card(0, 6)), (7, 3, Card(3, 13)), (9, 4, Card(1, 7))));
-			Assert.Equal(26, Tableau(run).SelectMany(p => p).Concat(run.Board["ExtraDeal0"]).Count(c => Suit(c) == "Diamonds") + 21);
+			Assert.Equal("Clubs:26 Diamonds:26 Hearts:26 Spades:26", Suits(run));
 
 			run.Do("click Hint");
 			Assert.Contains("hintLabel: Hint 1 of ", run.Screen);
@@ -273,11 +276,11 @@ namespace Game.Tests
 		{
 			using HostRun run = Dealt();
 			run.Do("click Settings", "toggle suitModeTwoToggle on", "click Done", "click Play", "click Deal.Random", "wait 4", "tap ExtraDeal0");
-			Dictionary<string, string[]> before = run.Board;
+			string before = string.Join("\n", run.Board.Select(p => p.Key + ": " + string.Join(" ", p.Value)));
 
 			run.Do("quit");
 			run.Start("spider");
-			Assert.Equal(before, run.Board);
+			Assert.Equal(before, string.Join("\n", run.Board.Select(p => p.Key + ": " + string.Join(" ", p.Value))));
 			Assert.DoesNotContain("[AlertWindow]", run.Screen);
 			Assert.Equal("1", Label(run, "moves"));
 
