@@ -275,6 +275,8 @@ namespace Host
 			SceneKit.Set(item, "_dateText", SceneKit.Add<TMPro.TextMeshProUGUI>(item.gameObject, "date"));
 			SceneKit.Set(item, "_button", item.gameObject.AddComponent<Button>());
 			SceneKit.Press(item, item.OnClick);
+			SceneKit.Set(item, "_passed", SceneKit.Add<Image>(item.gameObject, "passed"));
+			SceneKit.Add<TMPro.TextMeshProUGUI>(SceneKit.Get<Component>(item, "_passed").gameObject, "mark").text = "passed";
 			SceneKit.Fill(item.gameObject);
 			SceneKit.Set(calendar, "_calendarItemPrefab", item);
 			return calendar;

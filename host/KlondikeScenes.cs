@@ -41,12 +41,16 @@ namespace Host
 			GameObject camera = CommonScene.Camera<BackgroundBehaviour>(Enum.GetValues(typeof(BackgroundType)).Length);
 			GameObject events = CommonScene.EventSystem();
 			UIManagerNew ui = CommonScene.Ui(typeof(HudWindow), typeof(PauseWindow), typeof(SettingsWindow), Type.GetType("LanvaRa.Klondike.UI.RulesWindow, Game"),
-				typeof(StatisticsWindow), typeof(WinWindow), typeof(DailyDealWindow), typeof(RemoveAdsWindow), typeof(AlertWindow), typeof(PickerWindow));
+				typeof(StatisticsWindow), typeof(WinWindow), typeof(DailyDealWindow), typeof(RemoveAdsWindow), typeof(AlertWindow), typeof(PickerWindow),
+				Type.GetType("LanvaRa.Klondike.UI.WinningDealLoaingWindow, Game"), typeof(PlayOnMultipleDevicesWindow), typeof(DisconnectPlayOnMultipleDevicesWindow));
 			Windows(ui);
 			CommonScene.FinishUi(ui);
+			var daily = ui.GetComponentInChildren<DailyDealWindow>(true);
+			SceneKit.Get<Toggle>(daily, "_portraitPushToggle").onValueChanged.AddListener(_ => daily.OnPushPortraitNotificationsClicked());
+			SceneKit.Get<Toggle>(daily, "_landscapePushToggle").onValueChanged.AddListener(_ => daily.OnPushLandscapeNotificationsClicked());
 
-			// The score mode and orientation are chosen with the settings' toggles; the winning deal
-			// and playing on several devices have their own windows, not part of this scene.
+			// The score mode and orientation are chosen with the settings' toggles; a deal comes from
+			// the pause menu as a random one, a restart, the winning one (online) or the daily calendar's.
 			var settings = ui.GetComponentInChildren<SettingsWindow>(true);
 			var toggles = ui.GetComponentInChildren(Type.GetType("LanvaRa.Klondike.UI.SettingsToggles, Game"), true);
 			SceneKit.Group(toggles, "_standardModeToggle", "_vegasModeToggle", "_vegasCumulativeToggle");
@@ -66,8 +70,8 @@ namespace Host
 			var pause = ui.GetComponentInChildren<PauseWindow>(true);
 			foreach (Transform button in settings.transform.Cast<Transform>().Concat(pause.transform.Cast<Transform>()).ToList())
 			{
-				if (button.name.StartsWith("ScoreModeChange") || button.name.StartsWith("OrientationTypeChange") || button.name == "PlayOnMultipleDevices"
-					|| new[] { DealType.Winning, DealType.DailyDeal, DealType.Online }.Any(d => button.name == "Deal." + d))
+				if (button.name.StartsWith("ScoreModeChange") || button.name.StartsWith("OrientationTypeChange")
+					|| new[] { DealType.Winning, DealType.DailyDeal }.Any(d => button.name == "Deal." + d))
 				{
 					button.gameObject.SetActive(false);
 				}
@@ -131,6 +135,22 @@ namespace Host
 			var daily = ui.GetComponentInChildren<DailyDealWindow>(true);
 			SceneKit.Values(daily, "{\"_mode\":" + (int)WindowMode.Exclusive + "}");
 			CommonScene.Calendar(daily);
+			SceneKit.Values(ui.GetComponentInChildren(Type.GetType("LanvaRa.Klondike.UI.WinningDealLoaingWindow, Game"), true), "{\"_mode\":" + (int)WindowMode.Exclusive + "}");
+
+			// Playing on several devices: the game ID is typed in a field, and its row in the settings shows it.
+			var devices = ui.GetComponentInChildren<PlayOnMultipleDevicesWindow>(true);
+			var disconnect = ui.GetComponentInChildren<DisconnectPlayOnMultipleDevicesWindow>(true);
+			SceneKit.WireButtons(devices.gameObject);
+			SceneKit.WireButtons(disconnect.gameObject);
+			disconnect.transform.Find("Generate").gameObject.SetActive(false);
+			SceneKit.Set(devices, "_doneButton", devices.transform.Find("Done").GetComponent<Button>());
+			SceneKit.Set(devices, "_buttons", new[] { "Generate", "Cancel" }.Select(b => devices.transform.Find(b).GetComponent<Button>()).ToList());
+			var input = SceneKit.Add<TMP_InputField>(devices.gameObject, "inputField");
+			input.onValueChanged.AddListener(_ => devices.OnInputFieldChanged());
+			SceneKit.Set(devices, "_inputField", input);
+			GameObject idRow = SceneKit.Child(settings, "gameIdRow");
+			SceneKit.Set(settings, "_gameIdRow", idRow);
+			SceneKit.Set(settings, "_gameIdLabel", SceneKit.Add<TextMeshProUGUI>(idRow, "gameId"));
 		}
 
 		private static GameObject Engine(CameraFit cameraFit)

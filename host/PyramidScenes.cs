@@ -128,17 +128,7 @@ namespace Host
 				UnityEditor.Events.UnityEventTools.AddPersistentListener(SceneKit.Get<UnityEngine.UI.Toggle>(daily, toggle).onValueChanged, _ => handler());
 			}
 
-			var calendar = SceneKit.Add<Calendar>(daily.gameObject, "calendar");
-			SceneKit.Set(daily, "_calendar", calendar);
-			SceneKit.Set(calendar, "_daysOfWeek", Enumerable.Range(0, 7).Select(i => SceneKit.Label(calendar.gameObject, "Weekday" + i, null).GetComponent<I2.Loc.Localize>()).ToList());
-			GameObject item = CommonScene.Prefab("Day", typeof(RectTransform), typeof(CalendarItem));
-			SceneKit.Set(item.GetComponent<CalendarItem>(), "_dateText", SceneKit.Add<TextMeshProUGUI>(item, "date"));
-			SceneKit.Set(item.GetComponent<CalendarItem>(), "_button", item.AddComponent<UnityEngine.UI.Button>());
-			SceneKit.Press(item.GetComponent<CalendarItem>(), item.GetComponent<CalendarItem>().OnClick);
-			SceneKit.Set(item.GetComponent<CalendarItem>(), "_passed", SceneKit.Add<UnityEngine.UI.Image>(item, "passed"));
-			SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<Component>(item.GetComponent<CalendarItem>(), "_passed").gameObject, "mark").text = "passed";
-			SceneKit.Fill(item);
-			SceneKit.Set(calendar, "_calendarItemPrefab", item.GetComponent<CalendarItem>());
+			CommonScene.Calendar(daily);
 
 			var pause = ui.GetComponentInChildren<PauseWindow>(true);
 			SceneKit.Many(pause, "_landscapeModeButtons", CommonScene.Names<PyramidMode>());

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Assets.SimpleAndroidNotifications;
 using LanvaRa.Common;
 using LanvaRa.UI;
 using TMPro;
@@ -76,6 +77,10 @@ namespace Host
 					ExtensionsToggle row = OpenWindows().Last().GetComponentsInChildren<ExtensionsToggle>()[int.Parse(argument) - 1];
 					Handle(() => row.isOn = true);
 					break;
+				case "type":
+					TMP_InputField field = Find<TMP_InputField>(argument);
+					Handle(() => field.text = words.Length > 2 ? words[2] : string.Empty);
+					break;
 				case "answer":
 					PaperPlaneTools.Alert.Press(argument);
 					break;
@@ -94,6 +99,8 @@ namespace Host
 					Simulation.Pause(true);
 					IsQuit = true;
 					return string.Empty;
+				case "notify":
+					return Notify(int.Parse(argument));
 				default:
 					return "unknown command: " + words[0];
 			}
@@ -103,6 +110,25 @@ namespace Host
 		}
 
 		#region Input
+
+		/// <summary>
+		/// The app goes to the background, where it schedules its reminders, and the user opens it
+		/// again from the one with this id.
+		/// </summary>
+		private static string Notify(int id)
+		{
+			Simulation.Pause(true);
+			NotificationParams notification = NotificationManager.Scheduled.FirstOrDefault(n => n.Id == id);
+			if (notification != null)
+			{
+				NotificationManager.LaunchNotification = new NotificationCallback { Id = id };
+			}
+
+			Simulation.Pause(false);
+			Simulation.Run(Settle);
+			return notification == null ? throw new ArgumentException($"no notification {id} is scheduled")
+				: $"opened from notification {id} due {DateTime.Now + notification.Delay:yyyy-MM-dd HH:mm}: {notification.Title}: {notification.Message}";
+		}
 
 		/// <summary>As the event system does, an exception of a handler is logged and play goes on.</summary>
 		private static void Handle(Action input)
@@ -322,6 +348,8 @@ namespace Host
 					return $"{toggle.name}={(toggle.isOn ? "on" : "off")}";
 				case ExtensionsToggle toggle:
 					return $"{toggle.name}={(toggle.isOn ? "on" : "off")}";
+				case TMP_InputField field:
+					return $"{field.name}={field.text}";
 				default:
 					return Caption(control) == null ? control.name : $"{control.name}[{Caption(control)}]";
 			}

@@ -24,6 +24,8 @@ namespace Firebase.Database
 			return new FirebaseDatabase();
 		}
 
+		public static FirebaseDatabase DefaultInstance => new FirebaseDatabase();
+
 		public DatabaseReference RootReference => new DatabaseReference(new string[0]);
 
 		public DatabaseReference GetReference(string path)
@@ -93,6 +95,16 @@ namespace Firebase.Database
 					Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 					File.WriteAllText(FilePath, root.ToString(Formatting.Indented));
 				}
+			}
+		}
+
+		// A read and write in one step, so no other write comes between them.
+		internal static JToken Update(string[] path, Func<JToken, JToken> change)
+		{
+			lock (_lock)
+			{
+				Write(path, change(Read(path)));
+				return Read(path);
 			}
 		}
 
@@ -204,6 +216,23 @@ namespace Firebase.Database
 			}
 		}
 
+		// The transaction runs once on the current value: the stand-in has no other writers to retry against.
+		public Task<DataSnapshot> RunTransaction(Func<MutableData, TransactionResult> transaction)
+		{
+			try
+			{
+				return Task.FromResult(new DataSnapshot(FirebaseDatabase.Update(_path, current =>
+				{
+					object value = transaction(new MutableData(current)).Data.Value;
+					return FirebaseDatabase.Normalize(value == null ? null : JToken.FromObject(value));
+				})));
+			}
+			catch (Exception e)
+			{
+				return Task.FromException<DataSnapshot>(e);
+			}
+		}
+
 		internal static string[] Split(string path)
 		{
 			return (path ?? string.Empty).Split('/', StringSplitOptions.RemoveEmptyEntries);
@@ -227,7 +256,7 @@ namespace Firebase.Database
 			return _token?.ToString(Formatting.None);
 		}
 
-		private static object ToValue(JToken token)
+		internal static object ToValue(JToken token)
 		{
 			switch (token?.Type)
 			{
@@ -269,6 +298,32 @@ namespace Firebase.Database
 				max = Math.Max(max, index);
 			}
 			return obj.Count > 0 && max < 2 * obj.Count;
+		}
+	}
+
+	public class MutableData
+	{
+		internal MutableData(JToken token)
+		{
+			Value = DataSnapshot.ToValue(token);
+		}
+
+		/// As DataSnapshot.Value; the value set is written when the transaction succeeds.
+		public object Value { get; set; }
+	}
+
+	public class TransactionResult
+	{
+		private TransactionResult(MutableData data)
+		{
+			Data = data;
+		}
+
+		internal MutableData Data { get; }
+
+		public static TransactionResult Success(MutableData resultData)
+		{
+			return new TransactionResult(resultData);
 		}
 	}
 }

@@ -1,4 +1,6 @@
-// Stand-in for Simple Android Notifications: the launching notification is set by the host; cancels are counted.
+// Stand-in for Simple Android Notifications: the launching notification is set by the host; scheduled notifications are kept until cancelled; cancels are counted.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Assets.SimpleAndroidNotifications
@@ -6,6 +8,14 @@ namespace Assets.SimpleAndroidNotifications
 	public class NotificationCallback
 	{
 		public int Id { get; set; }
+	}
+
+	public class NotificationParams
+	{
+		public int Id;
+		public TimeSpan Delay;
+		public string Title;
+		public string Message;
 	}
 
 	public static class NotificationManager
@@ -16,12 +26,16 @@ namespace Assets.SimpleAndroidNotifications
 		/// Stand-in only: how many times CancelAll was called.
 		public static int CancelAllCount;
 
+		/// Stand-in only: the notifications sent and not cancelled since.
+		public static readonly List<NotificationParams> Scheduled = new List<NotificationParams>();
+
 		static NotificationManager()
 		{
 			Simulation.Resetting += () =>
 			{
 				LaunchNotification = null;
 				CancelAllCount = 0;
+				Scheduled.Clear();
 			};
 		}
 
@@ -30,9 +44,15 @@ namespace Assets.SimpleAndroidNotifications
 			return LaunchNotification;
 		}
 
+		public static void SendCustom(NotificationParams notificationParams)
+		{
+			Scheduled.Add(notificationParams);
+		}
+
 		public static void CancelAll()
 		{
 			CancelAllCount++;
+			Scheduled.Clear();
 		}
 	}
 }

@@ -44,11 +44,12 @@ namespace UnityEngine
 			var frame = new Task(Player.Frame);
 			frame.RunSynchronously(FrameScheduler.Instance);
 			frame.GetAwaiter().GetResult();
+			FrameScheduler.Instance.RunPending();
 		}
 
-		/// A continuation that a frame's code schedules (Task.ContinueWith) runs at once on a worker
-		/// thread, off the main thread as on a device, and the frame waits for it, so every run is
-		/// the same.
+		/// A continuation that a frame's code schedules (Task.ContinueWith) runs at the end of the
+		/// frame on a worker thread, off the main thread as on a device, and the frame waits for it,
+		/// so every run is the same.
 		private sealed class FrameScheduler : TaskScheduler
 		{
 			public static readonly FrameScheduler Instance = new FrameScheduler();
@@ -56,26 +57,39 @@ namespace UnityEngine
 			[ThreadStatic]
 			private static bool t_isWorker;
 
+			private readonly List<Task> _pending = new List<Task>();
+
+			public void RunPending()
+			{
+				while (_pending.Count > 0)
+				{
+					Task task = _pending[0];
+					_pending.RemoveAt(0);
+					var worker = new Thread(() =>
+					{
+						t_isWorker = true;
+						TryExecuteTask(task);
+					});
+					worker.Start();
+					worker.Join();
+				}
+			}
+
 			protected override void QueueTask(Task task)
 			{
 				if (t_isWorker)
 				{
 					TryExecuteTask(task);
-					return;
 				}
-
-				var worker = new Thread(() =>
+				else
 				{
-					t_isWorker = true;
-					TryExecuteTask(task);
-				});
-				worker.Start();
-				worker.Join();
+					_pending.Add(task);
+				}
 			}
 
 			protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => TryExecuteTask(task);
 
-			protected override IEnumerable<Task> GetScheduledTasks() => Array.Empty<Task>();
+			protected override IEnumerable<Task> GetScheduledTasks() => _pending.ToArray();
 		}
 
 		public static void Run(float seconds)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Host;
+using LanvaRa.Common;
 using LanvaRa.UI;
 using LanvaRa.Spider;
 using LanvaRa.Spider.UI;
@@ -163,6 +164,9 @@ namespace Game.Tests
 			Assert.All(piles, p => Assert.Equal(p.Select((c, i) => i < p.Length - 1), p.Select(c => c.StartsWith("#"))));
 			Assert.All(Enumerable.Range(0, 5), k => Assert.Equal(10, run.Board["ExtraDeal" + k].Count(c => c.StartsWith("#"))));
 			Assert.All(piles.SelectMany(p => p), c => Assert.Equal("Spades", Suit(c)));
+
+			run.Do("click Play", "click Deal.Restart", "wait 4");
+			Assert.Equal(piles, Tableau(run));
 		}
 
 		[Fact]
@@ -205,18 +209,20 @@ namespace Game.Tests
 			Assert.Contains("HintHighlight at", run.Screen);
 
 			// A card goes on its own suit first, else on any suit one rank higher.
-			run.Do("tap Tableau4:-1", "tap Tableau5:-1");
+			run.Do("tap Tableau4:-1", "drag Tableau5:-1 Tableau6:-1");
 			string[][] piles = Tableau(run);
 			Assert.Equal(new[] { "HeartsSix", "HeartsFive" }, piles[7].TakeLast(2));
 			Assert.Equal(new[] { "ClubsSeven", "SpadesSix" }, piles[6].TakeLast(2));
 			Assert.Equal(new[] { "DiamondsKing", "ClubsKing" }, new[] { piles[4].Last(), piles[5].Last() });
 
-			// Cards of mixed suits stay; a run of one suit moves as one.
-			run.Do("tap Tableau6:-2", "tap Tableau7:-2");
+			// Cards of mixed suits stay; a run of one suit moves as one, and comes back on undo.
+			run.Do("drag Tableau6:-2 Tableau9:-1", "tap Tableau7:-2");
 			piles = Tableau(run);
 			Assert.Equal(new[] { "ClubsSeven", "SpadesSix" }, piles[6].TakeLast(2));
 			Assert.Equal(new[] { "DiamondsSeven", "HeartsSix", "HeartsFive" }, piles[9].TakeLast(3));
 			Assert.Equal("SpadesKing", piles[7].Last());
+			run.Do("click Undo", "wait 1");
+			Assert.Equal(new[] { "#SpadesKing", "HeartsSix", "HeartsFive" }, Tableau(run)[7].TakeLast(3));
 		}
 
 		[Fact]
@@ -255,6 +261,35 @@ namespace Game.Tests
 			Assert.Empty(run.Board["Tableau9"]);
 			Assert.Equal(10, run.Board["ExtraDeal0"].Length);
 			Assert.Contains("hintLabel: Fill every column before dealing", run.Screen);
+		}
+
+		[Fact]
+		public void AFinishedRunGoesHomeAndComesBackOnUndo()
+		{
+			using HostRun run = Dealt();
+			run.Do("quit");
+			// A saved game: King down to Two on the first pile, the Ace on the second, the other
+			// cards face down under one on the other piles.
+			CardModelsList pile(IEnumerable<int> ids) => new CardModelsList(ids.Select((id, i) => new CardModel(CardSuit.Spades, (CardRank)(id % 13), i < ids.Count() - 1 && id > 12, id)).ToList());
+			var empty = new CardModelsList(new List<CardModel>());
+			var tableau = new[] { pile(Enumerable.Range(1, 12).Reverse()), pile(new[] { 0 }) }.Concat(Enumerable.Range(0, 8).Select(p => pile(Enumerable.Range(13, 91).Where(id => id % 8 == p)))).ToList();
+			GameSettings.GameCardsState = UnityEngine.JsonUtility.ToJson(new GameCardsState(Enumerable.Repeat(empty, 8).ToList(), tableau, empty,
+				Enumerable.Repeat(empty, 5).ToList(), new Move[0], 60, 500, 40, SuitCountMode.OneSuit, true, true));
+			run.Start("spider");
+
+			run.Do("tap Tableau1:-1", "wait 2");
+			Assert.Empty(run.Board["Tableau0"]);
+			Assert.Equal(13, run.Board["Foundation0"].Length);
+			Assert.Equal("630", Label(run, "score"));
+
+			run.Do("click Undo", "wait 1");
+			Assert.Equal(RankNames.Reverse().Select(r => "Spades" + r), run.Board["Tableau0"]);
+			Assert.Empty(run.Board["Foundation0"]);
+			Assert.Equal("495", Label(run, "score"));
+
+			run.Do("click Redo", "wait 2");
+			Assert.Equal(13, run.Board["Foundation0"].Length);
+			Assert.Equal("625", Label(run, "score"));
 		}
 
 		[Fact]
@@ -297,7 +332,7 @@ namespace Game.Tests
 
 			run.Do("click Settings", "toggle leftHandedToggle on", "click Done");
 			Assert.True(X(run, "ExtraDeal0") < 0 && X(run, "Foundation0") > 0);
-			Assert.Contains("controls: MoreGames, Redo, Undo, Hint, Play", run.Screen);
+			Assert.Contains("MoreGames, Redo, Undo, Hint, Play, RemoveAds, Settings, Hide", run.Screen);
 
 			float portrait = X(run, "Tableau0");
 			run.Do("click Settings", "click OrientationTypeChange.Landscape", "click Done");

@@ -148,7 +148,15 @@ namespace LanvaRa.Klondike
                     _previousDealCardsOrder = ParseDailyDealData.Parse(_dailyDeal.Data);
                     KlondikeGameSettings.PreviousCardsOrder = _previousDealCardsOrder;
                     break;
+
+                case DealType.Winning:
+                    _previousDealCardsOrder = ParseDailyDealData.Parse(winningData);
+                    KlondikeGameSettings.PreviousCardsOrder = _previousDealCardsOrder;
+                    break;
             }
+
+            // A winning deal, restarted too, keeps the win and loss counts as they are.
+            Statistics.IsWinningDeal = _dealType == DealType.Winning;
 
             // The stock is ordered by the saved or shuffled list before a card is dealt, which is
             // what makes Restart repeat the same layout.
@@ -751,6 +759,7 @@ namespace LanvaRa.Klondike
             _isAutocompleteCanceling = gameCardsState.IsAutocompleteCanceling;
             _isPromptedForAutocomplete = gameCardsState.IsPromptedForAutocomplete;
             _dealType = gameCardsState.DealType;
+            Statistics.IsWinningDeal = _dealType == DealType.Winning;
             _dailyDeal = gameCardsState.DailyDeal;
             Statistics.DrawCardMode = _drawCardMode;
             Statistics.ScoreMode = _scoreMode;

@@ -126,6 +126,12 @@ namespace LanvaRa.Klondike
 
 			_drawOneStatistics = LoadData(drawOneName);
 			_drawThreeStatistics = LoadData(drawThreeName);
+
+			// A device that shares its statistics under a game ID takes in the other devices' games.
+			if (!string.IsNullOrEmpty(KlondikeGameSettings.GameID))
+			{
+				FirebaseStatisticsManager.Instance.Synchronize(KlondikeGameSettings.GameID, null, null);
+			}
 		}
 
 		/// <summary>

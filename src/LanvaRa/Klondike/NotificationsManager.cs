@@ -84,6 +84,13 @@ namespace LanvaRa.Klondike
 
 		void AddNotification(DateTime dt, int id)
 		{
+			NotificationManager.SendCustom(new NotificationParams
+			{
+				Id = id,
+				Delay = dt - DateTime.Now,
+				Title = I2.Loc.ScriptLocalization.App_Name,
+				Message = I2.Loc.ScriptLocalization.DAILY_DEALS_LOCAL_PUSH_TEXT
+			});
 		}
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using LanvaRa.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using LanvaRa.UI;
@@ -43,8 +45,20 @@ namespace LanvaRa.Klondike.UI
             }
         }
 
+        /// <summary>
+        /// This device stops sharing its statistics; it keeps them unless asked to clear them.
+        /// </summary>
         public void OnDoneButtonClicked()
         {
+            KlondikeGameSettings.GameID = string.Empty;
+            KlondikeGameSettings.LocalStatisticsSnapshot = string.Empty;
+            if (_clearStatisticsToggle.isOn)
+            {
+                HandleRemoveStatistics();
+            }
+
+            _uiManager.CloseActiveWindow();
+            OnComplete?.Invoke();
         }
 
         public void OnCancelButtonClicked()
@@ -54,6 +68,8 @@ namespace LanvaRa.Klondike.UI
 
         private void HandleRemoveStatistics()
         {
+            ServiceManager.StatisticsManager.Reset();
+            DailyDealManager.Instance.SaveDailyDealPassedList(new List<DailyDealPassedLevel>());
         }
 
         private void OnInternetFaulted()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using TMPro;
 
 using LanvaRa.Common;
@@ -37,7 +38,15 @@ namespace LanvaRa.Klondike.UI
         private bool _generatedGameID = false;
         private string _gameId = null;
 
+        private DatabaseReference _databaseReference;
+
         public Action OnComplete { get; set; }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            InitDatatbase();
+        }
 
         /// <summary>
         /// Empty override so tapping the fade does not close the window.
@@ -87,23 +96,56 @@ namespace LanvaRa.Klondike.UI
 
         private void InitDatatbase()
         {
-
+            _databaseReference = FirebaseDatabase.DefaultInstance.RootReference;
         }
 
         private void TryCreateNewStatFieldInDatabase()
         {
-            
-
+            FirebaseStatisticsManager.Instance.Create(_gameId, OnSynchronized, OnGenerateFaulted);
         }
 
         private void TrySinchronizationStatFieldInDatabase()
         {
-
+            FirebaseStatisticsManager.Instance.Synchronize(_inputField.text, OnSynchronized, OnEnterIDFaulted);
         }
 
+        /// <summary>
+        /// A new game ID is the server counter's next value in six base-36 characters: 1 gives
+        /// "000001".
+        /// </summary>
         private void TransactionUpdateCounter()
         {
+            Task<DataSnapshot> counter = _databaseReference.Child("GameIDCounter").RunTransaction(data =>
+            {
+                data.Value = Convert.ToInt64(data.Value) + 1;
+                return TransactionResult.Success(data);
+            });
+            FirebaseStatisticsManager.Instance.Request(counter, () =>
+            {
+                const string digits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+                long value = Convert.ToInt64(counter.Result.Value);
+                _gameId = string.Empty;
+                for (int i = 0; i < 6; i++, value /= digits.Length)
+                {
+                    _gameId = digits[(int)(value % digits.Length)] + _gameId;
+                }
 
+                _generatedGameID = true;
+                _inputField.text = _gameId;
+                SetButtonsActive(true);
+            }, OnGenerateFaulted);
+        }
+
+        /// <summary>
+        /// This device now shares its statistics under the ID.
+        /// </summary>
+        private void OnSynchronized()
+        {
+            KlondikeGameSettings.GameID = _inputField.text;
+            _generatedGameID = false;
+            SetButtonsActive(true, true);
+            _uiManager.CloseActiveWindow();
+            OnComplete?.Invoke();
         }
 
         private void OnGenerateFaulted()
@@ -111,13 +153,21 @@ namespace LanvaRa.Klondike.UI
             SetButtonsActive(true, true);
             _uiManager.CloseActiveWindow();
             AlertWindow window = _uiManager.GetWindow<AlertWindow>();
+            window.Prepare(I2.Loc.ScriptLocalization.ERROR_TITLE, I2.Loc.ScriptLocalization.CHECK_INTERNET_CONNECTION, string.Empty, I2.Loc.ScriptLocalization.DONE_BUTTON);
             window.IsHandleFadeClick = true;
             _uiManager.OpenWindow(window, false);
         }
 
+        /// <summary>
+        /// The window stays, so that another ID can be typed.
+        /// </summary>
         private void OnEnterIDFaulted()
         {
-
+            SetButtonsActive(true);
+            AlertWindow window = _uiManager.GetWindow<AlertWindow>();
+            window.Prepare(I2.Loc.ScriptLocalization.ERROR_TITLE, I2.Loc.LocalizationManager.GetTranslation("GAME_ID_NOT_FOUND"), string.Empty, I2.Loc.ScriptLocalization.DONE_BUTTON);
+            window.IsHandleFadeClick = true;
+            _uiManager.OpenWindow(window, false);
         }
 
         /// <summary>

@@ -1,7 +1,10 @@
 using DG.Tweening;
+using Firebase.Database;
 using LanvaRa.Common;
 using LanvaRa.UI;
 using System;
+using System.Collections;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -71,6 +74,38 @@ namespace LanvaRa.Klondike.UI
 
         private void GetDeal()
         {
+            PlayLoadingAnim();
+            StartCoroutine(GetDealRoutine());
+        }
+
+        /// <summary>
+        /// Asks the deals server for the current draw mode's next solvable deal; no answer within
+        /// _timeOut seconds of real time counts as a fault.
+        /// </summary>
+        private IEnumerator GetDealRoutine()
+        {
+            bool isDrawOne = KlondikeGameSettings.IsDrawOne;
+            int number = isDrawOne ? KlondikeGameSettings.DrawOneDealNumber : KlondikeGameSettings.DrawThreeDealNumber;
+            Task<DataSnapshot> request = FirebaseDatabase.GetInstance("https://solitaire-deals.example").RootReference
+                .Child("WinDeals").Child(isDrawOne ? "DrawOne" : "DrawThree").Child(number.ToString()).GetValueAsync();
+
+            // An answer comes in a later frame at the soonest.
+            float timeOut = Time.unscaledTime + _timeOut;
+            do
+            {
+                yield return null;
+            }
+            while (!request.IsCompleted && Time.unscaledTime < timeOut);
+
+            string data = request.Status == TaskStatus.RanToCompletion ? request.Result.Value as string : null;
+            if (string.IsNullOrEmpty(data))
+            {
+                OnFaulted();
+            }
+            else
+            {
+                OnSuccess(data);
+            }
         }
 
         private void OnSuccess(string data)
@@ -107,6 +142,7 @@ namespace LanvaRa.Klondike.UI
             _uiManager.CloseActiveWindow();
 
             AlertWindow alertWindow = _uiManager.GetWindow<AlertWindow>();
+            alertWindow.Prepare(I2.Loc.ScriptLocalization.ERROR_TITLE, I2.Loc.ScriptLocalization.CHECK_INTERNET_CONNECTION, string.Empty, I2.Loc.ScriptLocalization.DONE_BUTTON);
             // Lets the alert be dismissed by tapping its fade.
             alertWindow.IsHandleFadeClick = true;
 
