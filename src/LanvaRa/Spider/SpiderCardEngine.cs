@@ -8,8 +8,9 @@ using UnityEngine;
 namespace LanvaRa.Spider
 {
     /// <summary>
-    /// Spider engine state. _extraDealerCount sets how many one-deal piles are built from the
-    /// prefab.
+    /// Spider engine: two decks dealt to the tableau piles, the rest kept as extra rows that deal a
+    /// card onto every pile, and a foundation for each finished King-to-Ace run.
+    /// _extraDealerCount sets how many one-deal piles are built from the prefab.
     /// </summary>
     public class SpiderCardEngine : CardEngine, IHints
     {
