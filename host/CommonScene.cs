@@ -34,6 +34,38 @@ namespace Host
 			return SceneKit.Child(_prefabs, name, components);
 		}
 
+		/// <summary>The statistics prefab of a game, saved under its name.</summary>
+		public static T Statistics<T>(string game) where T : StatisticsManager
+		{
+			var statistics = Prefab(game + "Statistics", typeof(T)).GetComponent<T>();
+			SceneKit.Values(statistics, $"{{\"_fileName\":\"{game}Statistics\",\"_projectName\":\"{game}\"}}");
+			return statistics;
+		}
+
+		/// <summary>A game's engine with its clock, touch input and pile layout, made of the cards in order.</summary>
+		public static TEngine Engine<TEngine, TLayout>(CameraFit cameraFit, IEnumerable<int> cards) where TEngine : CardEngine where TLayout : DeckPositionManager
+		{
+			var engine = SceneKit.Root(typeof(TEngine).Name, typeof(TLayout), typeof(TEngine)).GetComponent<TEngine>();
+			SceneKit.Set(engine, "_cameraFit", cameraFit);
+			SceneKit.Set(engine, "_timer", engine.GetComponent<Timer>());
+			SceneKit.Set(engine, "_deckPositionManager", engine.GetComponent<TLayout>());
+			SceneKit.Set(engine, "_previousDealCardsOrder", cards.ToList());
+			return engine;
+		}
+
+		/// <summary>The HUD's score, time and moves labels; those named go in its labels panel.</summary>
+		public static void HudLabels(UIWindow hud, params string[] inPanel)
+		{
+			var panel = SceneKit.Add<UIElement>(hud.gameObject, "labelsPanel");
+			SceneKit.Set(hud, "_labelsPanel", panel);
+			foreach ((string field, string term) in new[] { ("_score", "SCORE_LABEL"), ("_timer", "TIME_LABEL"), ("_moves", "MOVES_LABEL") })
+			{
+				var label = SceneKit.Add<UILabel>(inPanel.Contains(field) ? panel.gameObject : hud.gameObject, field.Substring(1));
+				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
+				SceneKit.Set(hud, field, label);
+			}
+		}
+
 		/// <summary>
 		/// The service manager and the other objects that live for the whole run. The profile's
 		/// game values (achievements, leaderboards) come as inspector JSON.
@@ -246,6 +278,17 @@ namespace Host
 				SceneKit.Set(row, "_propertyName", row.name.Substring(prefix.Length));
 				SceneKit.Set(row, "_valueLabel", SceneKit.Add<TMPro.TextMeshProUGUI>(row.gameObject, "value"));
 			}
+		}
+
+		/// <summary>The win animation where the cards fly and turn, with their backs.</summary>
+		public static WinAnimationsManager FlyAndRotate(GameObject parent, CardCreator creator)
+		{
+			var manager = SceneKit.Add<WinAnimationsManager>(parent, "WinAnimationsManager");
+			var fly = SceneKit.Add<WinAnimationFlyAndRotate>(manager.gameObject, "FlyAndRotate");
+			SceneKit.Values(fly, "{\"_waitBetweenFly\":0.02,\"_waitBetweenGroup\":0.1,\"_pathPoints\":[{\"x\":0,\"y\":3,\"z\":0},{\"x\":0,\"y\":-3,\"z\":0}]}");
+			SceneKit.Set(fly, "_cardBackgroundPrefab", SceneKit.Get<BackView>(creator, "_cardBackPrefab"));
+			SceneKit.Set(manager, "_winAnimation", fly);
+			return manager;
 		}
 
 		/// <summary>The win animations: cards fly along a figure's path.</summary>

@@ -24,9 +24,7 @@ namespace Host
 
 		private static void Game()
 		{
-			GameObject statistics = CommonScene.Prefab("FreeCellStatistics", typeof(FreeCellStatisticsManager));
-			SceneKit.Values(statistics.GetComponent<FreeCellStatisticsManager>(), "{\"_fileName\":\"FreeCellStatistics\",\"_projectName\":\"FreeCell\"}");
-			GameObject[] services = CommonScene.Services(statistics.GetComponent<FreeCellStatisticsManager>(), "freecell", CommonScene.Goals(new[]
+			GameObject[] services = CommonScene.Services(CommonScene.Statistics<FreeCellStatisticsManager>("FreeCell"), "freecell", CommonScene.Goals(new[]
 			{
 				(FreeCellConstants.Achievements.FirstWin, 1, ConditionType.GreaterOrEqual, false), (FreeCellConstants.Achievements.Beginner, 10, ConditionType.GreaterOrEqual, true),
 				(FreeCellConstants.Achievements.Amateur, 50, ConditionType.GreaterOrEqual, true), (FreeCellConstants.Achievements.Professional, 100, ConditionType.GreaterOrEqual, true),
@@ -59,15 +57,8 @@ namespace Host
 		{
 			var hud = ui.GetComponentInChildren<HudWindow>(true);
 			SceneKit.Values(hud, "{\"_delayBeforeTutorial\":0.5}");
-			var labels = SceneKit.Add<UIElement>(hud.gameObject, "labelsPanel");
-			SceneKit.Set(hud, "_labelsPanel", labels);
 			SceneKit.Set(hud, "_bottomPanel", SceneKit.Add<UIElement>(hud.gameObject, "bottomPanel"));
-			foreach ((string field, string term) in new[] { ("_score", "SCORE_LABEL"), ("_timer", "TIME_LABEL"), ("_moves", "MOVES_LABEL") })
-			{
-				var label = SceneKit.Add<UILabel>(field == "_score" ? hud.gameObject : labels.gameObject, field.Substring(1));
-				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
-				SceneKit.Set(hud, field, label);
-			}
+			CommonScene.HudLabels(hud, "_timer", "_moves");
 
 			GameObject hint = SceneKit.Child(hud, "hintLabel", typeof(TextMeshProUGUI), typeof(Localize), typeof(UIHintLabel));
 			SceneKit.Set(hint.GetComponent<UIHintLabel>(), "_localize", hint.GetComponent<Localize>());
@@ -107,12 +98,8 @@ namespace Host
 
 		private static GameObject Engine(CameraFit cameraFit)
 		{
-			GameObject root = SceneKit.Root("FreeCellCardEngine", typeof(DeckPositionManager), typeof(FreeCellCardEngine));
-			var engine = root.GetComponent<FreeCellCardEngine>();
-			SceneKit.Set(engine, "_cameraFit", cameraFit);
-			SceneKit.Set(engine, "_timer", root.GetComponent<Timer>());
-			SceneKit.Set(engine, "_deckPositionManager", root.GetComponent<DeckPositionManager>());
-			SceneKit.Set(engine, "_previousDealCardsOrder", Enumerable.Range(0, 52).ToList());
+			var engine = CommonScene.Engine<FreeCellCardEngine, DeckPositionManager>(cameraFit, Enumerable.Range(0, 52));
+			GameObject root = engine.gameObject;
 			SceneKit.Values(engine, "{\"_tableauCellsCount\":8,\"_foundationCellsCount\":4,\"_freeCellsCount\":4,\"_playStackVerticalSpace\":-0.55}");
 			SceneKit.Set(engine, "_deckPrefab", CommonScene.Deck<Deck>("FreeCellTableau"));
 			SceneKit.Set(engine, "_foundationPrefab", CommonScene.Deck<Deck>("FreeCellFoundation"));
@@ -124,12 +111,7 @@ namespace Host
 			CommonScene.Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
 			SceneKit.Set(creator, "_isAddOverlay", true);
 			SceneKit.Set(engine, "_cardCreator", creator);
-			var winAnimation = SceneKit.Add<WinAnimationsManager>(root, "WinAnimationsManager");
-			var fly = SceneKit.Add<WinAnimationFlyAndRotate>(winAnimation.gameObject, "FlyAndRotate");
-			SceneKit.Values(fly, "{\"_waitBetweenFly\":0.02,\"_waitBetweenGroup\":0.1,\"_pathPoints\":[{\"x\":0,\"y\":3,\"z\":0},{\"x\":0,\"y\":-3,\"z\":0}]}");
-			SceneKit.Set(fly, "_cardBackgroundPrefab", SceneKit.Get<BackView>(creator, "_cardBackPrefab"));
-			SceneKit.Set(winAnimation, "_winAnimation", fly);
-			SceneKit.Set(engine, "_winAnimationManager", winAnimation);
+			SceneKit.Set(engine, "_winAnimationManager", CommonScene.FlyAndRotate(root, creator));
 			SceneKit.Values(root.GetComponent<DeckPositionManager>(), Layout);
 			SceneKit.Fill(root);
 			return root;

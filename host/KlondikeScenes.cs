@@ -21,9 +21,7 @@ namespace Host
 
 		private static void Game()
 		{
-			GameObject statistics = CommonScene.Prefab("KlondikeStatistics", typeof(KlondikeStatisticsManager));
-			SceneKit.Values(statistics.GetComponent<KlondikeStatisticsManager>(), "{\"_fileName\":\"KlondikeStatistics\",\"_projectName\":\"Klondike\"}");
-			GameObject[] services = CommonScene.Services(statistics.GetComponent<KlondikeStatisticsManager>(), "klondike", CommonScene.Goals(new[]
+			GameObject[] services = CommonScene.Services(CommonScene.Statistics<KlondikeStatisticsManager>("Klondike"), "klondike", CommonScene.Goals(new[]
 			{
 				(KlondikeConstants.Achievements.FirstWin, 1, ConditionType.GreaterOrEqual, false), (KlondikeConstants.Achievements.Novice, 10, ConditionType.GreaterOrEqual, true),
 				(KlondikeConstants.Achievements.Amateur, 50, ConditionType.GreaterOrEqual, true), (KlondikeConstants.Achievements.Professional, 100, ConditionType.GreaterOrEqual, true),
@@ -93,14 +91,7 @@ namespace Host
 			var hud = ui.GetComponentInChildren<HudWindow>(true);
 			SceneKit.Values(hud, "{\"_delayBeforeTutorial\":0.5}");
 			SceneKit.Many(hud, "_layoutGroups", "labelsGroup");
-			var labels = SceneKit.Add<UIElement>(hud.gameObject, "labelsPanel");
-			SceneKit.Set(hud, "_labelsPanel", labels);
-			foreach ((string field, string term) in new[] { ("_score", "SCORE_LABEL"), ("_timer", "TIME_LABEL"), ("_moves", "MOVES_LABEL") })
-			{
-				var label = SceneKit.Add<UILabel>(field == "_score" ? hud.gameObject : labels.gameObject, field.Substring(1));
-				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
-				SceneKit.Set(hud, field, label);
-			}
+			CommonScene.HudLabels(hud, "_timer", "_moves");
 
 			TextMeshProUGUI hintText = SceneKit.Label(hud.gameObject, "hintLabel", null);
 			var hint = hintText.gameObject.AddComponent<UIHintLabel>();
@@ -155,12 +146,8 @@ namespace Host
 
 		private static GameObject Engine(CameraFit cameraFit)
 		{
-			GameObject root = SceneKit.Root("KlondikeCardEngine", typeof(DeckPositionManager), typeof(KlondikeCardEngine));
-			var engine = root.GetComponent<KlondikeCardEngine>();
-			SceneKit.Set(engine, "_cameraFit", cameraFit);
-			SceneKit.Set(engine, "_timer", root.GetComponent<Timer>());
-			SceneKit.Set(engine, "_deckPositionManager", root.GetComponent<DeckPositionManager>());
-			SceneKit.Set(engine, "_previousDealCardsOrder", Enumerable.Range(0, 52).ToList());
+			var engine = CommonScene.Engine<KlondikeCardEngine, DeckPositionManager>(cameraFit, Enumerable.Range(0, 52));
+			GameObject root = engine.gameObject;
 			SceneKit.Values(engine, "{\"_tableauCellsCount\":7,\"_foundationCellsCount\":4}");
 			SceneKit.Set(engine, "_deckPrefab", CommonScene.Deck<Deck>("KlondikeTableau"));
 			SceneKit.Set(engine, "_foundationPrefab", CommonScene.Deck<Deck>("KlondikeFoundation"));

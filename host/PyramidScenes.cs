@@ -21,9 +21,7 @@ namespace Host
 
 		private static void Splash()
 		{
-			GameObject statistics = CommonScene.Prefab("PyramidStatistics", typeof(PyramidStatisticsManager));
-			SceneKit.Values(statistics.GetComponent<PyramidStatisticsManager>(), "{\"_fileName\":\"PyramidStatistics\",\"_projectName\":\"Pyramid\"}");
-			GameObject[] services = CommonScene.Services(statistics.GetComponent<PyramidStatisticsManager>(), "pyramid", CommonScene.Goals(new[]
+			GameObject[] services = CommonScene.Services(CommonScene.Statistics<PyramidStatisticsManager>("Pyramid"), "pyramid", CommonScene.Goals(new[]
 			{
 				(PyramidConstants.Achievements.FirstWin, 1, ConditionType.GreaterOrEqual, false), (PyramidConstants.Achievements.Beginner, 10, ConditionType.GreaterOrEqual, true),
 				(PyramidConstants.Achievements.Amateur, 50, ConditionType.GreaterOrEqual, true), (PyramidConstants.Achievements.Professional, 100, ConditionType.GreaterOrEqual, true),
@@ -81,13 +79,7 @@ namespace Host
 			}
 
 			var hud = ui.GetComponentInChildren<HudWindow>(true);
-			SceneKit.Set(hud, "_labelsPanel", SceneKit.Add<UIElement>(hud.gameObject, "labelsPanel"));
-			foreach ((string field, string term) in new[] { ("_score", "SCORE_LABEL"), ("_timer", "TIME_LABEL"), ("_moves", "MOVES_LABEL") })
-			{
-				var label = SceneKit.Add<UILabel>(SceneKit.Get<UIElement>(hud, "_labelsPanel").gameObject, field.Substring(1));
-				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
-				SceneKit.Set(hud, field, label);
-			}
+			CommonScene.HudLabels(hud, "_score", "_timer", "_moves");
 
 			var win = ui.GetComponentInChildren<WinWindow>(true);
 			SceneKit.Many(win, "_winWindowSkins", CommonScene.Names<PyramidMode>());
@@ -137,12 +129,8 @@ namespace Host
 
 		private static GameObject Engine(CameraFit cameraFit)
 		{
-			GameObject root = SceneKit.Root("PyramidCardEngine", typeof(PyramidDeckPositionManager), typeof(PyramidCardEngine));
-			var engine = root.GetComponent<PyramidCardEngine>();
-			SceneKit.Set(engine, "_cameraFit", cameraFit);
-			SceneKit.Set(engine, "_timer", root.GetComponent<Timer>());
-			SceneKit.Set(engine, "_deckPositionManager", root.GetComponent<PyramidDeckPositionManager>());
-			SceneKit.Set(engine, "_previousDealCardsOrder", Enumerable.Range(0, 52).ToList());
+			var engine = CommonScene.Engine<PyramidCardEngine, PyramidDeckPositionManager>(cameraFit, Enumerable.Range(0, 52));
+			GameObject root = engine.gameObject;
 			SceneKit.Values(engine, "{\"_tableauCellsCount\":7,\"_foundationCellsCount\":0,\"_tableauCardSpacer\":{\"x\":-0.4,\"y\":-0.55}}");
 			SceneKit.Set(engine, "_deckPrefab", CommonScene.Deck<TableauDeck>("TableauDeck"));
 			SceneKit.Set(engine, "_modeDeckPrefab", CommonScene.Deck<Deck>("ModeDeck"));

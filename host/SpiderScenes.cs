@@ -23,9 +23,7 @@ namespace Host
 
 		private static void Game()
 		{
-			GameObject statistics = CommonScene.Prefab("SpiderStatistics", typeof(SpiderStatisticsManager));
-			SceneKit.Values(statistics.GetComponent<SpiderStatisticsManager>(), "{\"_fileName\":\"SpiderStatistics\",\"_projectName\":\"Spider\"}");
-			GameObject[] services = CommonScene.Services(statistics.GetComponent<SpiderStatisticsManager>(), "spider", CommonScene.Goals(new[]
+			GameObject[] services = CommonScene.Services(CommonScene.Statistics<SpiderStatisticsManager>("Spider"), "spider", CommonScene.Goals(new[]
 			{
 				(SpiderConstants.Achievements.FirstWin, 1, ConditionType.GreaterOrEqual, false), (SpiderConstants.Achievements.Beginner, 10, ConditionType.GreaterOrEqual, true),
 				(SpiderConstants.Achievements.Amateur, 50, ConditionType.GreaterOrEqual, true), (SpiderConstants.Achievements.Professional, 100, ConditionType.GreaterOrEqual, true),
@@ -74,14 +72,7 @@ namespace Host
 			var hud = ui.GetComponentInChildren<HudWindow>(true);
 			SceneKit.Values(hud, "{\"_delayBeforeTutorial\":0.5}");
 			SceneKit.Many(hud, "_layoutGroups", "labelsGroup");
-			var labels = SceneKit.Add<UIElement>(hud.gameObject, "labelsPanel");
-			SceneKit.Set(hud, "_labelsPanel", labels);
-			foreach ((string field, string term) in new[] { ("_score", "SCORE_LABEL"), ("_timer", "TIME_LABEL"), ("_moves", "MOVES_LABEL") })
-			{
-				var label = SceneKit.Add<UILabel>(field == "_score" ? hud.gameObject : labels.gameObject, field.Substring(1));
-				SceneKit.Set(label, "_title", SceneKit.Label(label.gameObject, "title", term));
-				SceneKit.Set(hud, field, label);
-			}
+			CommonScene.HudLabels(hud, "_timer", "_moves");
 
 			GameObject hint = SceneKit.Child(hud, "hintLabel", typeof(TextMeshProUGUI), typeof(Localize), typeof(UIHintLabel));
 			SceneKit.Set(hint.GetComponent<UIHintLabel>(), "_localize", hint.GetComponent<Localize>());
@@ -112,13 +103,9 @@ namespace Host
 
 		private static GameObject Engine(CameraFit cameraFit)
 		{
-			GameObject root = SceneKit.Root("SpiderCardEngine", typeof(DeckPositionManager), typeof(SpiderCardEngine));
-			var engine = root.GetComponent<SpiderCardEngine>();
-			SceneKit.Set(engine, "_cameraFit", cameraFit);
-			SceneKit.Set(engine, "_timer", root.GetComponent<Timer>());
-			SceneKit.Set(engine, "_deckPositionManager", root.GetComponent<DeckPositionManager>());
 			// Two decks of cards.
-			SceneKit.Set(engine, "_previousDealCardsOrder", Enumerable.Range(0, 104).Select(i => i % 52).ToList());
+			var engine = CommonScene.Engine<SpiderCardEngine, DeckPositionManager>(cameraFit, Enumerable.Range(0, 104).Select(i => i % 52));
+			GameObject root = engine.gameObject;
 			SceneKit.Values(engine, "{\"_tableauCellsCount\":10,\"_foundationCellsCount\":8,\"_bottomStackOffset\":1.2,\"_foundationPlaceHolderStartSize\":{\"x\":0.8,\"y\":1.1}}");
 			SceneKit.Set(engine, "_deckPrefab", CommonScene.Deck<Deck>("SpiderTableau"));
 			SceneKit.Set(engine, "_foundationPrefab", CommonScene.Deck<SpiderFoundationDeck>("SpiderFoundation"));
@@ -129,12 +116,7 @@ namespace Host
 			var creator = SceneKit.Add<CardCreator>(root, "CardCreator");
 			CommonScene.Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
 			SceneKit.Set(engine, "_cardCreator", creator);
-			var winAnimation = SceneKit.Add<WinAnimationsManager>(root, "WinAnimationsManager");
-			var fly = SceneKit.Add<WinAnimationFlyAndRotate>(winAnimation.gameObject, "FlyAndRotate");
-			SceneKit.Values(fly, "{\"_waitBetweenFly\":0.02,\"_waitBetweenGroup\":0.1,\"_pathPoints\":[{\"x\":0,\"y\":3,\"z\":0},{\"x\":0,\"y\":-3,\"z\":0}]}");
-			SceneKit.Set(fly, "_cardBackgroundPrefab", SceneKit.Get<BackView>(creator, "_cardBackPrefab"));
-			SceneKit.Set(winAnimation, "_winAnimation", fly);
-			SceneKit.Set(engine, "_winAnimationManager", winAnimation);
+			SceneKit.Set(engine, "_winAnimationManager", CommonScene.FlyAndRotate(root, creator));
 			SceneKit.Values(root.GetComponent<DeckPositionManager>(), Layout);
 			SceneKit.Fill(root);
 			return root;
