@@ -39,16 +39,6 @@ namespace UnityEngine.UI
 		{
 		}
 
-		// Nothing is drawn, so the fade ends at once on the renderer's alpha.
-		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-		{
-			CanvasRenderer r = GetComponent<CanvasRenderer>();
-			if (r != null)
-			{
-				r._alpha = alpha;
-			}
-		}
-
 		protected virtual void OnPopulateMesh(VertexHelper vh)
 		{
 			vh.Clear();

@@ -12,27 +12,11 @@ namespace UnityEngine.UI
     /// </summary>
     [AddComponentMenu("UI/Extensions/Extensions Toggle", 31)]
     [RequireComponent(typeof(RectTransform))]
-    public class ExtensionsToggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class ExtensionsToggle : Selectable, IPointerClickHandler
     {
-        public enum ToggleTransition
-        {
-            None,
-            Fade
-        }
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
         { }
-
-        /// <summary>
-        /// How the checkmark graphic follows the state.
-        /// </summary>
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
-
-        /// <summary>
-        /// Checkmark shown while the toggle is on.
-        /// </summary>
-        public Graphic graphic;
 
         [SerializeField]
         private ExtensionsToggleGroup m_Group;
@@ -65,7 +49,6 @@ namespace UnityEngine.UI
             set
             {
                 SetToggleGroup(value, true);
-                PlayEffect(true);
             }
         }
 
@@ -126,7 +109,6 @@ namespace UnityEngine.UI
         {
             base.OnEnable();
             SetToggleGroup(m_Group, false);
-            PlayEffect(true);
             LocalizationManager.OnLocalizeEvent += UpdateTitle;
         }
 
@@ -135,12 +117,6 @@ namespace UnityEngine.UI
             LocalizationManager.OnLocalizeEvent -= UpdateTitle;
             SetToggleGroup(null, false);
             base.OnDisable();
-        }
-
-        protected override void Start()
-        {
-            base.Start();
-            PlayEffect(true);
         }
 
         #endregion
@@ -154,11 +130,6 @@ namespace UnityEngine.UI
                 return;
             }
 
-            InternalToggle();
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
             InternalToggle();
         }
 
@@ -216,8 +187,6 @@ namespace UnityEngine.UI
                 }
             }
 
-            PlayEffect(toggleTransition == ToggleTransition.None);
-
             if (sendCallback && m_IsOn == value)
             {
                 onValueChanged.Invoke(m_IsOn);
@@ -232,16 +201,6 @@ namespace UnityEngine.UI
             }
 
             isOn = !isOn;
-        }
-
-        private void PlayEffect(bool instant)
-        {
-            if (graphic == null)
-            {
-                return;
-            }
-
-            graphic.CrossFadeAlpha(m_IsOn ? 1f : 0f, instant ? 0f : 0.1f, true);
         }
 
         private void UpdateTitle()
