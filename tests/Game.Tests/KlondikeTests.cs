@@ -131,6 +131,18 @@ namespace Game.Tests
 			Assert.Equal("Cross", RecycleSign());
 		}
 
+		[Fact]
+		public void UndoOfAShortLastDrawOfThreeGivesBackOnlyItsCardsWithAnimationsOff()
+		{
+			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle drawThreeToggle on", "toggle animationToggle off", "click Done", "click Play", "click Deal.Random", "wait 3");
+			Saved(new string[0], Suits.Take(3).Select(s => Up(s, 13)).Append(Up("Spades", 10)).ToArray(), "SpadesJack", run: run);
+
+			run.Do("tap Stock", "click Undo", "wait 1");
+			Assert.Equal(2, run.Board["Stock"].Length);
+			Assert.Equal("SpadesJack", Pile(run, "Waste"));
+		}
+
 		private static string RecycleSign()
 		{
 			var stock = UnityEngine.Object.FindObjectOfType<LanvaRa.Common.KlondikeDealerDeck>();

@@ -477,13 +477,13 @@ namespace LanvaRa.Common
 
 		/// <summary>
 		/// Moves every card from extraDeal onto this deck, or stops after cardModels.Count cards.
-		/// With animation disabled, it moves at most three cards and skips all tweens.
+		/// With animation disabled, it skips all tweens.
 		/// </summary>
 		public virtual void DrawThreeToDeckAnimate(Deck extraDeal, List<CardModel> cardModels)
 		{
 			if (CardEngine.AnimationDisabled)
 			{
-				DrawThreeUnvisible(extraDeal);
+				DrawThreeUnvisible(extraDeal, cardModels.Count);
 			}
 			else
 			{
@@ -691,9 +691,9 @@ namespace LanvaRa.Common
 		}
 
 		/// <summary>
-		/// Pulls at most three cards from extraDeck onto this deck instantly, with no tweens.
+		/// Pulls at most count cards from extraDeck onto this deck instantly, with no tweens.
 		/// </summary>
-		protected void DrawThreeUnvisible(Deck extraDeck)
+		protected void DrawThreeUnvisible(Deck extraDeck, int count)
 		{
 			int counter = 0;
 			while (extraDeck.CardsCount > 0)
@@ -706,7 +706,7 @@ namespace LanvaRa.Common
 				card.transform.localPosition = Constants.Vector3Consts.Zero;
 				
 				counter++;
-				if (counter >= 3)
+				if (counter >= count)
 					break;
 			}
 
