@@ -483,5 +483,30 @@ namespace Game.Tests
 			run.Do("toggle rightHandOnToggle off", "wait 1");
 			Assert.NotEqual(stock.Split(':')[0], Line(run, "Stock (").Split(':')[0]);
 		}
+	
+		[Fact]
+		public void HintOffersAModeDeckCardWithTheStockTopInSeven()
+		{
+			using var run = new HostRun("pyramid");
+			run.Do("click Done", "click SevenMode", "wait 4", "quit");
+			string file = System.IO.Path.Combine(run.Data, "SaveFile.es3");
+			var save = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(file));
+			var state = Newtonsoft.Json.Linq.JObject.Parse((string)save["GameCardsState"]["value"]);
+			Newtonsoft.Json.Linq.JObject model(int id, bool faceDown = false) => new Newtonsoft.Json.Linq.JObject { ["_suit"] = id / 13, ["_rank"] = id % 13, ["_isFaceDown"] = faceDown, ["_id"] = id };
+			Newtonsoft.Json.Linq.JObject pile(params Newtonsoft.Json.Linq.JObject[] cards) => new Newtonsoft.Json.Linq.JObject { ["_cardModelList"] = new Newtonsoft.Json.Linq.JArray(cards) };
+			int queenOfHearts = 11, sixOfClubs = 26 + 5, sevenOfClubs = 26 + 6;
+			state["_tableauModels"] = new Newtonsoft.Json.Linq.JArray(Enumerable.Range(0, 7).Select(i => i == 0 ? pile(model(queenOfHearts)) : pile()));
+			state["_modeDeckModels"] = new Newtonsoft.Json.Linq.JArray(Enumerable.Range(0, 7).Select(i => i == 0 ? pile(model(sixOfClubs)) : pile()));
+			state["_extraDealerDeckModel"] = pile(model(sevenOfClubs));
+			state["_wasteDeckModel"] = pile();
+			state["_dealerModel"] = pile(Enumerable.Range(0, 52).Where(i => i != queenOfHearts && i != sixOfClubs && i != sevenOfClubs).Select(i => model(i, true)).ToArray());
+			state["_undoHistory"] = new Newtonsoft.Json.Linq.JArray();
+			save["GameCardsState"]["value"] = state.ToString(Newtonsoft.Json.Formatting.None);
+			System.IO.File.WriteAllText(file, save.ToString());
+			run.Start("pyramid");
+
+			run.Do("click Hint");
+			Assert.Contains("HINT 1 OF 1", run.Screen);
+		}
 	}
 }
