@@ -62,23 +62,13 @@ namespace Game.Tests
 
 		private static string Score(HostRun run) => run.Screen.Split('\n').First(l => l.Contains("score/value")).Split(':')[1].Trim();
 
-		[Fact]
-		public void TappingAFreeKingRemovesItAndScores()
-		{
-			using HostRun run = Dealt();
-			string king = DealUntil(run, row => row.FirstOrDefault(c => Rank(c) == 13));
-
-			run.Do("tap " + king, "wait 2");
-
-			Assert.DoesNotContain(king, run.Board.Where(p => p.Key.StartsWith("Tableau")).SelectMany(p => p.Value));
-			Assert.NotEqual("0", Score(run));
-		}
+		private static string[] FreePair(string[] row) => row.SelectMany(a => row.Where(b => Rank(a) + Rank(b) == 13).Select(b => new[] { a, b })).FirstOrDefault();
 
 		[Fact]
 		public void DraggingACardOntoItsPartnerRemovesBoth()
 		{
 			using HostRun run = Dealt();
-			string[] pair = DealUntil(run, row => row.SelectMany(a => row.Where(b => Rank(a) + Rank(b) == 13).Select(b => new[] { a, b })).FirstOrDefault());
+			string[] pair = DealUntil(run, FreePair);
 
 			run.Do($"drag {pair[0]} {pair[1]}", "wait 2");
 
@@ -89,19 +79,29 @@ namespace Game.Tests
 	
 		private static string Label(HostRun run, string name) => run.Screen.Split('\n').First(l => l.Contains(name + "/value")).Split(": ")[1].Trim();
 
+		private static IEnumerable<string> Played(HostRun run) => run.Board.Where(p => p.Key.StartsWith("Tableau") || p.Key == "Waste").Select(p => string.Join(" ", p.Value));
+
 		[Fact]
 		public void QuittingAndStartingAgainResumesTheGameInProgress()
 		{
 			using HostRun run = Dealt();
-			run.Do("tap DrawButton");
-			Dictionary<string, string[]> before = run.Board;
+			string[] pair = DealUntil(run, FreePair);
+			run.Do("tap DrawButton", $"drag {pair[0]} {pair[1]}", "wait 2");
+			string[] before = Played(run).ToArray();
+			string score = Score(run);
 
 			run.Do("quit");
 			run.Start("pyramid");
 
-			Assert.Equal(before.Where(p => p.Key.StartsWith("Tableau") || p.Key == "Waste").Select(p => string.Join(" ", p.Value)),
-				run.Board.Where(p => p.Key.StartsWith("Tableau") || p.Key == "Waste").Select(p => string.Join(" ", p.Value)));
+			Assert.Equal(before, Played(run));
+			Assert.Equal(score, Score(run));
 			Assert.DoesNotContain("[TutorialWindow]", run.Screen);
+
+			run.Do("click Undo", "wait 2", "click Undo", "wait 2");
+			Assert.Empty(run.Board["Waste"]);
+			run.Do("click Redo", "wait 2", "click Redo", "wait 2");
+			Assert.Equal(before, Played(run));
+			Assert.Equal(score, Score(run));
 		}
 
 		[Fact]
@@ -246,6 +246,7 @@ namespace Game.Tests
 			string king = DealUntil(run, row => row.FirstOrDefault(c => Rank(c) == 13));
 			run.Do("tap " + king, "wait 2");
 			string scored = Score(run);
+			Assert.NotEqual("0", scored);
 
 			run.Do("click Undo", "wait 2");
 			Assert.Contains(king, run.Board.Values.SelectMany(p => p));
@@ -257,12 +258,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HintHighlightsAPairWithItsCountElsePointsAtTheDrawButton()
+		public void HintHighlightsAFreePairWithItsCount()
 		{
 			using HostRun run = Dealt();
+			DealUntil(run, FreePair);
 			run.Do("click Hint");
 			string screen = run.Screen;
-			Assert.True(screen.Contains("hintHighlight at") && screen.Contains("HINT 1 OF") || screen.Contains("Highlight at DrawButton"), screen);
+			Assert.Contains("hintHighlight at", screen);
+			Assert.Contains("HINT 1 OF", screen);
 		}
 
 		[Fact]
@@ -275,13 +278,9 @@ namespace Game.Tests
 			run.Do("click Reset", "click okButton");
 			Assert.Equal("0", Line(run, "TotalWins/value").Split(": ")[1]);
 
-			var shown = new System.IO.StringWriter();
-			System.IO.TextWriter console = System.Console.Out;
-			System.Console.SetOut(shown);
 			run.Do("click Done", "click Achievements", "click Leaderboards");
-			System.Console.SetOut(console);
-			Assert.Contains("First Win: 100%", shown.ToString());
-			Assert.Contains("Total Wins: 1", shown.ToString());
+			Assert.Contains("achievement First Win 100%", run.Screen);
+			Assert.Contains("score Total Wins 1", run.Screen);
 		}
 
 		[Fact]
@@ -410,6 +409,10 @@ namespace Game.Tests
 			run.Do("click Settings", "click CardFace", "pick 2", "click Done", "click CardBack", "pick 3", "click Done", "click BackgroundChange", "pick 2", "click Done");
 			Assert.Contains("cards: face Face_2Red_1, back CardBack_3", run.Screen);
 			Assert.Contains("background: Background_2 \n", run.Screen);
+
+			run.Do("click BackgroundChange", "back", "click CardBack", "pick 4", "click Done");
+			Assert.Contains("back CardBack_4", run.Screen);
+			Assert.Contains("background: Background_2 \n", run.Screen);
 		}
 
 		[Fact]
@@ -433,18 +436,6 @@ namespace Game.Tests
 
 			run.Do("toggle portraitPushToggle on");
 			Assert.Contains("push tag", run.Screen);
-		}
-
-		[Fact]
-		public void ResumedGameKeepsItsUndo()
-		{
-			using HostRun run = Dealt();
-			run.Do("tap DrawButton", "quit");
-			run.Start("pyramid");
-			Assert.Single(run.Board["Waste"]);
-
-			run.Do("click Undo", "wait 1");
-			Assert.Empty(run.Board["Waste"]);
 		}
 
 		[Fact]

@@ -7,6 +7,8 @@ namespace LanvaRa.Common
 	[System.Serializable]
 	public class MatchMove : Move
 	{
+		public static readonly Vector3 DiscardPointLeft = new Vector3(-5f, -14f, 0f), DiscardPointRight = new Vector3(5f, -14f, 0f);
+
 		private Vector3 _discardPointLeft, _discardPointRight;
 
 		public MatchMove(Vector3 discardPointLeft, Vector3 discardPointRight)

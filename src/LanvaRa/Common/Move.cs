@@ -38,6 +38,8 @@ namespace LanvaRa.Common
 		[SerializeField]
 		public int SecondCardIndex;
 
+		private CardEngine _cardEngine;
+
 		public Move(){}
 
 		/// <summary>
@@ -139,8 +141,6 @@ namespace LanvaRa.Common
 				}
 			}
 		}
-
-		private CardEngine _cardEngine;
 
 		private void OnExtraDealerDealFinished()
 		{

@@ -175,6 +175,20 @@ namespace LanvaRa.Common
 
 		public void RestoreHistory(Move[] moves)
 		{
+			// A saved history holds plain Moves, so the kinds that run their own Execute get their
+			// class back.
+			for (int i = 0; i < moves.Length; i++)
+			{
+				Move move = moves[i].Type == MoveType.Match ? new MatchMove(MatchMove.DiscardPointLeft, MatchMove.DiscardPointRight)
+					: moves[i].Type == MoveType.DrawOne ? new DrawMove()
+					: moves[i].Type == MoveType.Recycle ? new RecycleMove() : null;
+				if (move != null)
+				{
+					JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(moves[i]), move);
+					moves[i] = move;
+				}
+			}
+
 			_gameHistory.RestoreHistory(moves);
 		}
 

@@ -4,11 +4,21 @@ using UnityEngine;
 namespace LanvaRa.Common
 {
 	/// <summary>
-	/// Game clock on scaled time, so a pause stops it. Each new whole second is reported.
+	/// Game clock on scaled time, so a pause stops it. Each new whole second, and a time set, is reported.
 	/// </summary>
 	public class Timer : MonoBehaviour
 	{
-		public float ElapsedTime { get; set; }
+		private float _elapsedTime;
+
+		public float ElapsedTime
+		{
+			get { return _elapsedTime; }
+			set
+			{
+				_elapsedTime = value;
+				ServiceManager.Communicator.TimerUpdated(value);
+			}
+		}
 
 		public bool IsRunning { get; private set; }
 
@@ -25,7 +35,6 @@ namespace LanvaRa.Common
 		public void Reset()
 		{
 			ElapsedTime = 0;
-			ServiceManager.Communicator.TimerUpdated(ElapsedTime);
 		}
 
 		private void Update()
@@ -35,11 +44,11 @@ namespace LanvaRa.Common
 				return;
 			}
 
-			int seconds = (int)ElapsedTime;
-			ElapsedTime += Time.deltaTime;
-			if ((int)ElapsedTime != seconds)
+			int seconds = (int)_elapsedTime;
+			_elapsedTime += Time.deltaTime;
+			if ((int)_elapsedTime != seconds)
 			{
-				ServiceManager.Communicator.TimerUpdated(ElapsedTime);
+				ServiceManager.Communicator.TimerUpdated(_elapsedTime);
 			}
 		}
 	}

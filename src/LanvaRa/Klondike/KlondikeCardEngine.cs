@@ -223,7 +223,7 @@ namespace LanvaRa.Klondike
             Card top = targetDeck.TopCard;
             if (targetDeck.Type == DeckType.Foundation)
             {
-                return card.Deck.TopCard == card
+                return card.Deck.TopCard == card && card.Deck.Type != DeckType.Foundation
                     && (top == null ? card.Rank == CardRank.Ace : top.Suit == card.Suit && top.Rank + 1 == card.Rank);
             }
 

@@ -206,7 +206,9 @@ namespace LanvaRa.Pyramid
         {
             get
             {
-                if (_totalWins > 0)
+                // This divides by _totalWins while testing _totalMoves. Both only grow together
+                // inside UpdateWin.
+                if (_totalMoves > 0)
                 {
                     return _totalMoves / _totalWins;
                 }

@@ -762,7 +762,7 @@ namespace LanvaRa.Pyramid
             // With no partner the second index is 0. GetRowScore reads it only when the move holds
             // more than one card.
             var secondIndex = secondCard != null ? secondCard.IndexInDeck : 0;
-            return Mover.Match(card, secondCard, _dealer.DeckModel, new Vector3(-5f, -14f, 0f), new Vector3(5f, -14f, 0f), card.IndexInDeck, secondIndex );
+            return Mover.Match(card, secondCard, _dealer.DeckModel, MatchMove.DiscardPointLeft, MatchMove.DiscardPointRight, card.IndexInDeck, secondIndex );
         }
 
         public bool IsPair(Card card_1, Card card_2)
@@ -1128,13 +1128,13 @@ namespace LanvaRa.Pyramid
             // game.
             if (State != GameState.Win)
             {
-                // Only non-match moves recalculate free cards and save here. Match moves do
-                // neither in this method.
+                // Only non-match moves recalculate free cards here. A match saved the board before
+                // its score and move were counted, so it is saved again.
                 if (move.Type != MoveType.Match)
                 {
                     CalculateDragableCards();
-                    SaveGameCardState();
                 }
+                SaveGameCardState();
             }
         }
 

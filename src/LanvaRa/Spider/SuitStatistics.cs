@@ -241,7 +241,7 @@ namespace LanvaRa.Spider
 		{
 			get
 			{
-				if (this._totalWins > 0)
+				if (this._totalMoves > 0)
 				{
 					return this._totalMoves / this._totalWins;
 				}

@@ -99,6 +99,10 @@ namespace LanvaRa.UI
 
         public override void Close(System.Action done)
         {
+            // Whoever opened the picker is done with it, however it closes (Done, a tap outside or
+            // the back key).
+            OnPickerClosed = null;
+            OnPickerChangeValue = null;
             base.Close(() =>
             {
                 _toggleGroup.SetAllTogglesOff();

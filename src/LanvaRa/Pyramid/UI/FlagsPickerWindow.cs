@@ -95,6 +95,10 @@ namespace LanvaRa.Pyramid.UI
         /// </summary>
         public override void Close(Action done)
         {
+            // Whoever opened the picker is done with it, however it closes (Done, a tap outside or
+            // the back key).
+            OnPickerClosed = null;
+            OnPickerChangeValue = null;
             base.Close(() =>
             {
                 _toggleGroup.SetAllTogglesOff();

@@ -355,6 +355,11 @@ namespace LanvaRa.Spider.UI
         protected override void HandleOrientationChanged(Orientation orientation, Vector2 screenSize)
         {
             base.HandleOrientationChanged(orientation, screenSize);
+            if (_uiManager == null)
+            {
+                return;
+            }
+
             ResizeBannerPlaceholder();
             HandleTimeMovesChanged();
             for (var i = 0; i < _layoutGroups.Length; i++)

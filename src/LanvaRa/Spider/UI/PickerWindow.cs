@@ -68,6 +68,10 @@ namespace LanvaRa.Spider.UI
 
         public override void Close(Action done)
         {
+            // Whoever opened the picker is done with it, however it closes (Done, a tap outside or
+            // the back key).
+            OnPickerClosed = null;
+            OnPickerChangeValue = null;
             // Toggles are reset only after the closing animation finishes, so the list does not
             // visibly empty while fading out.
             base.Close(() =>

@@ -61,7 +61,6 @@ namespace LanvaRa.Spider.UI
 
         public override void Close(Action done)
         {
-            ServiceManager.Communicator.Pause(false);
             base.Close(done);
         }
 
