@@ -193,6 +193,21 @@ namespace Game.Tests
 			run.Do("click Done");
 			Assert.DoesNotContain("[WinWindow]", run.Screen);
 		}
+
+		[Fact]
+		public void SolvableOnlyDealsADealWonInTheModeElseARandomOne()
+		{
+			using var run = new HostRun("pyramid");
+			run.Do("click Done", "toggle solvableOnlyPortrait on", "click StandartMode", "wait 4");
+			string[] dealt = Played(run).ToArray();
+			Assert.Equal(28, run.Board.Where(p => p.Key.StartsWith("Tableau")).Sum(p => p.Value.Length));
+
+			var order = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(run.Data, "SaveFile.es3")))["PyramidPreviousCardsOrder"]["value"];
+			string deal = string.Concat(order.Select(i => ((int)i).ToString("00")));
+			System.IO.File.WriteAllText(System.IO.Path.Combine(run.Data, "firebase-database.json"), $"{{\"WinDeals\":{{\"Standart5\":{{\"{deal}\":0}}}}}}");
+			run.Do("click NewGame", "wait 4", "click Play", "click StandartMode", "wait 4");
+			Assert.Equal(dealt, Played(run));
+		}
 	
 		private static string Line(HostRun run, string start) => run.Screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start));
 

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Firebase.Database;
 using LanvaRa.Common;
 using LanvaRa.Klondike;
 using UnityEngine;
@@ -278,6 +280,37 @@ namespace LanvaRa.Pyramid
                     Shuffler.Shuffle(ref _previousDealCardsOrder);
                     PyramidGameSettings.PreviousCardsOrder = _previousDealCardsOrder;
                     break;
+
+                case DealType.Winning:
+                {
+                    // One of the deals won in this mode, as PyramidSendWinningDealToServer keeps
+                    // them; with none there or no answer within 5 s, a random deal.
+                    Task<DataSnapshot> request = FirebaseDatabase.GetInstance(PyramidSendWinningDealToServer.DatabaseUrl).RootReference.Child("WinDeals")
+                        .Child(PyramidSendWinningDealToServer.NodeName(_pyramidMode, (int)_pyramidStockRuns, _clearAllMode)).GetValueAsync();
+                    float timeOut = Time.unscaledTime + 5f;
+                    while (!request.IsCompleted && Time.unscaledTime < timeOut)
+                    {
+                        yield return null;
+                    }
+
+                    var deals = request.Status == TaskStatus.RanToCompletion ? request.Result.Value as Dictionary<string, object> : null;
+                    if (deals != null && deals.Count > 0)
+                    {
+                        string cardsOrder = new List<string>(deals.Keys)[Random.Range(0, deals.Count)];
+                        _previousDealCardsOrder = new List<int>();
+                        for (int i = 0; i < cardsOrder.Length; i += 2)
+                        {
+                            _previousDealCardsOrder.Add(int.Parse(cardsOrder.Substring(i, 2)));
+                        }
+                    }
+                    else
+                    {
+                        Shuffler.Shuffle(ref _previousDealCardsOrder);
+                    }
+
+                    PyramidGameSettings.PreviousCardsOrder = _previousDealCardsOrder;
+                    break;
+                }
                 
                 case DealType.DailyDeal:
                     GameSettings.DeleteGameCardsState();

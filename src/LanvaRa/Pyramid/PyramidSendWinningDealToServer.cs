@@ -7,6 +7,8 @@ namespace LanvaRa.Pyramid
 {
     public class PyramidSendWinningDealToServer
     {
+        public const string DatabaseUrl = "https://solitaire-deals.example";
+
         private DatabaseReference _databaseReference;
 
         /// <summary>
@@ -17,7 +19,7 @@ namespace LanvaRa.Pyramid
             if (_databaseReference == null)
             {
                 // The reference is created on first use and then reused.
-                _databaseReference = FirebaseDatabase.GetInstance("https://solitaire-deals.example").RootReference;
+                _databaseReference = FirebaseDatabase.GetInstance(DatabaseUrl).RootReference;
             }
 
             if (_databaseReference == null)
@@ -37,16 +39,31 @@ namespace LanvaRa.Pyramid
                 cardsOrder += cardIndex;
             }
 
+            // Need value, which showed at label text (MAX - rest StockRuns)
+            string modeName = NodeName(pyramidMode, (int)pyramidStockRuns - currStockRuns, clearAllMode);
+
+            // Get ClearAll state
+            int clearAllIndex = (clearAllMode) ? 1 : 0;
+
+            // Anything but a full 52-card order is not uploaded. The card order becomes the key,
+            // so an identical deal overwrites its own entry.
+            if (cardsOrder.Length == 104)
+            {
+                _databaseReference.Child("WinDeals").Child(modeName).Child(cardsOrder).SetValueAsync(clearAllIndex);
+            }
+        }
+
+        /// <summary>
+        /// The node under WinDeals that keeps the deals won in a mode with so many stock runs used.
+        /// </summary>
+        public static string NodeName(PyramidMode pyramidMode, int currStockRunStateIndex, bool clearAllMode)
+        {
             // Get deal StockRuns state
-            int currStockRunStateIndex = -1;
             string stockRunsName = string.Empty;
             // Giza deals are not split by stock runs. For other modes the runs used are bucketed
             // into 1, 3 or 5, and counts above 5 are kept as they are.
             if (pyramidMode != PyramidMode.Giza)
             {
-                // Need value, which showed at label text (MAX - rest StockRuns)
-                currStockRunStateIndex = (int)pyramidStockRuns - currStockRuns;
-
                 // normalize values
                 if (currStockRunStateIndex <= 1)
                 {
@@ -70,9 +87,6 @@ namespace LanvaRa.Pyramid
                 stockRunsName = currStockRunStateIndex.ToString();
             }
 
-            // Get ClearAll state
-            int clearAllIndex = (clearAllMode) ? 1 : 0;
-
             // Get target Mode name
             string modeName = (pyramidMode == PyramidMode.Giza) ? "Standard" : pyramidMode.ToString();
             // A node name is built from the mode and the bucket, for example "Seven3_CA" for Seven
@@ -84,12 +98,7 @@ namespace LanvaRa.Pyramid
                 modeName += "_CA";
             }
 
-            // Anything but a full 52-card order is not uploaded. The card order becomes the key,
-            // so an identical deal overwrites its own entry.
-            if (cardsOrder.Length == 104)
-            {
-                _databaseReference.Child("WinDeals").Child(modeName).Child(cardsOrder).SetValueAsync(clearAllIndex);
-            }
+            return modeName;
         }
     }
 }

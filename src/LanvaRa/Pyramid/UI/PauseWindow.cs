@@ -127,7 +127,7 @@ namespace LanvaRa.Pyramid.UI
 		public void OnStandartModeButtonClicked()
 		{
 			PyramidGameSettings.PyramidMode = PyramidMode.Standart;
-			ServiceManager.Communicator.Play(DealType.Random);
+			ServiceManager.Communicator.Play(_solvableOnlyPortrait.isOn ? DealType.Winning : DealType.Random);
 			// Picking any mode ends the first-load state, so later opens show replay/resume and
 			// the ad.
 			PyramidGameSettings.IsNewVersionFirstLoad = false;
@@ -138,7 +138,7 @@ namespace LanvaRa.Pyramid.UI
 		public void OnGizaModeButtonClicked()
 		{
 			PyramidGameSettings.PyramidMode = PyramidMode.Giza;
-			ServiceManager.Communicator.Play(DealType.Random);
+			ServiceManager.Communicator.Play(_solvableOnlyPortrait.isOn ? DealType.Winning : DealType.Random);
 			PyramidGameSettings.IsNewVersionFirstLoad = false;
 			_uiManager.CloseActiveWindow();
 		}
@@ -146,7 +146,7 @@ namespace LanvaRa.Pyramid.UI
 		public void OnSevenModeButtonClicked()
 		{
 			PyramidGameSettings.PyramidMode = PyramidMode.Seven;
-			ServiceManager.Communicator.Play(DealType.Random);
+			ServiceManager.Communicator.Play(_solvableOnlyPortrait.isOn ? DealType.Winning : DealType.Random);
 			PyramidGameSettings.IsNewVersionFirstLoad = false;
 			_uiManager.CloseActiveWindow();
 
