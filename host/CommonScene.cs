@@ -314,6 +314,15 @@ namespace Host
 			var calendar = SceneKit.Add<Calendar>(window.gameObject, "calendar");
 			SceneKit.Set(window, "_calendar", calendar);
 			SceneKit.Set(calendar, "_daysOfWeek", Enumerable.Range(0, 7).Select(i => SceneKit.Label(calendar.gameObject, "Weekday" + i, null).GetComponent<I2.Loc.Localize>()).ToList());
+			foreach (string field in new[] { "_dailyLandscapeCupParams", "_dailyPortraitCupParams" })
+			{
+				// The month and day label is one text, its month filled by its own Localize.
+				var cup = SceneKit.Add<DailyCupParams>(calendar.gameObject, field.Substring(1));
+				SceneKit.Set(calendar, field, cup);
+				SceneKit.Set(cup, "_monthDayText", SceneKit.Label(cup.gameObject, "monthDayText", null));
+				SceneKit.Set(cup, "_monthDayLocalize", SceneKit.Get<TMPro.TextMeshProUGUI>(cup, "_monthDayText").GetComponent<I2.Loc.Localize>());
+			}
+
 			var item = Prefab("Day", typeof(RectTransform), typeof(CalendarItem)).GetComponent<CalendarItem>();
 			SceneKit.Set(item, "_dateText", SceneKit.Add<TMPro.TextMeshProUGUI>(item.gameObject, "date"));
 			SceneKit.Set(item, "_button", item.gameObject.AddComponent<Button>());

@@ -120,6 +120,8 @@ namespace Host
 				UnityEditor.Events.UnityEventTools.AddPersistentListener(SceneKit.Get<UnityEngine.UI.Toggle>(daily, toggle).onValueChanged, _ => handler());
 			}
 
+			// Opened from the pause menu, the calendar takes its place.
+			SceneKit.Values(daily, "{\"_mode\":" + (int)WindowMode.Exclusive + "}");
 			CommonScene.Calendar(daily);
 
 			var pause = ui.GetComponentInChildren<PauseWindow>(true);
