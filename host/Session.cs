@@ -182,13 +182,16 @@ namespace Host
 				name = place[0];
 			}
 
-			var target = Object.FindObjectsOfType<Collider2D>()
+			Collider2D named() => Object.FindObjectsOfType<Collider2D>()
 				.Where(c => c.enabled && string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase))
 				.OrderBy(c => c.transform.position.z)
 				.FirstOrDefault();
+			Collider2D target = named();
 			if (target == null)
 			{
-				throw new ArgumentException("nothing on the board is called " + name);
+				// A card still on its way takes no touch yet: the user waits for it once.
+				Simulation.Run(Settle);
+				target = named() ?? throw new ArgumentException("nothing on the board is called " + name);
 			}
 
 			return Camera.main.WorldToScreenPoint(target.bounds.center);

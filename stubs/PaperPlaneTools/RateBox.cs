@@ -134,7 +134,7 @@ namespace PaperPlaneTools
 		/// Stand-in only: presses a button of the newest alert, by its title or by "positive", "neutral" or "negative".
 		public static void Press(string button)
 		{
-			var alert = Shown.LastOrDefault() ?? throw new InvalidOperationException("No alert is shown.");
+			var alert = Shown.LastOrDefault() ?? throw new ArgumentException("No alert is shown.");
 			var buttons = new[] { ("positive", alert.PositiveButton), ("neutral", alert.NeutralButton), ("negative", alert.NegativeButton) }
 				.Where(b => b.Item2 != null);
 			var pressed = buttons.FirstOrDefault(b => string.Equals(b.Item2.Title, button, StringComparison.OrdinalIgnoreCase)).Item2

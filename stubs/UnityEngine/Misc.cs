@@ -333,11 +333,12 @@ namespace UnityEngine
 			}
 		}
 
-		// The host rotates the device with this (e.g. swapping width and height).
+		// The host rotates the device with this (e.g. swapping width and height); a locked orientation stays.
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			s_width = width;
 			s_height = height;
+			orientation = s_orientation;
 		}
 
 		internal static void Reset()
