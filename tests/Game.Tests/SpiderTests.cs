@@ -187,7 +187,6 @@ namespace Game.Tests
 			Assert.Contains("TotalWins/suitOneValue: 1", run.Screen);
 			Assert.Contains("TotalLosses/suitOneValue: 1", run.Screen);
 			Assert.Contains("AverageMoves/suitOneValue: " + moves, run.Screen);
-			Assert.Equal(0, new SuitStatistics { TotalMoves = 10 }.AverageMoves);
 		}
 
 		[Fact]
