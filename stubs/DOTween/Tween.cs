@@ -649,7 +649,7 @@ namespace DG.Tweening.Core
 					Kill(t);
 					continue;
 				}
-				Goto(t, t._position + (t._independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime), true);
+				Goto(t, t._position + (t._independentUpdate ? Simulation.FrameTime : Time.deltaTime), true);
 			}
 		}
 

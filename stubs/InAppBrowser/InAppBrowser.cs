@@ -13,26 +13,17 @@ public static class InAppBrowser
 	/// Stand-in only: every URL opened, in order.
 	public static readonly List<string> Opened = new List<string>();
 
-	/// Stand-in only: whether the browser is showing.
-	public static bool IsOpen { get; private set; }
-
 	static InAppBrowser()
 	{
-		Simulation.Resetting += () =>
-		{
-			Opened.Clear();
-			IsOpen = false;
-		};
+		Simulation.Resetting += () => Opened.Clear();
 	}
 
 	public static void OpenURL(string URL, DisplayOptions displayOptions)
 	{
 		Opened.Add(URL);
-		IsOpen = true;
 	}
 
 	public static void CloseBrowser()
 	{
-		IsOpen = false;
 	}
 }

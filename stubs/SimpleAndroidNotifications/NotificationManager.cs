@@ -1,4 +1,4 @@
-// Stand-in for Simple Android Notifications: the launching notification is set by the host; scheduled notifications are kept until cancelled; cancels are counted.
+// Stand-in for Simple Android Notifications: the launching notification is set by the host; scheduled notifications are kept until cancelled.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,9 +23,6 @@ namespace Assets.SimpleAndroidNotifications
 		/// Stand-in only: the notification the app was opened from (null when started normally).
 		public static NotificationCallback LaunchNotification;
 
-		/// Stand-in only: how many times CancelAll was called.
-		public static int CancelAllCount;
-
 		/// Stand-in only: the notifications sent and not cancelled since.
 		public static readonly List<NotificationParams> Scheduled = new List<NotificationParams>();
 
@@ -34,7 +31,6 @@ namespace Assets.SimpleAndroidNotifications
 			Simulation.Resetting += () =>
 			{
 				LaunchNotification = null;
-				CancelAllCount = 0;
 				Scheduled.Clear();
 			};
 		}
@@ -51,7 +47,6 @@ namespace Assets.SimpleAndroidNotifications
 
 		public static void CancelAll()
 		{
-			CancelAllCount++;
 			Scheduled.Clear();
 		}
 	}

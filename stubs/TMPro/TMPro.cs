@@ -64,12 +64,6 @@ namespace TMPro
 			set => _fontSizeMax = value;
 		}
 
-		public bool enableAutoSizing
-		{
-			get => _enableAutoSizing;
-			set => _enableAutoSizing = value;
-		}
-
 		public TMP_FontAsset font
 		{
 			get => _font != null ? _font : TMP_FontAsset.Default;

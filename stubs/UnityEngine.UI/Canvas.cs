@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine UI module: Canvas (screen-overlay sizing and scale factor), CanvasScaler, CanvasGroup, CanvasRenderer.
+// Stand-in for UnityEngine UI module: Canvas (screen-overlay sizing and scale factor), CanvasGroup, CanvasRenderer.
 using System;
 using UnityEngine.EventSystems;
 
@@ -188,50 +188,5 @@ namespace UnityEngine
 		Bold = 1,
 		Italic = 2,
 		BoldAndItalic = 3
-	}
-}
-
-namespace UnityEngine.UI
-{
-	/// Sets the canvas scale factor: fixed, or from the screen size against a reference resolution
-	/// (log-scale blend of width and height by matchWidthOrHeight).
-	[RequireComponent(typeof(Canvas))]
-	public class CanvasScaler : UIBehaviour
-	{
-		public enum ScaleMode
-		{
-			ConstantPixelSize = 0,
-			ScaleWithScreenSize = 1
-		}
-
-		public ScaleMode uiScaleMode { get; set; } = ScaleMode.ConstantPixelSize;
-		public float scaleFactor { get; set; } = 1f;
-		public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
-		public float matchWidthOrHeight { get; set; }
-
-		protected override void OnEnable()
-		{
-			base.OnEnable();
-			Handle();
-		}
-
-		protected virtual void Update() => Handle();
-
-		private void Handle()
-		{
-			Canvas canvas = GetComponent<Canvas>();
-			if (canvas == null || !canvas.IsRoot)
-			{
-				return;
-			}
-			if (uiScaleMode == ScaleMode.ConstantPixelSize)
-			{
-				canvas.scaleFactor = scaleFactor;
-				return;
-			}
-			float logWidth = (float)Math.Log(Screen.width / referenceResolution.x, 2);
-			float logHeight = (float)Math.Log(Screen.height / referenceResolution.y, 2);
-			canvas.scaleFactor = (float)Math.Pow(2, Mathf.Lerp(logWidth, logHeight, matchWidthOrHeight));
-		}
 	}
 }

@@ -25,8 +25,6 @@ namespace UnityEngine.Events
 		internal void AddPersistentListener(UnityAction call) => _persistent.Add(call);
 
 		public void AddListener(UnityAction call) => _runtime.Add(call);
-		public void RemoveListener(UnityAction call) => _runtime.Remove(call);
-		public void RemoveAllListeners() => _runtime.Clear();
 
 		public void Invoke()
 		{
@@ -46,8 +44,6 @@ namespace UnityEngine.Events
 		internal void AddPersistentListener(UnityAction<T0> call) => _persistent.Add(call);
 
 		public void AddListener(UnityAction<T0> call) => _runtime.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => _runtime.Remove(call);
-		public void RemoveAllListeners() => _runtime.Clear();
 
 		public void Invoke(T0 arg0)
 		{

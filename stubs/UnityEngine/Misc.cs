@@ -87,9 +87,6 @@ namespace UnityEngine
 		/// Stand-in only: exceptions thrown by behaviours, coroutines and callbacks (and passed to LogException).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
-		/// Stand-in only: also print Log and LogWarning to standard error.
-		public static bool Verbose { get; set; }
-
 		public static void Log(object message) => Write(LogType.Log, message);
 		public static void LogWarning(object message) => Write(LogType.Warning, message);
 		public static void LogError(object message) => Write(LogType.Error, message);
@@ -107,7 +104,7 @@ namespace UnityEngine
 
 		private static void Write(LogType type, object message)
 		{
-			if (type == LogType.Error || Verbose)
+			if (type == LogType.Error)
 			{
 				Console.Error.WriteLine($"{type}: {message}");
 			}
@@ -246,7 +243,6 @@ namespace UnityEngine
 				s_values[p.Name] = p.Value.Type switch
 				{
 					JTokenType.Integer => (object)p.Value.Value<int>(),
-					JTokenType.Float => p.Value.Value<float>(),
 					_ => p.Value.Value<string>()
 				};
 			}
@@ -261,7 +257,6 @@ namespace UnityEngine
 				o[kv.Key] = kv.Value switch
 				{
 					int i => new JValue(i),
-					float f => new JValue((double)f),
 					_ => new JValue((string)kv.Value)
 				};
 			}
@@ -275,12 +270,9 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? string.Empty);
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 
 		public static void DeleteKey(string key)
 		{
@@ -288,12 +280,6 @@ namespace UnityEngine
 			{
 				Save();
 			}
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
 		}
 	}
 
@@ -368,11 +354,9 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition => s_mousePosition;
 
-		public static bool GetMouseButton(int button) => button == 0 && s_pressed;
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && s_up;
 		public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key);
-		public static bool GetKey(KeyCode key) => s_keys.Contains(key);
 
 		/// Stand-in only: moves the pointer (screen pixels) and presses or releases the primary button; Down/Up show in the next frame.
 		public static void SetMouse(Vector2 position, bool pressed)

@@ -351,9 +351,6 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		/// Stand-in only: names of the clips played, in order.
-		public static readonly List<string> Played = new List<string>();
-
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
@@ -361,18 +358,10 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			if (clip != null)
-			{
-				Played.Add(clip.name);
-			}
 		}
 
 		public void PlayOneShot(AudioClip clip)
 		{
-			if (clip != null)
-			{
-				Played.Add(clip.name);
-			}
 		}
 
 	}

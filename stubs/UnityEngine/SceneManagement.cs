@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
 
 		internal Scene(int buildIndex) => _buildIndex = buildIndex;
 
-		public int buildIndex => _buildIndex;
 		public string name => SceneManager.NameOf(_buildIndex);
 	}
 
@@ -26,14 +25,10 @@ namespace UnityEngine.SceneManagement
 		private static readonly Dictionary<int, (string name, Action build)> s_scenes = new Dictionary<int, (string, Action)>();
 		private static readonly List<(int index, AsyncOperation op)> s_pending = new List<(int, AsyncOperation)>();
 
-		internal static int ActiveBuildIndex { get; private set; } = -1;
-
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
 		/// Stand-in only: the code that builds a scene's objects, as the Unity scene held them.
 		public static void Register(int buildIndex, string name, Action build) => s_scenes[buildIndex] = (name, build);
-
-		public static Scene GetActiveScene() => new Scene(ActiveBuildIndex);
 
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
 		{
@@ -82,7 +77,6 @@ namespace UnityEngine.SceneManagement
 			}
 			s_pending.RemoveAt(0);
 			Player.DestroyRoots(false);
-			ActiveBuildIndex = index;
 			s_scenes[index].build?.Invoke();
 			op.Complete();
 			try
@@ -98,7 +92,6 @@ namespace UnityEngine.SceneManagement
 		internal static void Reset()
 		{
 			s_pending.Clear();
-			ActiveBuildIndex = -1;
 		}
 	}
 }

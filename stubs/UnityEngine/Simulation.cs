@@ -14,7 +14,7 @@ namespace UnityEngine
 		private static string s_resourcesPath;
 
 		public static event Action Resetting;
-		public static event Action FrameUpdated;
+		internal static event Action FrameUpdated;
 
 		public static string ResourcesPath
 		{
@@ -33,7 +33,6 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Social.Reset();
 			Resources.Reset();
-			AudioSource.Played.Clear();
 			AndroidJavaObject.Calls.Clear();
 			Resetting?.Invoke();
 			Debug.Exceptions.Clear();
@@ -136,14 +135,12 @@ namespace UnityEngine
 		public static float time => (float)s_time;
 		public static float unscaledTime => (float)s_unscaledTime;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance()
 		{
 			frameCount++;
-			unscaledDeltaTime = Simulation.FrameTime;
 			deltaTime = Simulation.FrameTime * timeScale;
 			s_unscaledTime += Simulation.FrameTime;
 			s_time += (double)Simulation.FrameTime * timeScale;
@@ -154,7 +151,6 @@ namespace UnityEngine
 			s_time = 0;
 			s_unscaledTime = 0;
 			deltaTime = 0f;
-			unscaledDeltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}

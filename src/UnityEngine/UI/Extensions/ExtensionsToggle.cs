@@ -69,7 +69,6 @@ namespace UnityEngine.UI
         /// </summary>
         public string Title
         {
-            get { return _title; }
             set
             {
                 _title = value;
@@ -79,7 +78,6 @@ namespace UnityEngine.UI
 
         public Sprite Icon
         {
-            get { return _icon != null ? _icon.sprite : null; }
             set
             {
                 if (_icon != null)
@@ -91,7 +89,6 @@ namespace UnityEngine.UI
 
         public bool SeparatorVisible
         {
-            get { return _separator != null && _separator.activeSelf; }
             set
             {
                 if (_separator != null)

@@ -33,10 +33,9 @@ namespace UnityEngine.UI
         /// <summary>
         /// Whether the group may have no toggle on.
         /// </summary>
-        public bool allowSwitchOff
+        internal bool allowSwitchOff
         {
             get { return m_AllowSwitchOff; }
-            set { m_AllowSwitchOff = value; }
         }
 
         /// <summary>
