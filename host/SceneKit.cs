@@ -347,7 +347,7 @@ namespace Host
 
 		private static bool IsSerialized(FieldInfo field)
 		{
-			return !field.IsNotSerialized && !field.IsInitOnly && (field.IsPublic || field.GetCustomAttribute<SerializeField>() != null);
+			return field.GetCustomAttribute<NonSerializedAttribute>() == null && !field.IsInitOnly && (field.IsPublic || field.GetCustomAttribute<SerializeField>() != null);
 		}
 
 		private static FieldInfo Find(Type type, string field)

@@ -5,7 +5,7 @@ namespace UnityEngine.UI.Extensions
 {
 
     /// <summary>
-    /// Marks a field whose inspector drawing is based on the given enum type.
+    /// Marks a handler method that takes a value of the given enum type, so the inspector offers its values.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method)]
     public class EnumActionAttribute : PropertyAttribute
