@@ -225,7 +225,7 @@ namespace Host
 		/// The card prefabs: a card with its collider and basis, a face per rank for each face style,
 		/// and the backs.
 		/// </summary>
-		public static void Cards(CardCreator creator, int backs)
+		private static void Cards(CardCreator creator, int backs)
 		{
 			GameObject cardObject = Prefab("Card", typeof(Card));
 			cardObject.GetComponent<BoxCollider2D>().size = new Vector2(0.7f, 1f);
@@ -269,6 +269,23 @@ namespace Host
 			SceneKit.Set(creator, "_overlayPrefab", Prefab("Overlay", typeof(SpriteRenderer)));
 		}
 
+		/// <summary>
+		/// The end of a board: its card creator and cards (with overlays if asked), its win animation
+		/// (cards fly and turn, else along a figure's path), its pile layout; then the rest filled in.
+		/// </summary>
+		public static GameObject Board(CardEngine engine, string layout, bool flyAndRotate, bool overlay = false)
+		{
+			GameObject root = engine.gameObject;
+			var creator = SceneKit.Add<CardCreator>(root, "CardCreator");
+			Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
+			SceneKit.Set(creator, "_isAddOverlay", overlay);
+			SceneKit.Set(engine, "_cardCreator", creator);
+			SceneKit.Set(engine, "_winAnimationManager", flyAndRotate ? FlyAndRotate(root, creator) : WinAnimations(root));
+			SceneKit.Values(root.GetComponent<DeckPositionManager>(), layout);
+			SceneKit.Fill(root);
+			return root;
+		}
+
 		/// <summary>Statistics rows of a list field, each showing the statistics property it names.</summary>
 		public static void Rows(Component owner, string field, string prefix, params string[] properties)
 		{
@@ -281,7 +298,7 @@ namespace Host
 		}
 
 		/// <summary>The win animation where the cards fly and turn, with their backs.</summary>
-		public static WinAnimationsManager FlyAndRotate(GameObject parent, CardCreator creator)
+		private static WinAnimationsManager FlyAndRotate(GameObject parent, CardCreator creator)
 		{
 			var manager = SceneKit.Add<WinAnimationsManager>(parent, "WinAnimationsManager");
 			var fly = SceneKit.Add<WinAnimationFlyAndRotate>(manager.gameObject, "FlyAndRotate");
@@ -292,7 +309,7 @@ namespace Host
 		}
 
 		/// <summary>The win animations: cards fly along a figure's path.</summary>
-		public static WinAnimationsManager WinAnimations(GameObject parent)
+		private static WinAnimationsManager WinAnimations(GameObject parent)
 		{
 			var manager = SceneKit.Add<WinAnimationsManager>(parent, "WinAnimationsManager");
 			var figures = SceneKit.Add<WinAnimationFigures>(manager.gameObject, "Figures");

@@ -159,13 +159,7 @@ namespace Host
 			SceneKit.Set(engine, "_extraDeal", CommonScene.Deck<ExtraDeck>("Waste", root.transform));
 			SceneKit.Set(engine, "_hintHighlight", SceneKit.Add<SpriteRenderer>(root, "HintHighlight"));
 
-			var creator = SceneKit.Add<CardCreator>(root, "CardCreator");
-			CommonScene.Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
-			SceneKit.Set(engine, "_cardCreator", creator);
-			SceneKit.Set(engine, "_winAnimationManager", CommonScene.WinAnimations(root));
-			SceneKit.Values(root.GetComponent<DeckPositionManager>(), Layout);
-			SceneKit.Fill(root);
-			return root;
+			return CommonScene.Board(engine, Layout, flyAndRotate: false);
 		}
 
 		/// <summary>

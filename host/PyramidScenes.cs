@@ -161,13 +161,7 @@ namespace Host
 				SceneKit.Get<SpriteRenderer>(engine, highlight).gameObject.SetActive(false);
 			}
 
-			var creator = SceneKit.Add<CardCreator>(root, "CardCreator");
-			CommonScene.Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
-			SceneKit.Set(engine, "_cardCreator", creator);
-			SceneKit.Set(engine, "_winAnimationManager", CommonScene.WinAnimations(root));
-			SceneKit.Values(root.GetComponent<PyramidDeckPositionManager>(), Layout);
-			SceneKit.Fill(root);
-			return root;
+			return CommonScene.Board(engine, Layout, flyAndRotate: false);
 		}
 
 		/// <summary>Where each kind of pile lies, in portrait and landscape (a 10-unit-high view).</summary>

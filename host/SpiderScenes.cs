@@ -113,13 +113,7 @@ namespace Host
 			SceneKit.Set(engine, "_dealer", CommonScene.Deck<Deck>("Dealer", root.transform));
 			SceneKit.Set(engine, "_hintHighlight", SceneKit.Add<SpriteRenderer>(root, "HintHighlight"));
 
-			var creator = SceneKit.Add<CardCreator>(root, "CardCreator");
-			CommonScene.Cards(creator, Enum.GetValues(typeof(CardBackType)).Length);
-			SceneKit.Set(engine, "_cardCreator", creator);
-			SceneKit.Set(engine, "_winAnimationManager", CommonScene.FlyAndRotate(root, creator));
-			SceneKit.Values(root.GetComponent<DeckPositionManager>(), Layout);
-			SceneKit.Fill(root);
-			return root;
+			return CommonScene.Board(engine, Layout, flyAndRotate: true);
 		}
 
 		/// <summary>
