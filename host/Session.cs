@@ -265,6 +265,11 @@ namespace Host
 					text.AppendLine($"  {label.transform.parent.name}/{label.name}: {label.text.Replace('\n', ' ')}");
 				}
 
+				foreach (Image image in window.GetComponentsInChildren<Image>().Where(i => i.sprite != null && IsVisible(i) && i.GetComponentInParent<Selectable>() == null))
+				{
+					text.AppendLine($"  {image.transform.parent.name}/{image.name}: image {image.sprite.name}");
+				}
+
 				string[] buttons = window.GetComponentsInChildren<Selectable>().Where(b => b.interactable && IsVisible(b)).Select(Control).ToArray();
 				if (buttons.Length > 0)
 				{
@@ -300,6 +305,11 @@ namespace Host
 				foreach (TextMeshPro label in Object.FindObjectsOfType<TextMeshPro>().Where(l => !string.IsNullOrWhiteSpace(l.text)))
 				{
 					text.AppendLine($"  {label.transform.parent.name}/{label.name}: {label.text}");
+				}
+
+				foreach (SpriteRenderer sign in Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.enabled && r.sprite != null && r.transform.parent != null && r.transform.parent.GetComponent<Deck>() != null && !r.name.ToLowerInvariant().Contains("highlight")))
+				{
+					text.AppendLine($"  {sign.transform.parent.name}/{sign.name}: image {sign.sprite.name}");
 				}
 
 				foreach (SpriteRenderer highlight in Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.enabled && r.color.a > 0 && r.name.ToLowerInvariant().Contains("highlight")))

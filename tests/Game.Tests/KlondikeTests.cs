@@ -128,7 +128,7 @@ namespace Game.Tests
 
 			run.Do("tap Stock", "wait 1");
 			Assert.Equal(24, run.Board["Waste"].Length);
-			Assert.Equal("Cross", RecycleSign());
+			Assert.Contains("Stock/RecycleSign: image Cross", run.Screen);
 		}
 
 		[Fact]
@@ -143,18 +143,12 @@ namespace Game.Tests
 			Assert.Equal("SpadesJack", Pile(run, "Waste"));
 		}
 
-		private static string RecycleSign()
-		{
-			var stock = UnityEngine.Object.FindObjectOfType<LanvaRa.Common.KlondikeDealerDeck>();
-			return Host.SceneKit.Get<UnityEngine.SpriteRenderer>(stock, "_recycleSign").sprite.name;
-		}
-
 		[Fact]
 		public void AnEmptyStockTurnsTheWasteOverForItsPenaltyAndUndoGivesItBack()
 		{
 			string waste = string.Join(" ", Suits.Take(2).SelectMany(s => Ranks.Take(12).Select(r => s + r)));
 			using HostRun run = Saved(new[] { "HeartsKing", "DiamondsKing" }, new[] { Up("Clubs", 13), Up("Spades", 13), null, null }, waste, 500);
-			Assert.Equal("Recycle", RecycleSign());
+			Assert.Contains("Stock/RecycleSign: image Recycle", run.Screen);
 
 			run.Do("tap Stock", "wait 1");
 			Assert.Empty(run.Board["Waste"]);
@@ -297,7 +291,7 @@ namespace Game.Tests
 
 			run.Do("click Reset", "click okButton", "click DrawOne", "wait 1");
 			Assert.Contains("GamesLost/drawOneValue: 0", run.Screen);
-			Assert.Contains("HighCumulativeVegasScore/drawOneValue: -", run.Screen);
+			Assert.Contains("HighCumulativeVegasScore/drawOneValue: -\n", run.Screen);
 		}
 
 		[Fact]

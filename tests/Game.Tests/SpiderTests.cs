@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Host;
 using LanvaRa.Common;
-using LanvaRa.UI;
 using LanvaRa.Spider;
-using LanvaRa.Spider.UI;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -350,8 +346,7 @@ namespace Game.Tests
 			run.Do("click Settings", "click CardFace", "pick 2", "click Done", "click BackgroundChange", "pick 2", "click Done");
 			Assert.Contains("cards: face Face_2", run.Screen);
 			Assert.Contains("background: Background_2", run.Screen);
-			var settings = UnityEngine.Object.FindObjectOfType<SettingsWindow>();
-			Assert.Same(SceneKit.Get<PickerSettings>(settings, "_cardFacePickerSettings").PickerItems[1].SettingsIcon, SceneKit.Get<Image>(settings, "_cardFaceIcon").sprite);
+			Assert.Contains("SettingsWindow/cardFaceIcon: image Face_2", run.Screen);
 
 			run.Do("click Done", "click Play", "click Deal.Random", "wait 4", "click Settings", "click Statistics");
 			Assert.Contains("TotalLosses/suitOneValue: 1", run.Screen);
