@@ -336,8 +336,9 @@ namespace Host
 				// The month and day label is one text, its month filled by its own Localize.
 				var cup = SceneKit.Add<DailyCupParams>(calendar.gameObject, field.Substring(1));
 				SceneKit.Set(calendar, field, cup);
-				SceneKit.Set(cup, "_monthDayText", SceneKit.Label(cup.gameObject, "monthDayText", null));
-				SceneKit.Set(cup, "_monthDayLocalize", SceneKit.Get<TMPro.TextMeshProUGUI>(cup, "_monthDayText").GetComponent<I2.Loc.Localize>());
+				TMPro.TextMeshProUGUI monthDay = SceneKit.Label(cup.gameObject, "monthDayText", null);
+				SceneKit.Set(cup, "_monthDayText", monthDay);
+				SceneKit.Set(cup, "_monthDayLocalize", monthDay.GetComponent<I2.Loc.Localize>());
 			}
 
 			var item = Prefab("Day", typeof(RectTransform), typeof(CalendarItem)).GetComponent<CalendarItem>();
