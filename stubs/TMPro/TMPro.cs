@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro: text components that keep text and color, lay characters out on a fixed-advance grid (quads, auto sizing), input field and font coverage.
+// Stand-in for TextMesh Pro: text components that keep text and color, lay characters out on a fixed-advance grid (quads), input field and font coverage.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,8 +7,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	/// Characters advance half the font size and lines are 1.2 font sizes apart; with auto sizing the
-	/// largest size within [fontSizeMin, fontSizeMax] that fits the rect is used.
+	/// Characters advance half the font size and lines are 1.2 font sizes apart.
 	public abstract class TMP_Text : MaskableGraphic
 	{
 		private const float Advance = 0.5f;
@@ -19,7 +18,6 @@ namespace TMPro
 		private float _fontSize = 36f;
 		private float _fontSizeMin = 18f;
 		private float _fontSizeMax = 72f;
-		private bool _enableAutoSizing;
 		private TMP_FontAsset _font;
 		[NonSerialized]
 		private TMP_TextInfo _textInfo;
@@ -75,9 +73,8 @@ namespace TMPro
 		public void ForceMeshUpdate()
 		{
 			string s = _text ?? string.Empty;
-			string[] lines = s.Split('\n');
 			Rect r = rectTransform != null ? rectTransform.rect : default;
-			_fontSize = _enableAutoSizing ? AutoSize(lines, r) : _fontSizeBase;
+			_fontSize = _fontSizeBase;
 
 			float size = _fontSize;
 			int visible = 0;
@@ -126,26 +123,6 @@ namespace TMPro
 		public void UpdateGeometry(Mesh mesh, int index)
 		{
 			mesh.RecalculateBounds();
-		}
-
-		private float AutoSize(string[] lines, Rect r)
-		{
-			int longest = 0;
-			foreach (string l in lines)
-			{
-				longest = Math.Max(longest, l.Length);
-			}
-			float fit = _fontSizeMax;
-			if (longest > 0 && r.width > 0f)
-			{
-				fit = Math.Min(fit, r.width / (longest * Advance));
-			}
-			if (r.height > 0f)
-			{
-				fit = Math.Min(fit, r.height / (lines.Length * LineHeight));
-			}
-			fit = (float)Math.Floor(fit * 100f) / 100f;
-			return Math.Max(_fontSizeMin, Math.Min(_fontSizeMax, fit));
 		}
 	}
 

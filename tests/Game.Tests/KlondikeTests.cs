@@ -181,6 +181,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAceAloneOnAFoundationStaysThere()
+		{
+			using HostRun run = Saved(new[] { "SpadesKing" }, new[] { "HeartsAce", null, null, null });
+			run.Do("tap HeartsAce");
+			Assert.Equal("HeartsAce", Pile(run, "Foundation0"));
+			Assert.Equal("100", Label(run, "score"));
+		}
+
+		[Fact]
 		public void UndoPutsAMoveBackWithTheCardBelowFaceDownAndRedoPlaysItAgain()
 		{
 			using HostRun run = Saved(new[] { "#SpadesTwo HeartsAce", "#ClubsTwo DiamondsFive", "SpadesSix" });

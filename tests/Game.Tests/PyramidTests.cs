@@ -121,6 +121,7 @@ namespace Game.Tests
 		public void RotatingTheScreenLaysTheBoardOutAgain()
 		{
 			using HostRun run = Dealt();
+			run.Do("click Settings", "toggle orientationAutoToggle on", "click Done");
 			string portrait = run.Screen.Split('\n').First(l => l.Contains("Stock ("));
 
 			run.Do("rotate");
@@ -370,7 +371,7 @@ namespace Game.Tests
 			try
 			{
 				HostRun run = Dealt();
-				run.Do("click Play", "click DailyDeals", "click PlayDailyDeal", "click Close", "wait 4");
+				run.Do("click Play", "click DailyDeals", "click PlayDailyDeal", "wait 4");
 				return run;
 			}
 			finally
