@@ -328,6 +328,9 @@ namespace Game.Tests
 			run.Do("click Settings", "toggle leftHandedToggle on", "click Done");
 			Assert.True(X(run, "ExtraDeal0") < 0 && X(run, "Foundation0") > 0);
 			Assert.Contains("MoreGames, Redo, Undo, Hint, Play, RemoveAds, Settings, Hide", run.Screen);
+			run.Do("quit");
+			run.Start("spider");
+			Assert.True(X(run, "ExtraDeal0") < 0);
 
 			float portrait = X(run, "Tableau0");
 			run.Do("click Settings", "click OrientationTypeChange.Landscape", "click Done");
