@@ -114,17 +114,18 @@ namespace Host
 			}
 
 			var daily = ui.GetComponentInChildren<DailyDealWindow>(true);
-			foreach ((string toggle, UnityEngine.Events.UnityAction handler) in new (string, UnityEngine.Events.UnityAction)[] { ("_portraitPushToggle", daily.OnPushPortraitNotificationsClicked), ("_landscapePushToggle", daily.OnPushLandscapeNotificationsClicked) })
+			var pause = ui.GetComponentInChildren<PauseWindow>(true);
+			foreach ((Component window, string toggle, UnityEngine.Events.UnityAction handler) in new (Component, string, UnityEngine.Events.UnityAction)[] { (daily, "_portraitPushToggle", daily.OnPushPortraitNotificationsClicked), (daily, "_landscapePushToggle", daily.OnPushLandscapeNotificationsClicked),
+				(pause, "_solvableOnlyPortrait", pause.OnSolvableOnlyPortraitClicked), (pause, "_solvableOnlyLandscape", pause.OnSolvableOnlyLandscapeClicked) })
 			{
-				SceneKit.Set(daily, toggle, SceneKit.Add<UnityEngine.UI.Toggle>(daily.gameObject, toggle.Substring(1)));
-				UnityEditor.Events.UnityEventTools.AddPersistentListener(SceneKit.Get<UnityEngine.UI.Toggle>(daily, toggle).onValueChanged, _ => handler());
+				SceneKit.Set(window, toggle, SceneKit.Add<UnityEngine.UI.Toggle>(window.gameObject, toggle.Substring(1)));
+				UnityEditor.Events.UnityEventTools.AddPersistentListener(SceneKit.Get<UnityEngine.UI.Toggle>(window, toggle).onValueChanged, _ => handler());
 			}
 
 			// Opened from the pause menu, the calendar takes its place.
 			SceneKit.Values(daily, "{\"_mode\":" + (int)WindowMode.Exclusive + "}");
 			CommonScene.Calendar(daily);
 
-			var pause = ui.GetComponentInChildren<PauseWindow>(true);
 			SceneKit.Many(pause, "_landscapeModeButtons", CommonScene.Names<PyramidMode>());
 			SceneKit.Many(pause, "_landscapeButtonModeImages", CommonScene.Names<PyramidMode>());
 		}
