@@ -296,12 +296,8 @@ namespace LanvaRa.Pyramid
                     var deals = request.Status == TaskStatus.RanToCompletion ? request.Result.Value as Dictionary<string, object> : null;
                     if (deals != null && deals.Count > 0)
                     {
-                        string cardsOrder = new List<string>(deals.Keys)[Random.Range(0, deals.Count)];
-                        _previousDealCardsOrder = new List<int>();
-                        for (int i = 0; i < cardsOrder.Length; i += 2)
-                        {
-                            _previousDealCardsOrder.Add(int.Parse(cardsOrder.Substring(i, 2)));
-                        }
+                        // A won deal's key is its card order, written as a daily deal's hand is.
+                        _previousDealCardsOrder = ParseDailyDealData.Parse(new PyramidDailyData { Hand = new List<string>(deals.Keys)[Random.Range(0, deals.Count)] });
                     }
                     else
                     {
