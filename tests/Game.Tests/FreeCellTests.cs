@@ -158,6 +158,8 @@ namespace Game.Tests
 			Assert.Contains("currentMovesLabel: 52", screen);
 			Assert.DoesNotContain("bestTimeLabel: 00:00", screen);
 			Assert.Contains("achievement First Win 100%", screen);
+			// The cards that flew home keep their own backs.
+			Assert.All(UnityEngine.Object.FindObjectsOfType<Card>(), c => Assert.True(c.BackView));
 
 			// Done leaves the gathered cards; a tap on them asks for the next game.
 			run.Do("click Done", "tap HeartsAce");

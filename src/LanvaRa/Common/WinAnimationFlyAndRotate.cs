@@ -34,6 +34,7 @@ namespace LanvaRa.Common
 
         private List<Card> _cards;
         private List<SequenceParams> _sequences;
+        private List<BackView> _addedBacks = new List<BackView>();
         private Deck _finishDeck;
 
         private bool _needComplete;
@@ -244,7 +245,7 @@ namespace LanvaRa.Common
             {
                 // Undoes the spin and flip before the cards are handed back to a deck.
                 _cards[i].transform.eulerAngles = Vector3.zero;
-                if (_cards[i].BackView != null)
+                if (_cards[i].BackView != null && _addedBacks.Remove(_cards[i].BackView))
                 {
                     Destroy(_cards[i].BackView.gameObject);
                 }
@@ -268,6 +269,7 @@ namespace LanvaRa.Common
                 back.transform.SetParent(card.Basis.transform);
                 back.transform.localPosition = _cardBackgroundPrefab.transform.localPosition;
                 card.BackView = back;
+                _addedBacks.Add(back);
             }
         }
 
