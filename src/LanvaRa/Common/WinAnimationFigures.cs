@@ -201,11 +201,12 @@ namespace LanvaRa.Common
 
                 sequence.AppendCallback(() => card.Rotate(true, 1.0f, true));
 
-                // Only the last card stays visible at the end.
+                // Every card waits the same tail, so the last sequence ends last. Only the last
+                // card stays visible at the end.
+                sequence.AppendInterval(0.25f);
+                sequence.AppendInterval(0.25f);
                 if (i != cardsCount - 1)
                 {
-                    sequence.AppendInterval(0.25f);
-                    sequence.AppendInterval(0.25f);
                     sequence.AppendCallback(() => card.IsVisible = false);
                 }
 
