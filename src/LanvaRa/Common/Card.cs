@@ -378,7 +378,8 @@ namespace LanvaRa.Common
 				
 			if (deck != null)
 			{
-				Deck.UpdateCards();
+				if (_deck != null)
+					Deck.UpdateCards();
 				_deck = deck;
 
 			}
