@@ -438,6 +438,7 @@ namespace LanvaRa.Common
 			IsFaceDown = isFaceDown;
 			
 			_rotateSequence.Kill();
+			IsRotate = false;
 			_basis.transform.eulerAngles = Vector3.zero;
 			SetSide();
 		}
