@@ -23,6 +23,10 @@ public sealed class ES2_RawTexture2D : ES2Type
 		writer.writer.Write((byte)6);
 
 		// 0:
+		// The size and format go first, so the reader can size the texture for the raw bytes.
+		writer.writer.Write(texture.width);
+		writer.writer.Write(texture.height);
+		writer.writer.Write((int)texture.format);
 		byte[] rawTextureData = texture.GetRawTextureData();
 		// The byte length goes first so the reader knows how many raw bytes to take before the
 		// next field.
@@ -44,8 +48,7 @@ public sealed class ES2_RawTexture2D : ES2Type
 
 	public override object Read(ES2Reader reader)
 	{
-		// The texture starts at zero size. The raw bytes read into it carry no width, height or
-		// format of their own.
+		// The texture starts at zero size; field 0 gives it the saved width, height and format.
 		Texture2D instance = new Texture2D(0,0);
 		Read(reader, instance);
 		return instance;
@@ -64,6 +67,7 @@ public sealed class ES2_RawTexture2D : ES2Type
         		switch(i)
 			{
 				case 0:
+				instance.Resize(reader.reader.ReadInt32(), reader.reader.ReadInt32(), (TextureFormat)reader.reader.ReadInt32(), false);
 				instance.LoadRawTextureData(reader.reader.ReadBytes(reader.reader.ReadInt32()));
 				// Apply uploads the loaded bytes, so it has to follow LoadRawTextureData within
 				// the same field.

@@ -63,6 +63,11 @@ namespace UnityEngine
 		MirrorOnce = 3
 	}
 
+	public enum TextureFormat
+	{
+		RGBA32 = 4
+	}
+
 	public sealed class Texture2D : Object
 	{
 		private byte[] _data = Array.Empty<byte>();
@@ -75,10 +80,19 @@ namespace UnityEngine
 
 		public int width { get; set; }
 		public int height { get; set; }
+		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
 		public int anisoLevel { get; set; } = 1;
 		public float mipMapBias { get; set; }
+
+		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
+		{
+			this.width = width;
+			this.height = height;
+			this.format = format;
+			return true;
+		}
 
 		public void LoadRawTextureData(byte[] data) => _data = data ?? Array.Empty<byte>();
 		public byte[] GetRawTextureData() => _data;
