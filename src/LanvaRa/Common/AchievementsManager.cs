@@ -30,9 +30,8 @@ namespace LanvaRa.Common
 					
 					Debug.Log(achievement.Id + " count: " + achievement.CurrentCount + " progress: " + achievement.Progress + " is unlocked: " + achievement.Unlocked);
 					
-					// Unlock is decided by Progress reaching 100, not by Unlocked, so for Equal a
-					// count above the target also reports full progress.
-					if (achievement.Progress >= 100)
+					// Unlock is decided by the achievement's condition, not by Progress reaching 100.
+					if (achievement.Unlocked)
 					{
 						ServiceManager.SocialManager.UpdateAchievementAtSocial(achievement.GsId, 100);  //unlock achievement
 						ServiceManager.AnalyticsManager.LogAchievementUnlock(achievement.Id);
