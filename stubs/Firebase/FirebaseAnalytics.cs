@@ -21,6 +21,12 @@ namespace Firebase.Analytics
 			Name = parameterName;
 			Value = parameterValue;
 		}
+
+		public Parameter(string parameterName, double parameterValue)
+		{
+			Name = parameterName;
+			Value = parameterValue;
+		}
 	}
 
 	public static class FirebaseAnalytics

@@ -44,15 +44,19 @@ namespace LanvaRa.Common
 				
 				foreach (var key in analyticsEvent.Parameters.Keys)
 				{
-					// Only string and long values become parameters; any other type leaves a null
-					// slot in the array, because index still advances.
+					// Strings stay text, fractions become doubles, and other numbers and bools
+					// become longs, so every slot gets a parameter.
 					if (analyticsEvent.Parameters[key] is string)
 					{
 						AnalyticsParameters[index] = new Parameter(key, (string)analyticsEvent.Parameters[key]);
 					}
-					else if (analyticsEvent.Parameters[key] is long)
+					else if (analyticsEvent.Parameters[key] is double || analyticsEvent.Parameters[key] is float)
 					{
-						AnalyticsParameters[index] = new Parameter(key, (long)analyticsEvent.Parameters[key]);
+						AnalyticsParameters[index] = new Parameter(key, System.Convert.ToDouble(analyticsEvent.Parameters[key]));
+					}
+					else
+					{
+						AnalyticsParameters[index] = new Parameter(key, System.Convert.ToInt64(analyticsEvent.Parameters[key]));
 					}
 					
 					index++;
