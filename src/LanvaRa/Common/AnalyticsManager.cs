@@ -86,8 +86,9 @@ namespace LanvaRa.Common
 				analyticsEvent.Parameters = new Dictionary<string, object>();
 			}
 
-			// Add throws if the caller's parameters already hold a "Category" key.
-			analyticsEvent.Parameters.Add("Category", analyticsEvent.Category);
+			// Set rather than added, so a caller's own "Category" key or a second log of the same
+			// event does not throw.
+			analyticsEvent.Parameters["Category"] = analyticsEvent.Category;
 			
 			_appsFlyerController.AppsFlyerTrackEvent(analyticsEvent);
 			
