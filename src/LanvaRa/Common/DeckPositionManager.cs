@@ -151,7 +151,7 @@ namespace LanvaRa.Common
 			if (_deckLayoutsParamDictionary.TryGetValue(deckType, out DeckLayoutParam deckLayoutParam))
 			{
 				LayoutParam layoutParam = isLandscape ? deckLayoutParam.LandscapeParam : deckLayoutParam.PortraitParam;
-				offset.x = (mirrorDirection) * (layoutParam.Spacing.x) + (mirrorOffsetX);
+				offset.x = (mirrorDirection) * (layoutParam.Spacing.x);
 				offset.y = layoutParam.Spacing.y;
 			}
 			else
