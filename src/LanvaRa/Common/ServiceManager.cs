@@ -127,7 +127,7 @@ namespace LanvaRa.Common
 
         public void AppstoreClosed()
         {
-            _crossPromoController.AppstoreClosed();
+            CrossPromoController.AppstoreClosed();
         }
         #endregion Initialization
 
