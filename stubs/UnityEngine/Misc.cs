@@ -212,7 +212,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Kept in PlayerPrefs.json in the data folder; every change is written at once.
+	// Kept in PlayerPrefs.json in the data folder; every change is written at once. As in Unity, only the main thread may call it.
 	public static class PlayerPrefs
 	{
 		private static Dictionary<string, object> s_values;
@@ -223,6 +223,10 @@ namespace UnityEngine
 		{
 			get
 			{
+				if (Simulation.OffMainThread)
+				{
+					throw new InvalidOperationException("PlayerPrefs can only be called from the main thread.");
+				}
 				if (s_values == null)
 				{
 					Reload();

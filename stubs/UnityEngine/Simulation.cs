@@ -38,6 +38,9 @@ namespace UnityEngine
 			Debug.Exceptions.Clear();
 		}
 
+		/// True on the worker thread a continuation runs on, where Unity refuses its main-thread calls.
+		internal static bool OffMainThread => FrameScheduler.t_isWorker;
+
 		public static void Frame()
 		{
 			var frame = new Task(Player.Frame);
@@ -54,7 +57,7 @@ namespace UnityEngine
 			public static readonly FrameScheduler Instance = new FrameScheduler();
 
 			[ThreadStatic]
-			private static bool t_isWorker;
+			internal static bool t_isWorker;
 
 			private readonly List<Task> _pending = new List<Task>();
 

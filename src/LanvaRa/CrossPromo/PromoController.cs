@@ -190,7 +190,7 @@ namespace LanvaRa.CrossPromo
 							Debug.LogWarning("Remote version is NULL or EMPTY.");
 						}
 					}
-					done?.Invoke(remoteVersion);
+					UnityMainThreadDispatcher.Instance.Enqueue(() => done?.Invoke(remoteVersion));
 				});
 		}
 
@@ -218,7 +218,7 @@ namespace LanvaRa.CrossPromo
 						var snapshot = task.Result;
 						result = snapshot.GetRawJsonValue();
 					}
-					done?.Invoke(result);
+					UnityMainThreadDispatcher.Instance.Enqueue(() => done?.Invoke(result));
 				});
 		}
 
@@ -361,7 +361,7 @@ namespace LanvaRa.CrossPromo
 						// Convert.ToInt32 accepts the long the database returns; an absent value
 						// converts to 0, which leaves only unshown games eligible.
 						var cap = Convert.ToInt32(snapshot.Value);
-						PlayerPrefs.SetInt("Cap", cap);
+						UnityMainThreadDispatcher.Instance.Enqueue(() => PlayerPrefs.SetInt("Cap", cap));
 						Debug.Log($"Setting cap to: {cap}");
 					}
 				});
