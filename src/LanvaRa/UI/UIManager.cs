@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using LanvaRa.Common;
 
@@ -162,6 +163,7 @@ namespace LanvaRa.UI
         {
             if (window.gameObject.activeSelf)
             {
+                _activeWindows = new Stack<UIWindow>(_activeWindows.Where(w => w != window).Reverse());
                 CloseWindow(window);
             }
             else
