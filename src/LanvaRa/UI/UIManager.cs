@@ -45,6 +45,7 @@ namespace LanvaRa.UI
 
         void Start()
         {
+            _isInit = true;
         }
 
         private void Update()
