@@ -157,6 +157,18 @@ namespace LanvaRa.UI
                 _fade.Activate(false, 0.85f);
             }
 
+            // The target is the off-screen point for the configured edge, computed from the
+            // current rect size, so it follows the latest orientation resize.
+            Vector2 to = _edge.OffScreenPointForEdge(_rectTransform.rect.size);
+
+            // Killing the show tween and forcing its completion runs the open callback and
+            // re-subscribes the fade click, which the next step undoes.
+            if (_showTweener != null)
+            {
+                _showTweener.Kill();
+                CompleteShowTween();
+            }
+
             if (_fade != null)
             {
                 // Fade clicks are detached at the start of closing and reattached only when a show
@@ -164,16 +176,10 @@ namespace LanvaRa.UI
                 _fade.OnClick -= HandleFadeClicked;
             }
 
-            // The target is the off-screen point for the configured edge, computed from the
-            // current rect size, so it follows the latest orientation resize.
-            Vector2 to = _edge.OffScreenPointForEdge(_rectTransform.rect.size);
-
-            // Killing the show tween and forcing its completion runs the open callback and
-            // re-subscribes the fade click, which the next step does not undo.
-            if (_showTweener != null)
+            // A second Close while hiding replaces the running hide, so done runs once.
+            if (_hideTweener != null)
             {
-                _showTweener.Kill();
-                CompleteShowTween();
+                _hideTweener.Kill();
             }
 
             _doneHideAction = done;
