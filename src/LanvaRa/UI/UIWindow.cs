@@ -240,9 +240,12 @@ namespace LanvaRa.UI
 
         protected virtual void OnDestroy()
         {
-            // Only the localization handler is removed here; the OnOrientationChanged subscription
-            // made in Init is not undone in this method.
+            // Both subscriptions made in Init are removed; before Init there is no manager.
             I2.Loc.LocalizationManager.OnLocalizeEvent -= OnLocalizeCall;
+            if (_uiManager != null)
+            {
+                _uiManager.OnOrientationChanged -= HandleOrientationChanged;
+            }
         }
 
         protected virtual void OnLocalizeCall()
