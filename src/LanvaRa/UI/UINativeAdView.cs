@@ -195,6 +195,7 @@ namespace LanvaRa.UI
         public void Show(Image backgroundTop, Image backgroundLeft)
         {
             _isShowed = false;
+            _canShow = true;
 
             _backgroundTop = backgroundTop;
             _backgroundLeft = backgroundLeft;
