@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,11 +11,14 @@ namespace LanvaRa.UI
     {
         private Graphic[] _graphics;
 
+        private Color[] _colors;
+
         protected override void Awake()
         {
             base.Awake();
             // Gathered once, so graphics added under the button later are not tinted.
             _graphics = this.GetComponentsInChildren<Graphic>();
+            _colors = _graphics.Select(graphic => graphic.color).ToArray();
         }
 
         protected override void DoStateTransition(SelectionState state, bool instant)
@@ -51,10 +55,10 @@ namespace LanvaRa.UI
                     break;
             }
 
-            // The state color multiplies each graphic's current color rather than replacing it.
+            // The state color multiplies each graphic's own color, as it was at Awake.
             for (int i = 0; i < _graphics.Length; i++)
             {
-                _graphics[i].color = _graphics[i].color * color;
+                _graphics[i].color = _colors[i] * color;
             }
         }
     }
