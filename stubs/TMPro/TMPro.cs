@@ -120,6 +120,14 @@ namespace TMPro
 			info.meshInfo = new[] { new TMP_MeshInfo { mesh = _mesh, vertices = vertices } };
 		}
 
+		public void UpdateVertexData()
+		{
+			foreach (TMP_MeshInfo info in textInfo.meshInfo)
+			{
+				info.mesh.vertices = (Vector3[])info.vertices.Clone();
+			}
+		}
+
 		public void UpdateGeometry(Mesh mesh, int index)
 		{
 			mesh.RecalculateBounds();

@@ -49,6 +49,8 @@ namespace LanvaRa.UI
                 destinationVertices[vertexIndex + 2] = vertices[vertexIndex + 2] - offset;
                 destinationVertices[vertexIndex + 3] = vertices[vertexIndex + 3] - offset;
             }
+
+            _textComponent.UpdateVertexData();
         }
     }
 }
