@@ -31,8 +31,8 @@ namespace LanvaRa.UI
         private void LateUpdate()
         {
 
-            // Rebuilds only when the text or position changes, since ForceMeshUpdate and rewriting
-            // vertices every frame is costly.
+            // Rebuilds only when the text, position or curve scale changes, since ForceMeshUpdate
+            // and rewriting vertices every frame is costly.
             if(_text == _textComponent.text && transform.position == _currentPos)
             {
                 return;
@@ -120,6 +120,7 @@ namespace LanvaRa.UI
         public void SetCurveScale(float curveScale)
         {
             _curveScale = curveScale;
+            _text = null;
         }
     }
 }
