@@ -27,12 +27,13 @@ namespace LanvaRa.UI
         /// Height is checked first; width is checked only when the height fits. Scale is the ratio
         /// minus the offset, e.g. 900/1000 - 0.03 = 0.87. rect ignores localScale, so reapplying
         /// never compounds.
+        /// When both overflow, the smaller ratio is taken.
         /// </summary>
         private void SetUpWindowSize()
         {
             if(ContentRectTransform.rect.height < _window.rect.height)
             {
-                var scale = ContentRectTransform.rect.height / _window.rect.height - _offsetPercent;
+                var scale = Mathf.Min(ContentRectTransform.rect.height / _window.rect.height, ContentRectTransform.rect.width / _window.rect.width) - _offsetPercent;
                 _window.localScale = new Vector3(scale, scale, 1);
             }
             else if (ContentRectTransform.rect.width < _window.rect.width)
