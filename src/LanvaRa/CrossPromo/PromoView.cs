@@ -55,7 +55,6 @@ namespace LanvaRa.CrossPromo
 			_icon.sprite = model.Icon == null ? _defaultIcon : model.Icon;
 			_okLabel.text = model.OkText;
 			_cancelLabel.text = model.CancelText;
-			gameObject.SetActive(true);
 
 			CompleteSequence(() =>
 				{
@@ -65,6 +64,8 @@ namespace LanvaRa.CrossPromo
 						.Append(_window.DOScale(Vector3.one, 0.75f).SetEase(Ease.OutElastic, 1.75f, 1.75f));
 				}
 			);
+			// Activated after CompleteSequence, since completing a running Hide deactivates it.
+			gameObject.SetActive(true);
 		}
 
 		public void Hide(Action done)
