@@ -182,9 +182,9 @@ namespace LanvaRa.CrossPromo
 					} else if (task.IsCompleted)
 					{
 						var snapshot = task.Result;
-						// A missing node gives a null Value, and ToString on it throws inside this
-						// continuation, so done is not called.
-						remoteVersion = snapshot.Value.ToString();
+						// A missing node gives a null Value and so a null version, which forces a
+						// refetch as a failed read does.
+						remoteVersion = snapshot.Value?.ToString();
 						if (string.IsNullOrEmpty(remoteVersion))
 						{
 							Debug.LogWarning("Remote version is NULL or EMPTY.");
