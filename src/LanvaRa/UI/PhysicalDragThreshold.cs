@@ -34,11 +34,11 @@ namespace LanvaRa.UI
 
         private void SetDragThreshold()
         {
-            if (_eventSystem != null)
+            // A Screen.dpi of 0 (unknown) keeps the event system's own threshold.
+            if (_eventSystem != null && Screen.dpi > 0)
             {
                 // Converts centimetres to pixels through inches, e.g. 0.5 cm at 320 dpi gives 0.5
-                // * 320 / 2.54 = 62.99, truncated to 62 px. A Screen.dpi of 0 gives a threshold of
-                // 0.
+                // * 320 / 2.54 = 62.99, truncated to 62 px.
                 _eventSystem.pixelDragThreshold = (int)(_dragThresholdCM * Screen.dpi / _inchToCm);
             }
         }
