@@ -248,6 +248,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StatisticsOfTheOldFilesAreTakenInAndTheFirstWinIsTheBestTime()
+		{
+			using HostRun run = Dealt();
+			// An older version's files: draw one played without a win, draw three empty.
+			File.WriteAllText(Path.Combine(run.Data, "Draw1.txt"), "{\"Name\":\"Draw1\",\"TotalGamesPlayed\":2,\"GamesLost\":2,\"ShortestWinningTime\":0}");
+			File.WriteAllText(Path.Combine(run.Data, "Draw3.txt"), string.Empty);
+			OneMoveFromAllFaceUp(run);
+			run.Do("wait 10", "tap HeartsJack", "click okButton", "wait 5", "tap", "wait 2");
+			Assert.Contains("score DrawOneBestTime", run.Screen);
+
+			run.Do("click Done", "click Settings", "click Statistics", "wait 1");
+			Assert.Contains("GamesLost/drawOneValue: 2", run.Screen);
+			Assert.DoesNotContain("ShortestWinningTime/drawOneValue: -", run.Screen);
+		}
+
+		[Fact]
 		public void QuittingAndStartingAgainResumesTheGameWithItsUndo()
 		{
 			using HostRun run = Dealt();

@@ -288,7 +288,7 @@ namespace LanvaRa.Klondike
 				if (CurrentWinningStreak > LongestWinningStreak)
 					LongestWinningStreak = CurrentWinningStreak;
 
-				if (elapsedTime < ShortestWinningTime)
+				if (elapsedTime < ShortestWinningTime || ShortestWinningTime <= 0)
 					ShortestWinningTime = elapsedTime;
 				if (elapsedTime > LongestWinningTime)
 					LongestWinningTime = elapsedTime;

@@ -226,8 +226,8 @@ namespace LanvaRa.Klondike
 				{
 					string data = File.ReadAllText(path);
 					// Names are taken from the JSON in the file; a name other than Draw1 or Draw3
-					// is not saved by SaveData.
-					statistics = DeserializeStatisticsString(data);
+					// is not saved by SaveData. An empty file keeps the new statistics.
+					statistics = DeserializeStatisticsString(data) ?? statistics;
 				}
 
 				// загузив статистику - сохраняем её в новый формат JSON для дальнейшего использования
