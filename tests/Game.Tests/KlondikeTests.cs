@@ -91,6 +91,15 @@ namespace Game.Tests
 
 			Assert.Equal(24, board["Stock"].Count(c => c.StartsWith("#")));
 			Assert.Empty(board["Waste"]);
+
+			// Rules first left with the back key deal no new game at a later Done.
+			LanvaRa.Common.GameSettings.IsFirstLoad = true;
+			run.Do("quit");
+			run.Start("klondike");
+			run.Do("click okButton", "back", "click Play", "click Deal.Random", "wait 3");
+			string tableau = Pile(run, "Tableau6");
+			run.Do("click Settings", "click Rules", "click Done", "wait 3");
+			Assert.Equal(tableau, Pile(run, "Tableau6"));
 		}
 
 		[Fact]

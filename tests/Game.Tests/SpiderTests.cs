@@ -163,6 +163,15 @@ namespace Game.Tests
 
 			run.Do("click Play", "click Deal.Restart", "wait 4");
 			Assert.Equal(piles, Tableau(run));
+
+			// Rules first left with the back key deal no new game at a later Done.
+			GameSettings.IsFirstLoad = true;
+			run.Do("quit");
+			run.Start("spider");
+			run.Do("click okButton", "back", "click Play", "click Deal.Random", "wait 4");
+			piles = Tableau(run);
+			run.Do("click Settings", "click Rules", "click Done", "wait 4");
+			Assert.Equal(piles, Tableau(run));
 		}
 
 		[Fact]

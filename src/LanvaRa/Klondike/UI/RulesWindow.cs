@@ -25,6 +25,14 @@ namespace LanvaRa.Klondike.UI
             StartCoroutine(UpdateSizeFitter());
         }
 
+        public override void Close(Action done)
+        {
+            // Whoever opened the rules is done with them, however they close (Done or the back
+            // key).
+            OnCloseWindow = null;
+            base.Close(done);
+        }
+
         /// <summary>
         /// Disabling and re-enabling the fitter across frame ends forces the text to re-measure;
         /// the scroll position is saved first and restored afterwards.

@@ -52,6 +52,14 @@ namespace LanvaRa.Spider.UI
             StartCoroutine(UpdateSizeFitter());
         }
 
+        public override void Close(Action done)
+        {
+            // Whoever opened the rules is done with them, however they close (Done or the back
+            // key).
+            OnCloseWindow = null;
+            base.Close(done);
+        }
+
         /// <summary>
         /// Re-enables the content size fitter over several frames so the layout is recalculated.
         /// </summary>
