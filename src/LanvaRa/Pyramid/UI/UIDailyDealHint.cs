@@ -65,14 +65,13 @@ namespace LanvaRa.Pyramid.UI
                 _stockRuns = (int)parameters[1];
                 _clearAll = (bool)parameters[2];
                 SetUpText();
-                // Earlier coroutines are not stopped here, so an earlier timer can fade out a
-                // newly shown banner early.
+                StopAllCoroutines();
                 StartCoroutine(ShowHintRoutine());
             }
             else
             {
                 StopAllCoroutines();
-                _fadeTweener = null;
+                StopFade();
                 _canvasGroup.alpha = 0f;
                 _infoCanvasGroup.alpha = 0f;
                 _backImage.raycastTarget = false;

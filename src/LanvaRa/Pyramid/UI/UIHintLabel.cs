@@ -41,6 +41,7 @@ namespace LanvaRa.Pyramid.UI
         public void ShowHintText(params object[] parameters)
         {
             _isFlashAnim = false;
+            StopAllCoroutines();
             // FadeIn runs before the switch, so HintType.Clear starts a fade-in that Clear
             // replaces straight away with a fade-out.
             HintType hintType = (HintType)parameters[0];
@@ -81,8 +82,6 @@ namespace LanvaRa.Pyramid.UI
                         _hintText.text = ScriptLocalization.HINT_TAP_TO_CONTINUE_TEXT.ToUpper();
                     }
 
-                    // No coroutines are stopped first, so showing this hint again runs a second
-                    // flash loop alongside the first.
                     SetBackgroundAtCenter();
                     _isFlashAnim = true;
                     StartCoroutine(FlashRoutine());
