@@ -35,6 +35,7 @@ namespace LanvaRa.Pyramid
             {
                 return;
             }
+            _buttonClicked = false;
             base.Open(done);
         }
 
