@@ -141,6 +141,7 @@ namespace LanvaRa.Klondike
 			mesh.RecalculateNormals();
 			mesh.RecalculateBounds();
 
+			Destroy(_meshFilter.mesh);
 			_meshFilter.mesh = mesh;
 		}
 	}
