@@ -783,9 +783,9 @@ namespace LanvaRa.Common
 			{
 				LocalCardSpacerY = _isCompressed ? CalcCompressLocalCardSpacerY() : CalcLocalCardSpacerY();
 
-				// Horizontal spread is shared among the cards. With zero cards and MaxCardsSpace >
-				// 0, this float division yields infinity, but the loop below then does nothing.
-				localCardSpacerX = (CardSpacerX * MaxCardsSpace) / _cards.Count;
+				// Horizontal spread is shared among the cards once they outnumber the limit. With
+				// zero cards the loop below does nothing.
+				localCardSpacerX = CardSpacerX * Mathf.Min(1f, MaxCardsSpace / _cards.Count);
 			}
 
 			Transform parentTranform = transform;

@@ -37,7 +37,7 @@ namespace LanvaRa.Pyramid
             if (MaxCardsSpace > 0)
             {
                 LocalCardSpacerY = CalcLocalCardSpacerY();
-                cardSpacerX = CardSpacerX * MaxCardsSpace / _cards.Count;
+                cardSpacerX = CardSpacerX * Mathf.Min(1f, MaxCardsSpace / _cards.Count);
             }
 
             int count = _cards.Count;

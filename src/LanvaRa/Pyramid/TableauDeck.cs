@@ -19,12 +19,12 @@ namespace LanvaRa.Pyramid
 
             float localCardSpacerX = CardSpacerX;
             LocalCardSpacerY = CardSpacerY;
-            // With a space limit set, the x spacer shrinks as the pile grows; e.g. spacer 0.3,
-            // limit 5 and 10 cards give 0.15 per card. An empty pile would divide by zero.
+            // With a space limit set, the x spacer shrinks once the pile outgrows it; e.g. spacer
+            // 0.3, limit 5 and 10 cards give 0.15 per card. An empty pile would divide by zero.
             if (MaxCardsSpace > 0)
             {
                 LocalCardSpacerY = CalcLocalCardSpacerY();
-                localCardSpacerX = CardSpacerX * MaxCardsSpace / _cards.Count;
+                localCardSpacerX = CardSpacerX * Mathf.Min(1f, MaxCardsSpace / _cards.Count);
             }
 
             Transform parent = transform;

@@ -29,9 +29,8 @@ namespace LanvaRa.Pyramid
             if (MaxCardsSpace > 0)
             {
                 LocalCardSpacerY = CalcLocalCardSpacerY();
-                // Divides by the card count, so a space limit with an empty pile yields a
-                // non-finite spacer.
-                localCardSpacerX = CardSpacerX * MaxCardsSpace / _cards.Count;
+                // The x spacer shrinks only once the cards outnumber the space limit.
+                localCardSpacerX = CardSpacerX * Mathf.Min(1f, MaxCardsSpace / _cards.Count);
             }
 
             Transform parent = transform;

@@ -136,7 +136,7 @@ namespace LanvaRa.Spider
                 // Spreads the horizontal offset so the pile fits MaxCardsSpace. Example: spacer
                 // 0.1, MaxCardsSpace 10, 20 cards gives 0.05. An empty pile never reaches the loop
                 // that uses this value.
-                spaceX = CardSpacerX * MaxCardsSpace / _cards.Count;
+                spaceX = CardSpacerX * Mathf.Min(1f, MaxCardsSpace / _cards.Count);
             }
 
             var parent = transform;

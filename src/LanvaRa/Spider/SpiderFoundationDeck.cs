@@ -25,7 +25,7 @@ namespace LanvaRa.Spider
             {
                 LocalCardSpacerY = CalcLocalCardSpacerY();
                 // Example: spacer 0.2, MaxCardsSpace 5, 10 cards gives 0.1.
-                spaceX = CardSpacerX * MaxCardsSpace / _cards.Count;
+                spaceX = CardSpacerX * Mathf.Min(1f, MaxCardsSpace / _cards.Count);
             }
 
             var parent = transform;
