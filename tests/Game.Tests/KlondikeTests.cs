@@ -260,7 +260,9 @@ namespace Game.Tests
 		public void StatisticsOfTheOldFilesAreTakenInAndTheFirstWinIsTheBestTime()
 		{
 			using HostRun run = Dealt();
-			// An older version's files: draw one played without a win, draw three empty.
+			// An older version kept the statistics in files: draw one played without a win, draw three empty.
+			ES3.DeleteKey("Draw1TotalGamesPlayed");
+			ES3.DeleteKey("Draw3TotalGamesPlayed");
 			File.WriteAllText(Path.Combine(run.Data, "Draw1.txt"), "{\"Name\":\"Draw1\",\"TotalGamesPlayed\":2,\"GamesLost\":2,\"ShortestWinningTime\":0}");
 			File.WriteAllText(Path.Combine(run.Data, "Draw3.txt"), string.Empty);
 			OneMoveFromAllFaceUp(run);
