@@ -143,11 +143,11 @@ namespace Game.Tests
 	
 		/// <summary>
 		/// A saved game one move from the win: a lone King on the pyramid, every other card in the
-		/// waste; the program then resumes it.
+		/// waste, after the seconds and moves given; the program then resumes it.
 		/// </summary>
-		private static HostRun OneMoveFromWin()
+		private static HostRun OneMoveFromWin(HostRun run = null, int played = 0)
 		{
-			HostRun run = Dealt();
+			run = run ?? Dealt();
 			run.Do("quit");
 			string file = System.IO.Path.Combine(run.Data, "SaveFile.es3");
 			var save = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(file));
@@ -164,6 +164,8 @@ namespace Game.Tests
 			state["_extraDealerDeckModel"]["_cardModelList"] = new Newtonsoft.Json.Linq.JArray();
 			state["_wasteDeckModel"]["_cardModelList"] = new Newtonsoft.Json.Linq.JArray(cards.Where(c => c != king));
 			state["_undoHistory"] = new Newtonsoft.Json.Linq.JArray();
+			state["_time"] = played;
+			state["_moves"] = played;
 			save["GameCardsState"]["value"] = state.ToString(Newtonsoft.Json.Formatting.None);
 			System.IO.File.WriteAllText(file, save.ToString());
 			run.Start("pyramid");
@@ -193,6 +195,14 @@ namespace Game.Tests
 
 			run.Do("click Done");
 			Assert.DoesNotContain("[WinWindow]", run.Screen);
+
+			// A slower win with more moves beats neither record.
+			run.Do("click NewGame", "wait 4");
+			OneMoveFromWin(run, 100);
+			run.Do("tap " + run.Board["Tableau0"].Single(), "wait 10");
+			Assert.Contains("score Total Wins 2", run.Screen);
+			Assert.DoesNotContain("score Best Time", run.Screen);
+			Assert.DoesNotContain("score Least Moves", run.Screen);
 		}
 
 		[Fact]

@@ -135,7 +135,7 @@ namespace LanvaRa.Pyramid
         /// Returns the smallest positive best time across all six records. The running value starts
         /// at -1 and any value of zero or below is replaced by the next record, so unplayed records
         /// (which report 0) get skipped. Example: times 0, 42, 0, 30, 0, 0 give 30. If every record
-        /// is 0, the result is 0.
+        /// is 0, the result is -1.
         /// </summary>
         public float CalcBestTime()
         {
@@ -205,7 +205,7 @@ namespace LanvaRa.Pyramid
         /// <summary>
         /// Works the same way as CalcBestTime: zero entries from unplayed records are passed over
         /// in favour of later positive ones. Example: 0, 80, 65 gives 65. If all records are 0, the
-        /// result is 0.
+        /// result is -1.
         /// </summary>
         public int CalcLeastMoves()
         {
