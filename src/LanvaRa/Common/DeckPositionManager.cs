@@ -142,11 +142,6 @@ namespace LanvaRa.Common
 			var offset = (Vector2)Vector3.zero;
 
 			float mirrorDirection = needMirrorX ? -1 : 1;
-			float mirrorOffsetX = isLandscape ? _landscapeMirrorOffsetX : _portraitMirrorOffsetX;
-			if (mirrorDirection > 0)
-			{
-				mirrorOffsetX = 0;
-			}
 
 			if (_deckLayoutsParamDictionary.TryGetValue(deckType, out DeckLayoutParam deckLayoutParam))
 			{
