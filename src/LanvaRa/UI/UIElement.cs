@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using LanvaRa.Common;
 
 namespace LanvaRa.UI
 {
@@ -43,7 +44,7 @@ namespace LanvaRa.UI
                 // Input stays on until the 0.25 s fade ends, then goes off.
                 _sequence = DOTween.Sequence();
                 _sequence.PrependInterval(delay);
-                _sequence.Append(_group.DOFade(0, 0.25f));
+                _sequence.Append(_group.DOFade(0, Constants.UI.FadeTime));
                 _sequence.AppendCallback(() =>
                 {
                     _group.interactable = false;
@@ -71,7 +72,7 @@ namespace LanvaRa.UI
                 _sequence = DOTween.Sequence();
                 _sequence.PrependInterval(delay);
                 // Input stays blocked until the fade has finished.
-                _sequence.Append(_group.DOFade(1, 0.25f));
+                _sequence.Append(_group.DOFade(1, Constants.UI.FadeTime));
                 _sequence.AppendCallback(() =>
                 {
                     _group.interactable = true;

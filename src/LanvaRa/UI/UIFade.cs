@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using DG.Tweening;
+using LanvaRa.Common;
 
 namespace LanvaRa.UI
 {
@@ -12,12 +13,12 @@ namespace LanvaRa.UI
 
         public event Action OnClick;
 
-        public void Activate(bool value, float fadeTo = 0.85f)
+        public void Activate(bool value, float fadeTo = Constants.UI.WindowFade)
         {
             // Raycasts switch at once, so the overlay blocks input before its fade ends.
             _image.raycastTarget = value;
             // SetUpdate(true) ignores timeScale, so the fade still runs while the game is paused.
-            _image.DOFade(value ? fadeTo : 0, 0.35f).SetEase(Ease.Linear).SetUpdate(true);
+            _image.DOFade(value ? fadeTo : 0, Constants.UI.WindowTime).SetEase(Ease.Linear).SetUpdate(true);
         }
 
         public void HandleButtonClicked()

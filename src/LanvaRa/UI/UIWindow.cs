@@ -112,7 +112,7 @@ namespace LanvaRa.UI
 
             if (_fade != null)
             {
-                _fade.Activate(true, 0.85f);
+                _fade.Activate(true, Constants.UI.WindowFade);
             }
 
             _isOpened = true;
@@ -132,7 +132,7 @@ namespace LanvaRa.UI
             // Anchored position zero is the on-screen rest position set up in Init;
             // SetUpdate(true) makes the slide run on unscaled time, so it still plays while
             // timeScale is zero.
-            _showTweener = _rectTransform.DOAnchorPos(Vector2.zero, 0.35f, false)
+            _showTweener = _rectTransform.DOAnchorPos(Vector2.zero, Constants.UI.WindowTime, false)
                 .SetEase(Ease.OutQuad)
                 .SetUpdate(true)
                 .OnComplete(CompleteShowTween);
@@ -154,7 +154,7 @@ namespace LanvaRa.UI
 
             if (_fade != null)
             {
-                _fade.Activate(false, 0.85f);
+                _fade.Activate(false, Constants.UI.WindowFade);
             }
 
             // The target is the off-screen point for the configured edge, computed from the
@@ -184,7 +184,7 @@ namespace LanvaRa.UI
 
             _doneHideAction = done;
 
-            _hideTweener = _rectTransform.DOAnchorPos(to, 0.35f, false)
+            _hideTweener = _rectTransform.DOAnchorPos(to, Constants.UI.WindowTime, false)
                 .SetEase(Ease.InQuad)
                 .SetUpdate(true)
                 .OnComplete(CompleteHideTween);
@@ -321,7 +321,7 @@ namespace LanvaRa.UI
 
             _doneShowAction = done;
 
-            _showTweener = _rectTransform.DOAnchorPos(Vector2.zero, 0.35f, false)
+            _showTweener = _rectTransform.DOAnchorPos(Vector2.zero, Constants.UI.WindowTime, false)
                 .SetEase(Ease.OutQuad)
                 .SetUpdate(true)
                 .OnComplete(CompleteShowTween);
