@@ -346,8 +346,8 @@ namespace LanvaRa.UI
             _dzOffsetMin = new Vector2(safeAreaOffsetX, safeAreaOffsetY);
             
             var safeAreaOffsetRightX = screenRect.width - safeAreaOffsetX - safeArea.width;
-            var safeAreaOffsetBottomY = screenRect.height - safeAreaOffsetY - safeArea.height;
-            _dzOffsetMax = new Vector2(safeAreaOffsetRightX, safeAreaOffsetBottomY);
+            var safeAreaOffsetTopY = screenRect.height - safeAreaOffsetY - safeArea.height;
+            _dzOffsetMax = new Vector2(safeAreaOffsetRightX, safeAreaOffsetTopY);
         }
         #endregion
 
