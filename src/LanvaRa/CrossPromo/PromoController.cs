@@ -459,8 +459,7 @@ namespace LanvaRa.CrossPromo
 				// image.
 				var tex2D = new Texture2D(1, 1);
 				tex2D.LoadImage(fileData);
-				var sprite = Sprite.Create(tex2D, new Rect(0.0f, 0.0f, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f));
-				return sprite;
+				return Sprite.Create(tex2D, new Rect(0.0f, 0.0f, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f));
 			}
 
 			return null;

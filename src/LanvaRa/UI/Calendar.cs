@@ -235,8 +235,7 @@ namespace LanvaRa.UI
             MonthDaysCount = DateTime.DaysInMonth(_currMonthDate.Year, _currMonthDate.Month);
 
             // определяем какой день недели первый, чтобы составить порядок дней недели правильный
-            CultureInfo currentCultureInfo = CultureInfo.CurrentCulture;
-            DayOfWeek firstDayOfWeek = currentCultureInfo.DateTimeFormat.FirstDayOfWeek;
+            DayOfWeek firstDayOfWeek = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
 
             // меняем порядок слов букв дней недели
             for (int i = 0; i < 7; i++)
@@ -384,8 +383,7 @@ namespace LanvaRa.UI
 
         private static DateTime GetFirstDayOfWeek(DateTime dayInWeek)
         {
-            CultureInfo defaultCultureInfo = CultureInfo.CurrentCulture;
-            return GetFirstDayOfWeek(dayInWeek, defaultCultureInfo);
+            return GetFirstDayOfWeek(dayInWeek, CultureInfo.CurrentCulture);
         }
 
         /// <summary>

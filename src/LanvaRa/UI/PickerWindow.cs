@@ -58,8 +58,7 @@ namespace LanvaRa.UI
             // All toggles are hidden first so toggles left from a longer list do not stay visible.
             for (int i = 0; i < _toggles.Count; i++)
             {
-                ExtensionsToggle toggle = _toggles[i];
-                toggle.gameObject.SetActive(false);
+                _toggles[i].gameObject.SetActive(false);
             }
 
             RectTransform selectedToggleTransform = null;

@@ -82,12 +82,11 @@ namespace LanvaRa.UI
                 destinationVertices[vertexIndex + 2] = sourceVertices[vertexIndex + 2] - offset;
                 destinationVertices[vertexIndex + 3] = sourceVertices[vertexIndex + 3] - offset;
 
-                float curveScale = _curveScale;
                 // Position along the text mapped into 0 to 1, first letter at 0 and last at 1.
                 float curveMul = _curve.Evaluate((float)i / (characterCount - 1));
                
 
-                Vector3 offsetCurve = new Vector3(0, curveMul * curveScale, 0);
+                Vector3 offsetCurve = new Vector3(0, curveMul * _curveScale, 0);
 
                 
 

@@ -29,8 +29,7 @@ namespace LanvaRa.UI
                 return;
             }
 
-            Transition transition = this.transition;
-            if (transition != Transition.ColorTint)
+            if (this.transition != Transition.ColorTint)
             {
                 return;
             }
