@@ -444,7 +444,7 @@ namespace LanvaRa.Pyramid
                             AudioPlayer.PlaySound("CardDraw", false);    
                         }
 
-                        yield return new WaitForSeconds(0.02f);
+                        yield return new WaitForSeconds(PyramidConstants.Animations.DelayBetweenCards);
                     }
                 }
             }
@@ -482,7 +482,7 @@ namespace LanvaRa.Pyramid
 
                     if (!animDisabled)
                     {
-                        yield return new WaitForSeconds(0.02f);
+                        yield return new WaitForSeconds(PyramidConstants.Animations.DelayBetweenCards);
                     }
 
                     deckIndex+=1;
@@ -504,7 +504,7 @@ namespace LanvaRa.Pyramid
                 var s = DOTween.Sequence();
                 if (!animDisabled)
                 {
-                    s.AppendInterval(0.02f * count);    
+                    s.AppendInterval(PyramidConstants.Animations.DelayBetweenCards * count);    
                 }
 
                 // Only every fourth card, plus the last one, is animated into the stock. The rest
@@ -552,7 +552,7 @@ namespace LanvaRa.Pyramid
             {
                 // The wait matches the longest stock tween: the last card's 0.02 s × count delay
                 // plus one animation.
-                yield return new WaitForSeconds(0.02f * count + cardAnimationDuration);
+                yield return new WaitForSeconds(PyramidConstants.Animations.DelayBetweenCards * count + cardAnimationDuration);
             }
 
             if (_pyramidMode != PyramidMode.Giza)
@@ -956,7 +956,7 @@ namespace LanvaRa.Pyramid
                     _scoreSystem.Penalty(rowScore);
                 }
 
-                var moveScore = move.Cards.Count > 1 ? 100 : 200;
+                var moveScore = move.Cards.Count > 1 ? PyramidConstants.Solitaire.DiscardPairBonus : PyramidConstants.Solitaire.DiscardKingBonus;
 
                 _scoreSystem.Penalty(moveScore);
             }
@@ -976,7 +976,7 @@ namespace LanvaRa.Pyramid
         {
             if (move != null && move.Type == MoveType.Match)
             {
-                _scoreSystem.AddScore(GetRowScore(move) + (move.Cards.Count > 1 ? 100 : 200));
+                _scoreSystem.AddScore(GetRowScore(move) + (move.Cards.Count > 1 ? PyramidConstants.Solitaire.DiscardPairBonus : PyramidConstants.Solitaire.DiscardKingBonus));
             }
 
             if (move != null && move.Type == MoveType.Recycle)
@@ -1148,7 +1148,7 @@ namespace LanvaRa.Pyramid
                     _scoreSystem.AddScore(rowScore);
                 }
 
-                var moveScore = move.Cards.Count > 1 ? 100 : 200;
+                var moveScore = move.Cards.Count > 1 ? PyramidConstants.Solitaire.DiscardPairBonus : PyramidConstants.Solitaire.DiscardKingBonus;
 
                 _scoreSystem.AddScore(moveScore);
             }
@@ -1324,13 +1324,13 @@ namespace LanvaRa.Pyramid
             AudioPlayer.PlaySound("Victory", false);
 
             //BEGIN CALCULATE BONUS SCORE
-            var movesBonusInput = new Range(26, 100);
-            var movesBonusOutput = new Range(12750, 0);
+            var movesBonusInput = new Range(PyramidConstants.Solitaire.BestMovesBonusInput, PyramidConstants.Solitaire.WorstMovesBonusInput);
+            var movesBonusOutput = new Range(PyramidConstants.Solitaire.BestMovesBonusOutput, PyramidConstants.Solitaire.WorstMovesBonusOutput);
             var movesBonusRanges = new ScoreRanges(movesBonusInput, movesBonusOutput);
             var movesBonus = movesBonusRanges.CalculateRelation(_movesCount.Moves);
 
-            var timeBonusInput = new Range(25, 300);
-            var timeBonusOutput = new Range(22250, 0);
+            var timeBonusInput = new Range(PyramidConstants.Solitaire.BestTimeBonusInput, PyramidConstants.Solitaire.WorstTimeBonusInput);
+            var timeBonusOutput = new Range(PyramidConstants.Solitaire.BestTimeBonusOutput, PyramidConstants.Solitaire.WorstTimeBonusOutput);
             var timeBonusRanges = new ScoreRanges(timeBonusInput, timeBonusOutput);
             var timeBonus = timeBonusRanges.CalculateRelation((int) _timer.ElapsedTime);
 
@@ -1338,9 +1338,9 @@ namespace LanvaRa.Pyramid
 
             //Check Value
 
-            if (_scoreSystem.Score > 63600)
+            if (_scoreSystem.Score > PyramidConstants.Solitaire.MaxPossibleScore)
             {
-                _scoreSystem.Score = 63600;
+                _scoreSystem.Score = PyramidConstants.Solitaire.MaxPossibleScore;
             }
             //END CALCULATE BONUS SCORE
 
