@@ -89,10 +89,10 @@ namespace LanvaRa.Pyramid
             _punchSequence.AppendCallback(() =>
             {
                 _highlight.gameObject.SetActive(true);
-                _highlight.DOFade(1, 0.2f);
+                _highlight.DOFade(1, Constants.Animations.HintFadeDuration);
             });
-            _punchSequence.AppendInterval(1.5f);
-            _punchSequence.Append(_highlight.DOFade(0, 0.2f));
+            _punchSequence.AppendInterval(Constants.Animations.HighlightDuration);
+            _punchSequence.Append(_highlight.DOFade(0, Constants.Animations.HintFadeDuration));
             _punchSequence.AppendCallback(() =>
             {
                 _highlight.gameObject.SetActive(false);
@@ -110,7 +110,7 @@ namespace LanvaRa.Pyramid
                 _punchSequence.Kill(false);
 
             _punchSequence = DOTween.Sequence();
-            _punchSequence.Append(_highlight.DOFade(0, 0.2f));
+            _punchSequence.Append(_highlight.DOFade(0, Constants.Animations.HintFadeDuration));
             _punchSequence.AppendCallback(() =>
             {
                 _highlight.gameObject.SetActive(false);

@@ -375,13 +375,13 @@ namespace LanvaRa.Pyramid
                 {
                     _engine.PunchDrawButton();
                     ServiceManager.Communicator.ShowHintText(HintType.DrawDealer);
-                    yield return new WaitForSeconds(1.5f);
+                    yield return new WaitForSeconds(Constants.Animations.HintTextDuration);
                 }
                 else
                 {
                     AudioPlayer.PlaySound("Hint", false);
                     ServiceManager.Communicator.ShowHintText(HintType.NoUsefulMoves, 0, 0);
-                    yield return new WaitForSeconds(1.5f);
+                    yield return new WaitForSeconds(Constants.Animations.HintTextDuration);
                 }
             }
 
@@ -395,7 +395,7 @@ namespace LanvaRa.Pyramid
         {
             ServiceManager.Communicator.ShowHintText(HintType.Limit, limit, emptyFreeCell, emptyTableauCell);
 
-            yield return new WaitForSeconds(7f);
+            yield return new WaitForSeconds(Constants.Animations.HintLimitTextDuration);
 
             ServiceManager.Communicator.ShowHintText(HintType.Clear, 0, 0);
         }

@@ -83,7 +83,7 @@ namespace LanvaRa.Pyramid.UI
             // Acts only once the icon is fully visible; a partly faded icon ignores taps.
             if (_infoCanvasGroup.alpha >= 0.999f)
             {
-                _infoCanvasGroup.DOFade(0f, 0.2f);
+                _infoCanvasGroup.DOFade(0f, Constants.Animations.HintFadeDuration);
                 StartCoroutine(ShowHintRoutine());
             }
         }
@@ -168,7 +168,7 @@ namespace LanvaRa.Pyramid.UI
             // back to first.
             _background.SetAsLastSibling();
             StopFade();
-            _fadeTweener = _canvasGroup.DOFade(1f, 0.2f).OnComplete(() =>
+            _fadeTweener = _canvasGroup.DOFade(1f, Constants.Animations.HintFadeDuration).OnComplete(() =>
             {
                 _fadeTweener = null;
             });
@@ -179,11 +179,11 @@ namespace LanvaRa.Pyramid.UI
             _backImage.raycastTarget = false;
             _background.SetAsFirstSibling();
             StopFade();
-            _fadeTweener = _canvasGroup.DOFade(0f, 0.2f).OnComplete(() =>
+            _fadeTweener = _canvasGroup.DOFade(0f, Constants.Animations.HintFadeDuration).OnComplete(() =>
             {
                 _fadeTweener = null;
             });
-            _infoCanvasGroup.DOFade(1f, 0.2f);
+            _infoCanvasGroup.DOFade(1f, Constants.Animations.HintFadeDuration);
         }
 
         private void StopFade()

@@ -144,7 +144,7 @@ namespace LanvaRa.Pyramid.UI
         private void FadeIn()
         {
             StopFade();
-            _fadeTweener = _canvasGroup.DOFade(1f, 0.2f).OnComplete(() =>
+            _fadeTweener = _canvasGroup.DOFade(1f, Constants.Animations.HintFadeDuration).OnComplete(() =>
 			{
 				_fadeTweener = null;
             });
@@ -153,7 +153,7 @@ namespace LanvaRa.Pyramid.UI
         private void FadeOut()
         {
             StopFade();
-            _fadeTweener = _canvasGroup.DOFade(0f, 0.2f).OnComplete(FadeComplete);
+            _fadeTweener = _canvasGroup.DOFade(0f, Constants.Animations.HintFadeDuration).OnComplete(FadeComplete);
         }
 
         private void StopFade()
@@ -190,12 +190,12 @@ namespace LanvaRa.Pyramid.UI
             {
                 if (isShow)
                 {
-                    yield return new WaitForSeconds(1f);
+                    yield return new WaitForSeconds(Constants.Animations.HintFlashShowTextDuration);
 
                 }
                 else
                 {
-                    yield return new WaitForSeconds(.4f);
+                    yield return new WaitForSeconds(Constants.Animations.HintFlashHideTextDuration);
                 }
                 
 				if (isShow)
