@@ -224,16 +224,16 @@ namespace LanvaRa.Pyramid
 			Resources.UnloadUnusedAssets();
 			System.GC.Collect();
 
-			int index = 0;
+			int cupProgressOffset = 0;
 			// An already-passed puzzle has counted toward cup progress, so one is subtracted to
 			// avoid counting it twice.
 			if (SingletonMonoBehaviour<DailyDealManager>.Instance.IsDailyDealPuzzlePassed(_calendar.SelectedDate))
 			{
-				index = -1;
+				cupProgressOffset = -1;
 			}
 
 			ServiceManager.Communicator
-			.PlayDailyDeal(new DailyDeal(_calendar.SelectedDate, _calendar.CupProgress + index, _calendar.MonthDaysCount, SingletonMonoBehaviour<DailyDealManager>.Instance.GetDailyDealPuzzle(_calendar.SelectedDate)));
+			.PlayDailyDeal(new DailyDeal(_calendar.SelectedDate, _calendar.CupProgress + cupProgressOffset, _calendar.MonthDaysCount, SingletonMonoBehaviour<DailyDealManager>.Instance.GetDailyDealPuzzle(_calendar.SelectedDate)));
 
 			_uiManager.CloseActiveWindow();
 			ServiceManager.AnalyticsManager.LogEvent(

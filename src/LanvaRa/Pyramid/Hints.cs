@@ -150,10 +150,10 @@ namespace LanvaRa.Pyramid
                             {
                                 // The deck index plus the card's position in its deck is used as
                                 // its row depth.
-                                int deck2ExtraDealIndex = deck2.Index + deck2.TopCard.IndexInDeck;
-                                if (deck2ExtraDealIndex > maxRowIndex)
+                                int deck2Row = deck2.Index + deck2.TopCard.IndexInDeck;
+                                if (deck2Row > maxRowIndex)
                                 {
-                                    maxRowIndex = deck2ExtraDealIndex;
+                                    maxRowIndex = deck2Row;
                                     cardsPairs.Insert(cardsPairCount, new CardsPair(deck1.TopCard, deck2.TopCard));
                                 }
                                 else

@@ -33,7 +33,7 @@ namespace LanvaRa.Pyramid
         public override void HandleChangeOrientation()
         {
             base.HandleChangeOrientation();
-            SaveBackSizeRoutine();
+            SaveBackgroundSize();
         }
 
         private IEnumerator WaitAndHandleChangeOrientation()
@@ -44,7 +44,7 @@ namespace LanvaRa.Pyramid
             HandleChangeOrientation();
         }
 
-        private void SaveBackSizeRoutine()
+        private void SaveBackgroundSize()
         {
             if (_needSaveSize)
                 ES3.Save("BackgroundSize", _renderer.size);

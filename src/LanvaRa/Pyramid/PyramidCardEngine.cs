@@ -718,17 +718,17 @@ namespace LanvaRa.Pyramid
                 return Match(card);
             }
             
-            var tableauCount = _tableauCells.Count;
+            var decksCount = _tableauCells.Count;
             var aceFlag = false;
             var potentialCards = new List<Card>();
 
-            var n = -1;
+            var maxRow = -1;
             var secondIndex = -1;
             
             // Tableau partners are checked first, then mode decks, then waste, then stock. Only
             // the tableau search ranks candidates; the other sources return the first pair they
             // find.
-            for (var i = tableauCount - 1; i >= 0; i--)
+            for (var i = decksCount - 1; i >= 0; i--)
             {
                 var deck = _tableauCells[i];
                 var topCard = deck.TopCard;
@@ -740,10 +740,10 @@ namespace LanvaRa.Pyramid
                         // Deck.Index + IndexInDeck is the zero-based pyramid row. The deal puts
                         // the row-r card of column j at index r - j, so the sum is r. Choosing the
                         // largest sum prefers the partner lying lowest in the pyramid.
-                        var newN = deck.Index + topCard.IndexInDeck;
-                        if (newN>n)
+                        var row = deck.Index + topCard.IndexInDeck;
+                        if (row>maxRow)
                         {
-                            n = newN;
+                            maxRow = row;
                             secondIndex = potentialCards.Count - 1;
                         }
                     }
@@ -755,8 +755,8 @@ namespace LanvaRa.Pyramid
                 return Match(card, potentialCards[secondIndex]);
             }
             
-            tableauCount =  _modeDecks.Count;
-            for (var i = 0; i < tableauCount; i++)
+            decksCount =  _modeDecks.Count;
+            for (var i = 0; i < decksCount; i++)
             {
                 var deck = _modeDecks[i];
                 if (deck.HasCards && deck.TopCard.IsInteractableWhileMove)
@@ -1180,16 +1180,16 @@ namespace LanvaRa.Pyramid
                 ? move.SecondCardIndex + move.SecondCardSourceDeck.Index
                 : -1;
 
-            var maxN = firstCardPos > secondCardPos ? firstCardPos : secondCardPos;
+            var maxRow = firstCardPos > secondCardPos ? firstCardPos : secondCardPos;
 
-            if (maxN >= 0)
+            if (maxRow >= 0)
             {
                 var all = 0;
-                // This counts how many columns still hold a card in row maxN. Column i holds that
-                // row's card at index maxN - i.
+                // This counts how many columns still hold a card in row maxRow. Column i holds that
+                // row's card at index maxRow - i.
                 for (var i = 0; i < _tableauCells.Count; i++)
                 {
-                    if (_tableauCells[i].IsExistCardAtIndex(maxN - _tableauCells[i].Index))
+                    if (_tableauCells[i].IsExistCardAtIndex(maxRow - _tableauCells[i].Index))
                     {
                         all += 1;
                     }
@@ -1205,7 +1205,7 @@ namespace LanvaRa.Pyramid
                     var extraAll = firstCardPos == secondCardPos ? 2 : 1;
                     if (all == extraAll)
                     {
-                        score = PyramidConstants.Solitaire.RowsScores[maxN];
+                        score = PyramidConstants.Solitaire.RowsScores[maxRow];
                     }
                 }
                 else
@@ -1214,7 +1214,7 @@ namespace LanvaRa.Pyramid
                     // example, removing the last two cards of row 3 pays RowsScores[3] once.
                     if (all == 0)
                     {
-                        score = PyramidConstants.Solitaire.RowsScores[maxN];
+                        score = PyramidConstants.Solitaire.RowsScores[maxRow];
                     }
                 }
             }

@@ -121,7 +121,7 @@ namespace LanvaRa.Pyramid.UI
         private void SetUpText()
         {
             // The clear-all flag is shown as the localized yes or no word.
-            string yes = _clearAll ? ScriptLocalization.YES_BUTTON : ScriptLocalization.NO_BUTTON;
+            string yesOrNo = _clearAll ? ScriptLocalization.YES_BUTTON : ScriptLocalization.NO_BUTTON;
 
             switch (_pyramidMode)
             {
@@ -132,7 +132,7 @@ namespace LanvaRa.Pyramid.UI
                         ", " +
                         ScriptLocalization.STOCK_RUNS_LABEL + ": " + _stockRuns.ToString() +
                         ", " +
-                        ScriptLocalization.CLEAR_ALL_MODE_LABEL + ": " + yes;
+                        ScriptLocalization.CLEAR_ALL_MODE_LABEL + ": " + yesOrNo;
                     break;
                 // Giza has no stock-run entry, so the stock-run count is not shown for it.
                 case PyramidMode.Giza:
@@ -140,7 +140,7 @@ namespace LanvaRa.Pyramid.UI
                         " " +
                         ScriptLocalization.GIZA_MODE +
                         ", " +
-                        ScriptLocalization.CLEAR_ALL_MODE_LABEL + ": " + yes;
+                        ScriptLocalization.CLEAR_ALL_MODE_LABEL + ": " + yesOrNo;
                     break;
                 case PyramidMode.Seven:
                     _hintLabel.text = ScriptLocalization.GAME_MODE_LABEL +
@@ -149,7 +149,7 @@ namespace LanvaRa.Pyramid.UI
                         ", " +
                         ScriptLocalization.STOCK_RUNS_LABEL + ": " + _stockRuns.ToString() +
                         ", " +
-                        ScriptLocalization.CLEAR_ALL_MODE_LABEL + ": " + yes;
+                        ScriptLocalization.CLEAR_ALL_MODE_LABEL + ": " + yesOrNo;
                     break;
             }
         }
