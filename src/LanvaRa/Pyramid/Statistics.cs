@@ -126,9 +126,8 @@ namespace LanvaRa.Pyramid
 
         public int CalcAllWins()
         {
-            var result = Standard.TotalWins + ClearAllStandart.TotalWins + Giza.TotalWins + ClearAllGiza.TotalWins
+            return Standard.TotalWins + ClearAllStandart.TotalWins + Giza.TotalWins + ClearAllGiza.TotalWins
                          + Seven.TotalWins + ClearAllSeven.TotalWins;
-            return result;
         }
 
         /// <summary>

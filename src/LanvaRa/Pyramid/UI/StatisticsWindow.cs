@@ -137,7 +137,7 @@ namespace LanvaRa.Pyramid.UI
         /// </summary>
         public void HandleAlertOkClicked()
         {
-            ((PyramidStatisticsManager)(object)ServiceManager.StatisticsManager).Reset(_pyramidMode);
+            ((PyramidStatisticsManager)ServiceManager.StatisticsManager).Reset(_pyramidMode);
             UpdateValues();
 
             Dictionary<string, object> para = new Dictionary<string, object>();

@@ -17,11 +17,11 @@ namespace LanvaRa.Pyramid.UI
         /// <summary>
         /// Skins and label colors are indexed by the PyramidMode value in this order.
         /// </summary>
-        [HeaderAttribute("Standart->Giza->Seven")]
+        [Header("Standart->Giza->Seven")]
         [SerializeField]
         private GameObject[] _winWindowSkins;
 
-        [HeaderAttribute("Standart->Giza->Seven")]
+        [Header("Standart->Giza->Seven")]
         [SerializeField]
         private Color[] _labelColors;
 
@@ -31,7 +31,7 @@ namespace LanvaRa.Pyramid.UI
         /// <summary>
         /// Index 3 holds the highlight color for best results; indexes 0 to 2 follow the modes.
         /// </summary>
-        [HeaderAttribute("Standart->Giza->Seven->Best")]
+        [Header("Standart->Giza->Seven->Best")]
         [SerializeField]
         private Color[] _scoreColors;
 
