@@ -42,8 +42,7 @@ namespace LanvaRa.Klondike
             // Stays true until the callback of the final card clears it, so input waits for the
             // whole sequence.
             CardEngine.IsCardAnimated = true;
-            var isLeftHanded = false;
-            isLeftHanded = KlondikeGameSettings.IsLeftHanded;
+            var isLeftHanded = KlondikeGameSettings.IsLeftHanded;
             // Read after the hidden moves, so it counts only the cards that will be animated.
             var moveCardsCount = dealerDeck.CardsCount;
                     
@@ -79,7 +78,7 @@ namespace LanvaRa.Klondike
                     card.Rotate(false, 1.5f);
                     // Starting at 1000 keeps the flying cards above the cards already resting on
                     // the pile.
-                    card.SortingOrder = 1000 + index*20;
+                    card.SortingOrder = 1000 + index*Constants.Solitaire.SortingDistance;
                 });
 
                 // Each later card sits 0.001 further toward the camera, so depth follows pile
@@ -121,7 +120,7 @@ namespace LanvaRa.Klondike
                     }
                 }
                         
-                sequence.Append(card.transform.DOLocalMove(localPosition, 0.25f)
+                sequence.Append(card.transform.DOLocalMove(localPosition, Constants.Animations.MoveDuration)
                     .SetEase(Ease.InOutQuad));
 
                 // TopCard is taken off the stock by SetDeckWithoutUpdate, so the count reaching
@@ -189,8 +188,7 @@ namespace LanvaRa.Klondike
             }
             var i = 0;
             var dealerCardCount = dealer.CardsCount;
-            var isLeftHanded = false;
-            isLeftHanded = KlondikeGameSettings.IsLeftHanded;
+            var isLeftHanded = KlondikeGameSettings.IsLeftHanded;
 
             var dealerCardCountAfterAnim = dealer.CardsCount > _drawCardsCount ? _drawCardsCount : dealer.CardsCount;
 
@@ -235,7 +233,7 @@ namespace LanvaRa.Klondike
                 sequence.AppendCallback(() =>
                 {
                     card.Rotate(false, 1.2f);
-                    card.SortingOrder = _drawThreeSortingOrder + index*20;
+                    card.SortingOrder = _drawThreeSortingOrder + index*Constants.Solitaire.SortingDistance;
                 });
 
                 var localPosition = Vector3Consts.Forward*(-i - 1)*0.001f;
@@ -258,7 +256,7 @@ namespace LanvaRa.Klondike
                     }
                 }
                         
-                sequence.Append(card.transform.DOLocalMove(localPosition, 0.25f)
+                sequence.Append(card.transform.DOLocalMove(localPosition, Constants.Animations.MoveDuration)
                     .SetEase(Ease.InOutQuad));
                 i++;
                 // Stops after three cards even when the stock holds more, because the loop's own
@@ -294,10 +292,9 @@ namespace LanvaRa.Klondike
             StopAllCoroutines();
             var cardSpacerX = CardSpacerX;
             LocalCardSpacerY = CardSpacerY;
-            var isLeftHanded = false;
-            isLeftHanded = KlondikeGameSettings.IsLeftHanded;
+            var isLeftHanded = KlondikeGameSettings.IsLeftHanded;
             
-            var t = transform;
+            var parent = transform;
             // _addCardCount lays the pile out as though that many more cards were on it; the loop
             // still visits only real cards.
             var cardCount = _cards.Count + _addCardCount;
@@ -310,8 +307,8 @@ namespace LanvaRa.Klondike
                         break;
                     }
                     var card = _cards[i];
-                    card.transform.parent = t;
-                    t = card.transform;
+                    card.transform.parent = parent;
+                    parent = card.transform;
                     var localPosition = Vector3Consts.Forward*(-i - 1)*0.001f;
 
                     if (!isLeftHanded || (cardSpacerX == 0f))
@@ -341,14 +338,14 @@ namespace LanvaRa.Klondike
                         }
                     }
 
-                    var sortOrder = i*20;
-                    var t2 = instant || CardEngine.AnimationDisabled ? 0.000001f : 0.25f;
+                    var sortOrder = i*Constants.Solitaire.SortingDistance;
+                    var duration = instant || CardEngine.AnimationDisabled ? Constants.Animations.MinimumDuration : Constants.Animations.MoveDuration;
                     // Only moves of more than 0.1 units are tweened; smaller ones snap into place.
                     if (CardEngine.AnimationDisabled == false && !instant &&
                         (new Vector2(localPosition.x - card.transform.localPosition.x, localPosition.y - card.transform.localPosition.y).sqrMagnitude > 0.01f))
                     {
                         card.IsVisible = true;
-                        card.DOLocalMove(localPosition, t2);
+                        card.DOLocalMove(localPosition, duration);
                     }
                     else
                     {
@@ -361,7 +358,7 @@ namespace LanvaRa.Klondike
                     card.IsInteractable = i == cardCount - 1;
                     if (!CardEngine.AnimationDisabled)
                     {
-                        StartCoroutine(Delay(card, sortOrder, t2));
+                        StartCoroutine(Delay(card, sortOrder, duration));
                     }
                     else
                     {
@@ -380,12 +377,12 @@ namespace LanvaRa.Klondike
         public override void CheckShowUpper()
         {
             var cardCount = _cards.Count;
-            var flag = false;
+            var isCovered = false;
             if (cardCount <= 0) return;
             for (var i = cardCount - 1; i >= 0; i--)
             {
                 var card = _cards[i];
-                if (flag)
+                if (isCovered)
                 {
                     card.IsVisible = false;
                     continue;
@@ -393,7 +390,7 @@ namespace LanvaRa.Klondike
                 if (!card.IsDragging && !card.IsMoving && card.transform.localPosition.x == 0f
                     && card.transform.localPosition.y == 0f)
                 {
-                    flag = true;
+                    isCovered = true;
                 }
                 card.IsVisible = true;
             }
