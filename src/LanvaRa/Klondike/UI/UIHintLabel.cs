@@ -82,13 +82,13 @@ namespace LanvaRa.Klondike.UI
         {
             // Killing a running fade first keeps two tweens from fighting over the alpha.
             this.StopFade();
-            this._fadeTweener = this._hintText.DOFade(1, 0.2f);
+            this._fadeTweener = this._hintText.DOFade(1, Constants.Animations.HintFadeDuration);
         }
 
         private void FadeOut()
         {
             this.StopFade();
-            this._fadeTweener = this._hintText.DOFade(0, 0.2f).OnComplete(this.FadeComplete);
+            this._fadeTweener = this._hintText.DOFade(0, Constants.Animations.HintFadeDuration).OnComplete(this.FadeComplete);
         }
 
         private void StopFade()
@@ -122,11 +122,11 @@ namespace LanvaRa.Klondike.UI
             {
                 if (isShow)
                 {
-                    yield return new WaitForSeconds(1f);
+                    yield return new WaitForSeconds(Constants.Animations.HintFlashShowTextDuration);
                 }
                 else
                 {
-                    yield return new WaitForSeconds(0.4f);
+                    yield return new WaitForSeconds(Constants.Animations.HintFlashHideTextDuration);
                 }
 
                 if (isShow)
