@@ -260,14 +260,12 @@ namespace LanvaRa.Klondike
 
 		public static string SerializeStatisticsObject(GameStatistics stats)
 		{
-			string jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(stats);
-			return jsonString;
+			return Newtonsoft.Json.JsonConvert.SerializeObject(stats);
 		}
 
 		public static GameStatistics DeserializeStatisticsString(string jsonString)
 		{
-			GameStatistics stats = Newtonsoft.Json.JsonConvert.DeserializeObject<GameStatistics>(jsonString);
-			return stats;
+			return Newtonsoft.Json.JsonConvert.DeserializeObject<GameStatistics>(jsonString);
 		}
 
 		private void UpdateWinAchievements(int count)
@@ -290,13 +288,9 @@ namespace LanvaRa.Klondike
 		{
 			ServiceManager.AchievementsManager.UpdateAchievement(KlondikeConstants.Achievements.QuickThinker, time);
 
-			int multiplier = 1;
-
-			multiplier = KlondikeConstants.Leaderboards.TimeMultiplier;
-
 			ServiceManager.LeaderboardsManager.UpdateLeaderboard(DrawCardMode == KlondikeDrawCardMode.DrawOne
 					? KlondikeConstants.Leaderboards.DrawOneBestTime
-					: KlondikeConstants.Leaderboards.DrawThreeBestTime, time * multiplier);
+					: KlondikeConstants.Leaderboards.DrawThreeBestTime, time * KlondikeConstants.Leaderboards.TimeMultiplier);
 		}
 
 		private void UpdateHighScoreAchievements(int count)
