@@ -21,12 +21,12 @@ namespace LanvaRa.Klondike
 
             for (int i = 0; i < dailyData.Level.Length; i++)
             {
-                char level = dailyData.Level[i];
+                char suitCode = dailyData.Level[i];
 
                 var suit = CardSuit.Clubs;
                 var rank = CardRank.Ace;
 
-                switch (level)
+                switch (suitCode)
                 {
                     case 'D':
                         suit = CardSuit.Diamonds;
@@ -54,8 +54,8 @@ namespace LanvaRa.Klondike
                 }
                 // The card id is suit * ranks-per-suit + rank, so the enum order of CardSuit and
                 // CardRank defines the id.
-                int c = ((int)suit * Card.TotalRanksCount) + (int)rank;
-                cardIds.Add(c);
+                int cardId = ((int)suit * Card.TotalRanksCount) + (int)rank;
+                cardIds.Add(cardId);
             }
 
             //create 2d pilesArray from 1d cardArray (PopulatePile)
@@ -85,7 +85,7 @@ namespace LanvaRa.Klondike
             // turn, across the piles until all are empty.
             while (true)
             {
-                bool b = false;
+                bool isCardTaken = false;
                 for (int i = 0; i < 7; i++)
                 {
                     if (pilesArray[i].Count > 0)
@@ -93,10 +93,10 @@ namespace LanvaRa.Klondike
                         cardIds[ci] = pilesArray[i][0];
                         pilesArray[i].Remove(pilesArray[i][0]);
                         ci++;
-                        b = true;
+                        isCardTaken = true;
                     }
                 }
-                if (!b)
+                if (!isCardTaken)
                     break;
             }
             //flip the card array over (FlipCardArrayOver)
