@@ -126,18 +126,18 @@ namespace LanvaRa.Klondike.UI
             Resources.UnloadUnusedAssets();
             GC.Collect();
 
-            int cupProgress = 0;
+            int cupProgressOffset = 0;
             // Progress for an already passed day is lowered by one, presumably so that winning it
             // again brings it back to the same total instead of counting it twice.
             if (DailyDealManager.Instance.IsDailyDealPuzzlePassed(_calendar.SelectedDate))
             {
-                cupProgress = -1;
+                cupProgressOffset = -1;
             }
 
             ServiceManager.Communicator.PlayDailyDeal(
                 new DailyDeal(
                     _calendar.SelectedDate, 
-                    _calendar.CupProgress + cupProgress, 
+                    _calendar.CupProgress + cupProgressOffset, 
                     _calendar.MonthDaysCount,
                     DailyDealManager.Instance.GetDailyData(_calendar.SelectedDate)
                 )
