@@ -269,7 +269,7 @@ namespace LanvaRa.Klondike.UI
         private static double ConvertToTimestamp(DateTime value)
         {
             TimeSpan span = (value - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime());
-            return (double)span.TotalSeconds;
+            return span.TotalSeconds;
         }
 
         public void HandleMovesCountChanged(int moves)
