@@ -67,7 +67,7 @@ namespace LanvaRa.Spider
 			{
 				if (this._totalWins + this._totalLosses > 0)
 				{
-					return (float)this._totalWins * 100f / (float)(this._totalWins + this._totalLosses);
+					return this._totalWins * 100f / (this._totalWins + this._totalLosses);
 				}
 				return 0f;
 			}
@@ -165,7 +165,7 @@ namespace LanvaRa.Spider
 			{
 				if (this._totalWins > 0)
 				{
-					return this._totalTimePlayed / (float)this._totalWins;
+					return this._totalTimePlayed / this._totalWins;
 				}
 				return 0f;
 			}

@@ -552,8 +552,8 @@ namespace LanvaRa.Spider.UI
             {
                 // In landscape the elements span 0.15 to 0.85 of the width; in portrait they span
                 // the full 0 to 1.
-                _layoutElements[i].SetAnchors((int) orientation == (int) Orientation.Landscape ? _landscapeAnchorMin : 0f,
-                                              (int) orientation == (int) Orientation.Landscape ? _landscapeAnchorMax : 1f);
+                _layoutElements[i].SetAnchors(orientation == Orientation.Landscape ? _landscapeAnchorMin : 0f,
+                                              orientation == Orientation.Landscape ? _landscapeAnchorMax : 1f);
             }
         }
         #endregion
