@@ -77,7 +77,7 @@ namespace LanvaRa.FreeCell.UI
 
             yield return new WaitForSecondsRealtime(3);
 
-            var win = (WinWindow)_uiManager.GetWindow<WinWindow>();
+            var win = _uiManager.GetWindow<WinWindow>();
             win.CurrentScore = 1234;
             win.CurrentTime = 23;
             win.CurrentMoves = 432;
@@ -264,7 +264,7 @@ namespace LanvaRa.FreeCell.UI
         /// </summary>
         public void HandleShowWinWindow(params object[] parameters)
         {
-            var window = (WinWindow)_uiManager.GetWindow<WinWindow>();
+            var window = _uiManager.GetWindow<WinWindow>();
             window.CurrentScore = (int) parameters[0];
             window.CurrentTime = (float) parameters[1];
             window.CurrentMoves = (int) parameters[2];
@@ -277,7 +277,7 @@ namespace LanvaRa.FreeCell.UI
         /// </summary>
         public void HandleShowAutocompletePrompt(Action<bool> done)
         {
-            var window = (AlertWindow)_uiManager.GetWindow<AlertWindow>();
+            var window = _uiManager.GetWindow<AlertWindow>();
             window.Prepare(ScriptLocalization.ALERT_TITLE, LocalizationManager.GetTranslation("AUTOCOMPLETE_BODY"), String.Empty, ScriptLocalization.YES_BUTTON, ScriptLocalization.NO_BUTTON);
             window.OnOkButtonClicked = () => done(true);
             window.OnCancelButtonClicked = () => done(false);
@@ -326,7 +326,7 @@ namespace LanvaRa.FreeCell.UI
             }
             else
             {
-                var window = (AlertWindow)_uiManager.GetWindow<AlertWindow>();
+                var window = _uiManager.GetWindow<AlertWindow>();
                 window.Prepare(ScriptLocalization.QUIT_TITLE , ScriptLocalization.QUIT_BODY, String.Empty, ScriptLocalization.YES_BUTTON, ScriptLocalization.NO_BUTTON);
                 window.OnOkButtonClicked = HandleAlertOkClicked;
                 window.IsHandleFadeClick = true;
