@@ -510,32 +510,32 @@ namespace LanvaRa.Spider.UI
         /// Gives every orientation label the smallest auto-size font among them, so they match;
         /// sizes 38, 30 and 34 become 30 for all.
         /// </summary>
-        private IEnumerator SetEqualTextsSizeRoutine(TextMeshProUGUI[] _texts)
+        private IEnumerator SetEqualTextsSizeRoutine(TextMeshProUGUI[] texts)
         {
             yield return new WaitForEndOfFrame();
             float size = float.MaxValue;
-            for (int i = 0; i < _texts.Length; i++)
+            for (int i = 0; i < texts.Length; i++)
             {
                 // Resets the cap to 38 first so the labels can grow again after a shorter
                 // translation.
-                _texts[i].fontSizeMax = 38f;
-                _texts[i].ForceMeshUpdate();
+                texts[i].fontSizeMax = 38f;
+                texts[i].ForceMeshUpdate();
             }
 
             // Waits a frame so auto-sizing has produced real font sizes before they are read.
             yield return new WaitForEndOfFrame();
-            for (int i = 0; i < _texts.Length; i++)
+            for (int i = 0; i < texts.Length; i++)
             {
-                _texts[i].ForceMeshUpdate();
-                if (_texts[i].fontSize < size)
-                    size = _texts[i].fontSize;
+                texts[i].ForceMeshUpdate();
+                if (texts[i].fontSize < size)
+                    size = texts[i].fontSize;
             }
 
             yield return new WaitForEndOfFrame();
-            for (int i = 0; i < _texts.Length; i++)
+            for (int i = 0; i < texts.Length; i++)
             {
-                _texts[i].fontSizeMax = size;
-                _texts[i].ForceMeshUpdate();
+                texts[i].fontSizeMax = size;
+                texts[i].ForceMeshUpdate();
             }
         }
         

@@ -94,31 +94,31 @@ namespace LanvaRa.Spider.UI
             // back over 0.12 s, so it settles at about 1.11 s.
             var bigStarSeq = DOTween.Sequence();
             bigStarSeq.AppendInterval(0.56f);
-            var durationBigStar = 0.43f;
-            bigStarSeq.Append(_bigStar.transform.DOScale(1f, durationBigStar).SetEase(Ease.OutSine));
-            bigStarSeq.Join(_bigStar.DOFade(1f, durationBigStar).SetEase(Ease.Linear));
-            bigStarSeq.Join(_bigStar.transform.DOLocalMove(_bigStarStartPos, durationBigStar).SetEase(Ease.OutSine));
+            var starDuration = 0.43f;
+            bigStarSeq.Append(_bigStar.transform.DOScale(1f, starDuration).SetEase(Ease.OutSine));
+            bigStarSeq.Join(_bigStar.DOFade(1f, starDuration).SetEase(Ease.Linear));
+            bigStarSeq.Join(_bigStar.transform.DOLocalMove(_bigStarStartPos, starDuration).SetEase(Ease.OutSine));
             bigStarSeq.Append(_bigStar.transform.DOScale(1.1f, 0.06f).SetEase(Ease.Linear));
             bigStarSeq.Append(_bigStar.transform.DOScale(1, 0.06f).SetEase(Ease.Linear));
 
             var smallStarLeftSeq = DOTween.Sequence();
             // The small stars start 0.14 s after the big star (0.70 s) and land faster (0.38 s),
             // finishing at about 1.20 s.
-            durationBigStar = 0.38f;
+            starDuration = 0.38f;
             smallStarLeftSeq.AppendInterval(0.70f);
-            smallStarLeftSeq.Append(_smallStarLeft.transform.DOScale(1f, durationBigStar).SetEase(Ease.OutSine));
-            smallStarLeftSeq.Join(_smallStarLeft.DOFade(1f, durationBigStar).SetEase(Ease.Linear));
-            smallStarLeftSeq.Join(_smallStarLeft.transform.DOLocalMove(_smallStarLeftStartPos, durationBigStar).SetEase(Ease.OutSine));
+            smallStarLeftSeq.Append(_smallStarLeft.transform.DOScale(1f, starDuration).SetEase(Ease.OutSine));
+            smallStarLeftSeq.Join(_smallStarLeft.DOFade(1f, starDuration).SetEase(Ease.Linear));
+            smallStarLeftSeq.Join(_smallStarLeft.transform.DOLocalMove(_smallStarLeftStartPos, starDuration).SetEase(Ease.OutSine));
             smallStarLeftSeq.Append(_smallStarLeft.transform.DOScale(1.1f, 0.06f).SetEase(Ease.Linear));
             smallStarLeftSeq.Append(_smallStarLeft.transform.DOScale(1, 0.06f).SetEase(Ease.Linear));
 
 
             var smallStarRightSeq = DOTween.Sequence();
-            durationBigStar = 0.38f;
+            starDuration = 0.38f;
             smallStarRightSeq.AppendInterval(0.70f);
-            smallStarRightSeq.Append(_smallStarRight.transform.DOScale(1f, durationBigStar).SetEase(Ease.OutSine));
-            smallStarRightSeq.Join(_smallStarRight.DOFade(1f, durationBigStar).SetEase(Ease.Linear));
-            smallStarRightSeq.Join(_smallStarRight.transform.DOLocalMove(_smallStarRightStartPos, durationBigStar).SetEase(Ease.OutSine));
+            smallStarRightSeq.Append(_smallStarRight.transform.DOScale(1f, starDuration).SetEase(Ease.OutSine));
+            smallStarRightSeq.Join(_smallStarRight.DOFade(1f, starDuration).SetEase(Ease.Linear));
+            smallStarRightSeq.Join(_smallStarRight.transform.DOLocalMove(_smallStarRightStartPos, starDuration).SetEase(Ease.OutSine));
             smallStarRightSeq.Append(_smallStarRight.transform.DOScale(1.1f, 0.06f).SetEase(Ease.Linear));
             smallStarRightSeq.Append(_smallStarRight.transform.DOScale(1, 0.06f).SetEase(Ease.Linear));
 
