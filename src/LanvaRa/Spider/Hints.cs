@@ -152,11 +152,11 @@ namespace LanvaRa.Spider
                 }
                 else
                 {
-                    extraDeck.Highlight(1.5f);
+                    extraDeck.Highlight(Constants.Animations.HighlightDuration);
                     ServiceManager.Communicator.ShowHintText(HintType.DealCard);
                 }
 
-                yield return new WaitForSeconds(1.5f);
+                yield return new WaitForSeconds(Constants.Animations.HintTextDuration);
             }
 
             ServiceManager.Communicator.ShowHintText(HintType.Clear);

@@ -75,14 +75,14 @@ namespace LanvaRa.FreeCell.UI
         private void FadeIn()
         {
             StopFade();
-            _fadeTweener = _hintText.DOFade(1, 0.2f)
+            _fadeTweener = _hintText.DOFade(1, Constants.Animations.HintFadeDuration)
                 .OnComplete(()=> _fadeTweener = null);
         }
 
         private void FadeOut()
         {
             StopFade();
-            _fadeTweener = _hintText.DOFade(0, 0.2f)
+            _fadeTweener = _hintText.DOFade(0, Constants.Animations.HintFadeDuration)
                 .OnComplete(FadeComplete);
         }
 
@@ -120,11 +120,11 @@ namespace LanvaRa.FreeCell.UI
             {
                 if (isShow)
                 {
-                    yield return new WaitForSeconds(1);
+                    yield return new WaitForSeconds(Constants.Animations.HintFlashShowTextDuration);
                 }
                 else
                 {
-                    yield return new WaitForSeconds(0.4f);
+                    yield return new WaitForSeconds(Constants.Animations.HintFlashHideTextDuration);
                 }
 
                 if (isShow)

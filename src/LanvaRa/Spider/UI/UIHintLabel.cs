@@ -95,13 +95,13 @@ namespace LanvaRa.Spider.UI
 		private void FadeIn()
 		{
 			StopFade();
-			_fadeTweener = _hintText.DOFade(1, 0.2f);
+			_fadeTweener = _hintText.DOFade(1, Constants.Animations.HintFadeDuration);
 		}
         
 		private void FadeOut()
 		{
 			StopFade();
-			_fadeTweener = _hintText.DOFade(0, 0.2f).OnComplete(FadeComplete);
+			_fadeTweener = _hintText.DOFade(0, Constants.Animations.HintFadeDuration).OnComplete(FadeComplete);
 		}
 
 		/// <summary>
@@ -139,11 +139,11 @@ namespace LanvaRa.Spider.UI
 			{
 				if (isShow)
 				{
-					yield return new WaitForSeconds(1f);
+					yield return new WaitForSeconds(Constants.Animations.HintFlashShowTextDuration);
 				}
 				else
 				{
-					yield return new WaitForSeconds(0.4f);
+					yield return new WaitForSeconds(Constants.Animations.HintFlashHideTextDuration);
 				}
 
 				if (isShow)
