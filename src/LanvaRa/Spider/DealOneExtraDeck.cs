@@ -47,13 +47,13 @@ namespace LanvaRa.Spider
                 {
                     // Raising the sorting order to 1000 or more keeps the card in flight above the
                     // other piles.
-                    card.SortingOrder = 1000 + index * 20;
+                    card.SortingOrder = SpiderConstants.Solitaire.DealOneMaxSortingOrder + index * Constants.Solitaire.SortingDistance;
                     Draw(deck, 1);
                     UpdateCards(false);
                 });
-                seqDelay += 0.02f;
+                seqDelay += SpiderConstants.Animations.DealOnePause;
                 var isLast = i == TableauCells.Count - 1;
-                seq.AppendInterval(0.25f);
+                seq.AppendInterval(Constants.Animations.MoveDuration);
                 seq.AppendCallback(() =>
                 {
                     if (deck.TopCard != null && deck.TopCard.IsFaceDown)
@@ -101,7 +101,7 @@ namespace LanvaRa.Spider
                 if (isLast)
                 {
                     UpdateCards();
-                    seq.AppendInterval(0.25f);
+                    seq.AppendInterval(Constants.Animations.MoveDuration);
                 }
 
                 seq.AppendCallback(() =>
@@ -171,8 +171,8 @@ namespace LanvaRa.Spider
 
                 // A near-zero duration is used rather than zero, so the tween still runs its usual
                 // way.
-                var duration = instant || CardEngine.AnimationDisabled ? 0.000001f : 0.25f;
-                var sortingOrder = i * 20 - 1000 * Index;
+                var duration = instant || CardEngine.AnimationDisabled ? Constants.Animations.MinimumDuration : Constants.Animations.MoveDuration;
+                var sortingOrder = i * Constants.Solitaire.SortingDistance - SpiderConstants.Solitaire.DealOneMaxSortingOrder * Index;
 
                 if (Type == DeckType.Dealer)
                 {

@@ -56,9 +56,9 @@ namespace LanvaRa.Spider
                     newPosition += new Vector3(spaceX, spaceY);
                 }
 
-                var duration = instant || CardEngine.AnimationDisabled ? 0.000001f : 0.25f;
+                var duration = instant || CardEngine.AnimationDisabled ? Constants.Animations.MinimumDuration : Constants.Animations.MoveDuration;
                 // Example: Index 0 puts the first card at 1000; Index 1 puts it at 2000.
-                var sortingOrder = i * 20 + 1000 * (Index + 1);
+                var sortingOrder = i * Constants.Solitaire.SortingDistance + SpiderConstants.Solitaire.FoundationMaxSortingOrder * (Index + 1);
 
                 if (Type == DeckType.Dealer)
                 {

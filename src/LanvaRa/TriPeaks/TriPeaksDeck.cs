@@ -38,11 +38,11 @@ namespace LanvaRa.TriPeaks
 
                 // A near-zero duration rather than 0 keeps the tween path valid when animation is
                 // off.
-                float duration = instant || CardEngine.AnimationDisabled ? 0.000001f : 0.25f;
+                float duration = instant || CardEngine.AnimationDisabled ? Constants.Animations.MinimumDuration : Constants.Animations.MoveDuration;
                 Vector3 destination = Vector3.zero;
                 // Each level takes a band of 20 sorting orders, so level 2 draws at 40, above
                 // level 1's 20.
-                int sortingOrder = Level * 20;
+                int sortingOrder = Level * Constants.Solitaire.SortingDistance;
                 
                 if(!CardEngine.AnimationDisabled && (new Vector2(destination.x - cardToMove.transform.localPosition.x, destination.y - cardToMove.transform.localPosition.y)).sqrMagnitude > 0.001f)
                 {
