@@ -102,8 +102,7 @@ namespace LanvaRa.TriPeaks
                         buf.Add(deck);
 
                         // A level must list at least as many layout entries as it has slots.
-                        DeckLayoutParam buffDeckLayoutParam = triPeaksDeckLevel.DeckLayoutParams[ind];
-                        SetUpDecks(buffDeckLayoutParam, buf, yOffset, isLandscape, needMirrorX, keepOrder);
+                        SetUpDecks(triPeaksDeckLevel.DeckLayoutParams[ind], buf, yOffset, isLandscape, needMirrorX, keepOrder);
 
                         ind++;
                     }
