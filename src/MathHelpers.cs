@@ -17,12 +17,11 @@ public static class MathHelpers {
     {
         // The math is done in double; the result is cast back to float, so it may not hold the
         // exact decimal.
-        double roundedDouble = Convert.ToDouble(input);
+        double inputDouble = Convert.ToDouble(input);
         var powered = Math.Pow(10, Convert.ToDouble(places));
         // Floor rounds toward negative infinity: 2.567 with 2 places gives 2.56, but -2.561 gives
         // -2.57.
-        var rounded = Math.Floor(roundedDouble * powered) / powered ;
-        var f = (float)rounded;
-        return f;
+        var rounded = Math.Floor(inputDouble * powered) / powered ;
+        return (float)rounded;
     }
 }
