@@ -32,9 +32,7 @@ public class NativeAds : MonoBehaviour, INativeAdsController
 	
 	public bool IsNeedReloadAd()
 	{
-		bool result = false;
-
-		return result;
+		return false;
 	}
 
 	public void PreloadNativeAd(GameObject nativeAdViewObject, Action onNativeAdLoaded, bool forseLoading = false)
