@@ -245,9 +245,7 @@ public class ES2UserType_DictStrWinLevelResults : ES2Type
 	}
 	public override object Read(ES2Reader reader)
 	{
-		System.Collections.Generic.Dictionary<System.String, LanvaRa.Klondike.WinLevelResults> c = reader.ReadDictionary<string, LanvaRa.Klondike.WinLevelResults>();
-
-		return c;
+		return reader.ReadDictionary<string, LanvaRa.Klondike.WinLevelResults>();
 	}
 }
 
@@ -284,9 +282,7 @@ public class ES2UserType_DictStrDailyData : ES2Type
 	}
 	public override object Read(ES2Reader reader)
 	{
-		System.Collections.Generic.Dictionary<System.String, LanvaRa.Klondike.DailyData> c = reader.ReadDictionary<string, LanvaRa.Klondike.DailyData>();
-
-		return c;
+		return reader.ReadDictionary<string, LanvaRa.Klondike.DailyData>();
 	}
 }
 
