@@ -72,9 +72,9 @@ namespace LanvaRa.Common
 				_sortingOrder = value;
 				_basis.sortingOrder = value;
 				if(BackView != null)
-					BackView.SortingOrder = value + 1;
+					BackView.SortingOrder = value + Constants.Solitaire.BackSortingOrder;
 				
-				Face.SortingOrder = value + 2;
+				Face.SortingOrder = value + Constants.Solitaire.FaceSortingOrder;
 			}
 		}
 		
@@ -499,13 +499,13 @@ namespace LanvaRa.Common
 			var savedSortingOrder = _sortingOrder;
 			// The card and those above it are raised over everything else while flying, then
 			// restored, and the position is reset after.
-			SortingOrder = 1000;
+			SortingOrder = Constants.Solitaire.MaxSortingOrder;
 			if (IndexInDeck + 1 < Deck.CardsCount)
 			{
 				for (var i = IndexInDeck + 1; i < Deck.CardsCount; i++)
 				{
 					var card = Deck.GetCardAtIndex(i);
-					card.SortingOrder = 1000 + (i * 20 - IndexInDeck);
+					card.SortingOrder = Constants.Solitaire.MaxSortingOrder + (i * Constants.Solitaire.SortingDistance - IndexInDeck);
 				}
 			}
 
@@ -521,7 +521,7 @@ namespace LanvaRa.Common
 						for (var i = IndexInDeck + 1; i < Deck.CardsCount; i++)
 						{
 							var card = Deck.GetCardAtIndex(i);
-							card.SortingOrder = savedSortingOrder + (i - IndexInDeck) * 20;
+							card.SortingOrder = savedSortingOrder + (i - IndexInDeck) * Constants.Solitaire.SortingDistance;
 						}
 					}
 					transform.position = original;
@@ -548,7 +548,7 @@ namespace LanvaRa.Common
 			if (CardEngine.AnimationDisabled == false || ignoreDisabledAnimation)
 			{
 				_saveSortOrder = SortingOrder;
-				SortingOrder += 10;
+				SortingOrder += Constants.Solitaire.WrongMoveSortingDistance;
 				_wrongMove = transform
 					.DOPunchPosition(
 						Constants.Vector3Consts.WrongMove,
@@ -632,7 +632,7 @@ namespace LanvaRa.Common
 				IsDragging = true;
 				IsDragNow = true;
 				
-				SortingOrder = 1000;
+				SortingOrder = Constants.Solitaire.MaxSortingOrder;
 				
 				// Moving to the drag container and zeroing z keeps the card in the container
 				// plane; the collider is off so drops can hit the cards beneath.
@@ -644,13 +644,13 @@ namespace LanvaRa.Common
 				for (var i = Deck.GetCardIndex(this) + 1; i < Deck.CardsCount; i++)
 				{
 					var card = Deck.GetCardAtIndex(i);
-					card.SortingOrder = 1000 + i * 20;
+					card.SortingOrder = Constants.Solitaire.MaxSortingOrder + i * Constants.Solitaire.SortingDistance;
 				}
 				Deck.CheckShowUpper();
 			}
 			else
 			{
-				SortingOrder = 1000;
+				SortingOrder = Constants.Solitaire.MaxSortingOrder;
 				ICardBehaviour.UpdateDragContainerPosition(this, position + Constants.Vector3Consts.Forward * 1000, true);
 				
 				// Fires when the card's top edge, less 0.3, passes the board's start line.

@@ -101,7 +101,7 @@ namespace LanvaRa.Common
       cardFace.name = "Face";
       card.Face = cardFace;
       // The face is drawn two sorting orders above the card itself.
-      cardFace.Setup(card.Suit, card.Rank, sprites, card.SortingOrder + 2);
+      cardFace.Setup(card.Suit, card.Rank, sprites, card.SortingOrder + Constants.Solitaire.FaceSortingOrder);
       // Reapplies the card's current side so the new face matches whether the card is face up or
       // down.
       card.SetSide(card.IsFaceDown);

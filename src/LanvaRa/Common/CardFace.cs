@@ -61,7 +61,7 @@ namespace LanvaRa.Common
 				}
 				if (_overlaySR != null)
 				{
-					_overlaySR.sortingOrder = value + 4;
+					_overlaySR.sortingOrder = value + Constants.Solitaire.OverlaySortingOrder;
 				}
 			}
 		}
@@ -75,7 +75,7 @@ namespace LanvaRa.Common
 			if (_overlay != null)
 			{
 				_overlaySR = _overlay.GetComponent<SpriteRenderer>();
-				_overlaySR.sortingOrder = sortingOrder + 4;
+				_overlaySR.sortingOrder = sortingOrder + Constants.Solitaire.OverlaySortingOrder;
 			}
 
 			var count = _views.Count;

@@ -448,7 +448,7 @@ namespace LanvaRa.Common
 					card.Deck = foundation;
 					// Each foundation gets its own band of 1000 sorting orders, and cards inside a
 					// band step by 20. Example: foundation 2 and the 3rd card give 3000 + 40.
-					card.SortingOrder = (foundation.Index + 1) * 1000 + m * 20;
+					card.SortingOrder = (foundation.Index + 1) * 1000 + m * Constants.Solitaire.SortingDistance;
 				});
 
 				++movedCards;
@@ -523,7 +523,7 @@ namespace LanvaRa.Common
 						card.IsVisible = true;
 						card.Rotate(true, 1.5f, false);
 
-						card.SortingOrder = 900 + localIndex * 20;
+						card.SortingOrder = 900 + localIndex * Constants.Solitaire.SortingDistance;
 
 
 						if (isLast)
@@ -609,7 +609,7 @@ namespace LanvaRa.Common
 							card.IsVisible = true;
 							card.Rotate(true, 1.5f, false);
 
-							card.SortingOrder = 1000 + localIndex * 20;
+							card.SortingOrder = Constants.Solitaire.MaxSortingOrder + localIndex * Constants.Solitaire.SortingDistance;
 						});
 
 
@@ -802,7 +802,7 @@ namespace LanvaRa.Common
 			{
 				Card card = _cards[index];
 
-				int sortOrder = index * 20;
+				int sortOrder = index * Constants.Solitaire.SortingDistance;
 
 				// Each card is parented to the one before it, so positions are offsets from the
 				// previous card, not from the deck.

@@ -20,7 +20,7 @@ namespace LanvaRa.Common
 
 			Card card = sourceDeck.TopCard;
 			card.CompleteWrongMove();
-			card.SortingOrder = 1000 + targetDeck.CardsCount * 20;
+			card.SortingOrder = Solitaire.MaxSortingOrder + targetDeck.CardsCount * Solitaire.SortingDistance;
 			card.IsInteractableWhileMove = false;
 
 			sourceDeck.Draw(targetDeck, 1);

@@ -44,7 +44,7 @@ namespace LanvaRa.Common
 				SecondCardSourceDeck = sourceSecondCardDeck.DeckModel;
 				secondCard.transform.SetParent(targetDeck.transform);
 				secondCard.SetDeckWithoutUpdate(targetDeck);
-				secondCard.SortingOrder = 1000;
+				secondCard.SortingOrder = Solitaire.MaxSortingOrder;
 				secondCard.IsOuterMoving = true;
 				if (!CardEngine.AnimationDisabled)
 				{

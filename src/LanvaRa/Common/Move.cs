@@ -77,7 +77,7 @@ namespace LanvaRa.Common
 					{
 						Card card = cardEngine.GetCard(Cards[i]);
 						move = card.Suit;
-						card.SortingOrder = 1000 + sortingOrder + i * 20;
+						card.SortingOrder = Solitaire.MaxSortingOrder + sortingOrder + i * Solitaire.SortingDistance;
 						if (Type == MoveType.Single)
 						{
 							// OldIndex is recorded during Execute so that Undo can reinsert the
@@ -175,7 +175,7 @@ namespace LanvaRa.Common
 					for (int i = 0; i < overheadCards; i++)
 					{
 						Card card = cardEngine.GetCard(Cards[i]);
-						card.SortingOrder = 1000 + i * 20;
+						card.SortingOrder = Solitaire.MaxSortingOrder + i * Solitaire.SortingDistance;
 						if (Type == MoveType.Single)
 						{
 							if (TargetDeck.Type == DeckType.Foundation && targetDeck.CardsCount > 0)
@@ -241,7 +241,7 @@ namespace LanvaRa.Common
 					{
 						// Ordering follows deck index plus position in the deck, so restored cards
 						// layer by where they sit.
-						card.SortingOrder = 1000 + (deck.Index + card.IndexInDeck) * 20;
+						card.SortingOrder = Solitaire.MaxSortingOrder + (deck.Index + card.IndexInDeck) * Solitaire.SortingDistance;
 					}
 
 					if (Cards.Count > 1)
@@ -267,7 +267,7 @@ namespace LanvaRa.Common
 
 						if (!CardEngine.AnimationDisabled)
 						{
-							secondCard.SortingOrder = 1000 + (secondDeck.Index + secondCard.IndexInDeck) * 20;
+							secondCard.SortingOrder = Solitaire.MaxSortingOrder + (secondDeck.Index + secondCard.IndexInDeck) * Solitaire.SortingDistance;
 						}
 					}
 					break;
@@ -278,7 +278,7 @@ namespace LanvaRa.Common
 					card.IsInteractableWhileMove = false;
 					// Undoing a draw: the top card of the target returns to the source. The
 					// source's current top is turned and the card beneath it is made visible.
-					card.SortingOrder = 1000 + sourceDeck.CardsCount * 20;
+					card.SortingOrder = Solitaire.MaxSortingOrder + sourceDeck.CardsCount * Solitaire.SortingDistance;
 
 					if (sourceDeck.HasCards)
 					{
@@ -320,7 +320,7 @@ namespace LanvaRa.Common
 					for (int i = 0; targetDeck.HasCards; i++)
 					{
 						Card card = targetDeck.TopCard;
-						card.SortingOrder = 1000 + i * 20;
+						card.SortingOrder = Solitaire.MaxSortingOrder + i * Solitaire.SortingDistance;
 						card.SetDeckWithoutUpdate(sourceDeck);
 					}
 
@@ -338,7 +338,7 @@ namespace LanvaRa.Common
 						Card card = targetDeck.TopCard;
 						card.SetDeckWithoutUpdate(sourceDeck);
 						card.transform.SetParent(sourceDeck.transform);
-						card.SortingOrder = i * 20;
+						card.SortingOrder = i * Solitaire.SortingDistance;
 						card.SetSide(false);
 
 						// Only the last card is animated and left visible; the others snap into

@@ -27,7 +27,7 @@ namespace LanvaRa.Common
 				card.SetDeckWithoutUpdate(targetDeck);
 				Sequence sequence = DOTween.Sequence();
 
-				card.SortingOrder = i * 20;
+				card.SortingOrder = i * Solitaire.SortingDistance;
 
 				if (!CardEngine.AnimationDisabled)
 				{

@@ -176,7 +176,7 @@ namespace LanvaRa.Common
 
                 // Steps of 20 keep later cards drawn above earlier ones, with room left for the
                 // child sprites of each card.
-                card.SortingOrder = i * 20;
+                card.SortingOrder = i * Constants.Solitaire.SortingDistance;
                 sequence.AppendCallback(() => card.Rotate(true, 1.0f, true));
                 sequence.Append(card.transform.DOScale(rotation, 0.25f));
                 sequence.Append(card.transform.DOMove(endPosition, 0.25f, false));

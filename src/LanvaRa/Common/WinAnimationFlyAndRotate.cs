@@ -74,7 +74,7 @@ namespace LanvaRa.Common
             _cards = new List<Card>();
             _sequences = new List<SequenceParams>();
 
-            var sortingOrder = 1000;
+            var sortingOrder = Constants.Solitaire.MaxSortingOrder;
             var haveCards = true;
             
             while (haveCards)
@@ -124,7 +124,7 @@ namespace LanvaRa.Common
 
                         // Every launched card gets an order 20 above the one before, starting at
                         // 1000. This order is applied only when the flip reaches edge-on.
-                        sortingOrder += 20;
+                        sortingOrder += Constants.Solitaire.SortingDistance;
                     }
                 }
 
