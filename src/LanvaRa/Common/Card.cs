@@ -472,13 +472,13 @@ namespace LanvaRa.Common
 				_rotateSequence
 					.Append(
 						_basis.transform
-							.DORotate(new Vector3(0, 90, 0), 0.25f / (2 * speedCoeff))
+							.DORotate(new Vector3(0, 90, 0), Constants.Animations.RotationDuration / (2 * speedCoeff))
 							.OnComplete(SetSide));
 
 				_rotateSequence
 					.Append(
 						_basis.transform
-							.DORotate(new Vector3(0, 0, 0), 0.25f / (2 * speedCoeff)))
+							.DORotate(new Vector3(0, 0, 0), Constants.Animations.RotationDuration / (2 * speedCoeff)))
 					.OnComplete(RotateFinished);
 			}
 			else
@@ -552,7 +552,7 @@ namespace LanvaRa.Common
 				_wrongMove = transform
 					.DOPunchPosition(
 						Constants.Vector3Consts.WrongMove,
-						0.5f, 10)
+						Constants.Animations.WrongMoveDuration, 10)
 					.OnComplete(() =>
 					{
 						_wrongMove = null;
@@ -623,7 +623,7 @@ namespace LanvaRa.Common
 			
 			// Movements with a squared length of 0.01 or less, about 0.1 units, are treated as a
 			// tap, not a drag.
-			if (offset.sqrMagnitude <= 0.010000001f)
+			if (offset.sqrMagnitude <= Constants.Solitaire.DragDeadDistance * Constants.Solitaire.DragDeadDistance)
 				return;
 			
 			if (IsDragging == false)

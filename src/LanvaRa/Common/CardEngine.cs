@@ -94,7 +94,7 @@ namespace LanvaRa.Common
       {
         // The banner takes _bannerSize as a fraction of the screen height, plus a 0.2 unit margin.
         // With a height of 10 and a banner size of 0.1, YStartPoint is 5 - 1.2 = 3.8.
-        float bannerOffset = (_cameraFit.SizeInUnits.y * _bannerSize) + 0.2f;
+        float bannerOffset = (_cameraFit.SizeInUnits.y * _bannerSize) + Constants.UI.BannerWorldOffset;
         return (_cameraFit.SizeInUnits.y / 2) - bannerOffset;
       }
     }
@@ -456,7 +456,7 @@ namespace LanvaRa.Common
       {
         // Foundations can hold 15 cards and tableau piles 20. The tableau limit is replaced by
         // SetMaxCards once the orientation is applied.
-        CreateCells(_foundationCellsCount, _foundationPrefab, _playMinVerticalSpace, 15, DeckType.Foundation, _foundationCells);
+        CreateCells(_foundationCellsCount, _foundationPrefab, _playMinVerticalSpace, Constants.Solitaire.DefaultMaxCards, DeckType.Foundation, _foundationCells);
       }
 
       CreateCells(_tableauCellsCount, _deckPrefab, _playStackVerticalSpace, 20, DeckType.Tableau, _tableauCells);

@@ -172,7 +172,7 @@ namespace LanvaRa.Common
 		{
 			if (Type == DeckType.Foundation)
 			{
-				PlayEffect(suit, 0.2f);
+				PlayEffect(suit, Constants.Animations.SuitEffectDelay);
 
 				AudioPlayer.PlaySound("MoveFoundation", CardEngine.IsAutocompleteRunning);
 			}
@@ -849,7 +849,7 @@ namespace LanvaRa.Common
 
 				// A tiny non-zero time keeps the tween and coroutine path working while finishing
 				// almost instantly.
-				float time = instant || CardEngine.AnimationDisabled ? 0.000001f : 0.25f;
+				float time = instant || CardEngine.AnimationDisabled ? Constants.Animations.MinimumDuration : Constants.Animations.MoveDuration;
 				if (Type == DeckType.Tableau)
 				{
 					time = time / 1.5f;
@@ -861,7 +861,7 @@ namespace LanvaRa.Common
 					Vector2 differenceVector = new Vector2(cardPos.x - card.transform.localPosition.x, cardPos.y - card.transform.localPosition.y);
 					// Moves below 0.001 squared distance (about 0.03 units) snap instead of
 					// tweening.
-					if (differenceVector.sqrMagnitude > 0.001f)
+					if (differenceVector.sqrMagnitude > Constants.Animations.MinMovingDist)
 					{
 						card.IsVisible = true;
 						card.DOLocalMove(cardPos, time);
@@ -1099,7 +1099,7 @@ namespace LanvaRa.Common
 			}
 		}
 
-		private void PlayEffect(CardSuit suit, float delay = 0.2f)
+		private void PlayEffect(CardSuit suit, float delay = Constants.Animations.SuitEffectDelay)
 		{
 			if (_suitEffect != null)
 			{
