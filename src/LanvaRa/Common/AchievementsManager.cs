@@ -49,12 +49,12 @@ namespace LanvaRa.Common
 			int count = achievements.Count;
 			for (int i = 0; i < count; i++)
 			{
-				Achievement placard = achievements[i];
+				Achievement achievement = achievements[i];
 				
 				// The first entry with a given id wins; later duplicates are dropped.
-				if (!_categorizedAchievements.ContainsKey(placard.Id))
+				if (!_categorizedAchievements.ContainsKey(achievement.Id))
 				{
-					_categorizedAchievements.Add(placard.Id, placard);
+					_categorizedAchievements.Add(achievement.Id, achievement);
 				}
 			}
 		}

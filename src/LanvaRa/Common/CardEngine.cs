@@ -144,19 +144,19 @@ namespace LanvaRa.Common
     {
       // The distance to beat is measured from the card's current spot: the card just below it in
       // its own deck, or the empty deck's origin.
-      Vector2 direction = indexInDeck == 0 ? new Vector2(deck.transform.position.x, deck.transform.position.y)
+      Vector2 point = indexInDeck == 0 ? new Vector2(deck.transform.position.x, deck.transform.position.y)
                                              : new Vector2(deck.GetCardAtIndex(indexInDeck - 1).transform.position.x, deck.GetCardAtIndex(indexInDeck - 1).transform.position.y);
-      float sqrMagnitude = Vector2.SqrMagnitude(new Vector2(card.transform.position.x - direction.x, card.transform.position.y - direction.y));
+      float sqrMagnitude = Vector2.SqrMagnitude(new Vector2(card.transform.position.x - point.x, card.transform.position.y - point.y));
       Deck closest = null;
       for (int i = 0; i < _allDecks.Count; i++)
       {
         if (_allDecks[i] != deck)
         {
-          direction = _allDecks[i].HasCards ? new Vector2(_allDecks[i].TopCard.transform.position.x, _allDecks[i].TopCard.transform.position.y)
+          point = _allDecks[i].HasCards ? new Vector2(_allDecks[i].TopCard.transform.position.x, _allDecks[i].TopCard.transform.position.y)
                                             : new Vector2(_allDecks[i].transform.position.x, _allDecks[i].transform.position.y);
           // X is weighted double, so horizontal offsets count more. A deck matches only within a
           // weighted squared distance of 4, and only if it is nearer than the card's own spot.
-          float newSqrMagnitude = Vector2.SqrMagnitude(new Vector2((card.transform.position.x - direction.x) * 2f, card.transform.position.y - direction.y));
+          float newSqrMagnitude = Vector2.SqrMagnitude(new Vector2((card.transform.position.x - point.x) * 2f, card.transform.position.y - point.y));
           if (newSqrMagnitude < 4 && newSqrMagnitude < sqrMagnitude)
           {
             closest = _allDecks[i];
@@ -638,10 +638,10 @@ namespace LanvaRa.Common
 
     public void HandleCardHighlight()
     {
-      for (int i = _tableauCells.Count, j = 0; j < i; j++)
+      for (int decksCount = _tableauCells.Count, j = 0; j < decksCount; j++)
       {
         Deck deck = _tableauCells[j];
-        for (int h = deck.CardsCount, k = 0; k < h; k++)
+        for (int cardsCount = deck.CardsCount, k = 0; k < cardsCount; k++)
         {
           Card card = deck.GetCardAtIndex(k);
           card.SetUpOverlay();

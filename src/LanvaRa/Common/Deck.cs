@@ -440,7 +440,7 @@ namespace LanvaRa.Common
 
 				// Copied so that each callback keeps its own count instead of the loop's final
 				// value.
-				int m = movedCards;
+				int movedIndex = movedCards;
 				sequency.AppendCallback(() =>
 				{
 					AudioPlayer.PlaySound("MoveFoundation", true);
@@ -448,7 +448,7 @@ namespace LanvaRa.Common
 					card.Deck = foundation;
 					// Each foundation gets its own band of 1000 sorting orders, and cards inside a
 					// band step by 20. Example: foundation 2 and the 3rd card give 3000 + 40.
-					card.SortingOrder = (foundation.Index + 1) * 1000 + m * Constants.Solitaire.SortingDistance;
+					card.SortingOrder = (foundation.Index + 1) * 1000 + movedIndex * Constants.Solitaire.SortingDistance;
 				});
 
 				++movedCards;
@@ -958,7 +958,7 @@ namespace LanvaRa.Common
 			int cardsCount = _cards.Count;
 			int countFaceDown = 0;
 			int countOpen = 0;
-			int countFaceDuwnOnOpenCard = 0;
+			int countDimmed = 0;
 
 			for (int index = 0; index < cardsCount; index++)
 			{
@@ -970,7 +970,7 @@ namespace LanvaRa.Common
 				}
 				else if (card.IsDimmed)
 				{
-					++countFaceDuwnOnOpenCard;
+					++countDimmed;
 				}
 				else
 				{
@@ -978,11 +978,11 @@ namespace LanvaRa.Common
 				}
 			}
 
-			var deckWidth = Mathf.Abs((countFaceDown * _faceDownCardSpacerY) + ((countOpen - 1) * CardSpacerY) + (countFaceDuwnOnOpenCard * _dimmedCompressCardSpacerY));
+			var deckWidth = Mathf.Abs((countFaceDown * _faceDownCardSpacerY) + ((countOpen - 1) * CardSpacerY) + (countDimmed * _dimmedCompressCardSpacerY));
 			if (deckWidth < MaxCardsSpace)
 				return LocalCardSpacerY;
 
-			var value = -((MaxCardsSpace + (countFaceDown * _faceDownCardSpacerY) + (countFaceDuwnOnOpenCard * _dimmedCompressCardSpacerY)) / (countOpen - 1));
+			var value = -((MaxCardsSpace + (countFaceDown * _faceDownCardSpacerY) + (countDimmed * _dimmedCompressCardSpacerY)) / (countOpen - 1));
 
 			LocalCardSpacerY = value;
 

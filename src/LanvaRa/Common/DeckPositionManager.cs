@@ -188,16 +188,16 @@ namespace LanvaRa.Common
 
 				// Mirroring normally reverses the direction in which decks are spaced; tableau
 				// types always step to the right from the mirrored start.
-				float ySep = mirrorDirection;
+				float xDirection = mirrorDirection;
 				if (deckLayoutParam.Type == DeckType.Tableau ||
 					deckLayoutParam.Type == DeckType.PyramidSevenTableau ||
 					deckLayoutParam.Type == DeckType.PyramidGizaTableau)
 				{
-					ySep = 1.0f;
+					xDirection = 1.0f;
 				}
 				// Deck i is placed at start + i * Spacing. E.g. spacing (1.5, 0) and i = 2 adds 3
 				// to X.
-				decks[i].transform.position = new Vector3(xPos + ySep * (i * layoutParam.Spacing.x), yPos + i * layoutParam.Spacing.y);
+				decks[i].transform.position = new Vector3(xPos + xDirection * (i * layoutParam.Spacing.x), yPos + i * layoutParam.Spacing.y);
 			}
 
 			// Swaps positions end to end so that deck 0 keeps the same visual side after the

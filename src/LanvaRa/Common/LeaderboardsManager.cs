@@ -31,8 +31,8 @@ namespace LanvaRa.Common
 
             for (int i = 0, count = leaderboards.Count; i < count; ++i)
             {
-                Leaderboard achievement = leaderboards[i];
-                _categorizedLeaderboards.Add(achievement.Id, achievement);
+                Leaderboard leaderboard = leaderboards[i];
+                _categorizedLeaderboards.Add(leaderboard.Id, leaderboard);
             }
         }
 

@@ -67,7 +67,7 @@ namespace LanvaRa.Common
 				case MoveType.Single:
 				case MoveType.Stack:
 				{
-					CardSuit move = CardSuit.Hearts;
+					CardSuit suit = CardSuit.Hearts;
 
 					// Cards are lifted 1000 above the target's top order, 20 apart, so they draw
 					// over everything while moving. E.g. top order 40 gives 1040, 1060 and so on.
@@ -76,7 +76,7 @@ namespace LanvaRa.Common
 					for (int i = 0; i < overheadCards; i++)
 					{
 						Card card = cardEngine.GetCard(Cards[i]);
-						move = card.Suit;
+						suit = card.Suit;
 						card.SortingOrder = Solitaire.MaxSortingOrder + sortingOrder + i * Solitaire.SortingDistance;
 						if (Type == MoveType.Single)
 						{
@@ -113,7 +113,7 @@ namespace LanvaRa.Common
 					sourceDeck.UpdateCards(false);
 					targetDeck.UpdateCards(false);
 					// Only the suit of the last card in the list is passed on.
-					targetDeck.CardsMoveToDeck(move);
+					targetDeck.CardsMoveToDeck(suit);
 					break;
 				}
 				case MoveType.DrawToDealer:

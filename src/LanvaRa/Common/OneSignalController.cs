@@ -48,19 +48,19 @@ namespace LanvaRa.Common
             }
 
             // Notifications arriving while the app is in focus are not shown to the player.
-            OneSignal.UnityBuilder b = OneSignal.StartInit(profile.OsAppId, profile.GoogleProjectNumber)
+            OneSignal.UnityBuilder builder = OneSignal.StartInit(profile.OsAppId, profile.GoogleProjectNumber)
                                     .HandleNotificationOpened(HandleNotification)
                                     .InFocusDisplaying(OneSignal.OSInFocusDisplayOption.None);
 
             // Auto prompt is off so the permission request is never raised at init; launch URLs
             // open inside the app.
-            var e = new Dictionary<string, bool>
+            var settings = new Dictionary<string, bool>
             {
                 { "kOSSettingsAutoPrompt", false },
                 { "kOSSettingsInAppLaunchURL", true }
             };
 
-            b.Settings(e)
+            builder.Settings(settings)
                 .EndInit();
         }
 

@@ -85,8 +85,8 @@ namespace LanvaRa.Common
             Register<IAnalyticsManager>(() => _analyticsManager);
 
             // The serialized field is a prefab; the registered service is the spawned copy.
-            StatisticsManager sm = Instantiate(_statisticsManager);
-            Register<StatisticsManager>(() => sm);
+            StatisticsManager statisticsManager = Instantiate(_statisticsManager);
+            Register<StatisticsManager>(() => statisticsManager);
 
             AchievementsManager achievementsManager = CreateAchievementsManager();
             Register<IAchievementsManager>(() => achievementsManager);

@@ -198,19 +198,19 @@ namespace LanvaRa.Common
         private void Rotate(Sequence sequence, Card card, float startTime, float rotateTime, float allTime, float startRotateAngle, float finishAngle, int sortingOrder)
         {
             sequence.Join(card.transform.DORotate(new Vector3(0, 0, startRotateAngle), startTime, RotateMode.FastBeyond360).SetEase(Ease.InQuart));
-            // a1 and a2 keep the Z spin moving across the flip at the linear rate of the remaining
-            // turn. For example, with finish 720, start 160, rotateTime 0.4 and 2 s left, a1 = 160
-            // + 560 * 0.2 / 2 = 216.
-            var a1 = (finishAngle - startRotateAngle) * (rotateTime / 2) / (allTime - startTime) + startRotateAngle;
-            var a2 = (finishAngle - startRotateAngle) * (rotateTime) / (allTime - startTime) + startRotateAngle;
+            // midFlipAngle and endFlipAngle keep the Z spin moving across the flip at the linear
+            // rate of the remaining turn. For example, with finish 720, start 160, rotateTime 0.4
+            // and 2 s left, midFlipAngle = 160 + 560 * 0.2 / 2 = 216.
+            var midFlipAngle = (finishAngle - startRotateAngle) * (rotateTime / 2) / (allTime - startTime) + startRotateAngle;
+            var endFlipAngle = (finishAngle - startRotateAngle) * (rotateTime) / (allTime - startTime) + startRotateAngle;
 
-            sequence.Insert(startTime, card.transform.DORotate(new Vector3(0, 90, a1), rotateTime / 2).SetEase(Ease.Linear)
+            sequence.Insert(startTime, card.transform.DORotate(new Vector3(0, 90, midFlipAngle), rotateTime / 2).SetEase(Ease.Linear)
                 .OnComplete(() =>
                 {
                     ShowCardBack(card);
                     card.SortingOrder = sortingOrder;
                 }));
-            sequence.Insert(startTime + rotateTime / 2, card.transform.DORotate(new Vector3(0, 0, a2), rotateTime / 2).SetEase(Ease.Linear));
+            sequence.Insert(startTime + rotateTime / 2, card.transform.DORotate(new Vector3(0, 0, endFlipAngle), rotateTime / 2).SetEase(Ease.Linear));
             sequence.Insert(startTime + rotateTime, 
                 card.transform.DORotate(new Vector3(0, 0, finishAngle), allTime - startTime - rotateTime, RotateMode.FastBeyond360).SetEase(Ease.OutQuart));
         }
