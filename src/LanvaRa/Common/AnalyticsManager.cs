@@ -65,7 +65,7 @@ namespace LanvaRa.Common
 				if (analyticsEvent.ValueToSum != null)
 				{
 					// The sum goes into the last slot, under Firebase's standard value parameter.
-					AnalyticsParameters[index] = new Parameter(FirebaseAnalytics.ParameterValue, (double)analyticsEvent.ValueToSum.Value);
+					AnalyticsParameters[index] = new Parameter(FirebaseAnalytics.ParameterValue, analyticsEvent.ValueToSum.Value);
 				}
 				
 				FirebaseAnalytics.LogEvent(analyticsEvent.Name, AnalyticsParameters);

@@ -164,9 +164,7 @@ namespace LanvaRa.Common
 		private int CalculateScreenWidthInDp()
 		{
 			var density = DeviceDisplay.Density;
-			int dpWidth = (int)(Screen.width / density);
-
-			return dpWidth;
+			return (int)(Screen.width / density);
 		}
 	}
 }

@@ -504,7 +504,7 @@ namespace LanvaRa.Common
 					{
 						// Card 0 starts at once. Card n waits (n-1)*0.0625 + 0.0625 seconds, so
 						// card 1 waits 0.0625 and card 2 waits 0.125.
-						sequency.AppendInterval(((float)(index - 1) * 0.25f / 4f));
+						sequency.AppendInterval(((index - 1) * 0.25f / 4f));
 						sequency.AppendCallback(() =>
 						{
 							card.IsVisible = true;
@@ -594,7 +594,7 @@ namespace LanvaRa.Common
 						{
 							// The stagger is 0.125 per card: card 1 waits 0.125 and card 2 waits
 							// 0.25.
-							sequency.AppendInterval(((float)(index - 1) * 0.25f / 2f));
+							sequency.AppendInterval(((index - 1) * 0.25f / 2f));
 							sequency.AppendCallback(() =>
 							{
 								card.IsVisible = true;
@@ -811,7 +811,7 @@ namespace LanvaRa.Common
 
 				// Each card sits 0.001 further along -Forward than its parent, so later cards draw
 				// in front.
-				Vector3 cardPos = (Constants.Vector3Consts.Forward * (float)( -index - 1)) * 0.001f;
+				Vector3 cardPos = (Constants.Vector3Consts.Forward * (-index - 1)) * 0.001f;
 
 				if (_isCompressed)
 				{

@@ -28,28 +28,24 @@ namespace LanvaRa.Common
 
 		public static Move Stack(DeckModel source, DeckModel target)
 		{
-			Move move = new Move()
+			return new Move()
 			{
 				Cards = new List<CardModel>(),
 				SourceDeck = source,
 				TargetDeck = target,
 				Type = MoveType.Stack,
 			};
-
-			return move;
 		}
 
 		public static Move DrawToDealer(DeckModel source, DeckModel target)
 		{
-			Move move = new Move()
+			return new Move()
 			{
 				Cards = new List<CardModel>(),
 				SourceDeck = source,
 				TargetDeck = target,
 				Type = MoveType.DrawToDealer,
 			};
-
-			return move;
 		}
 
 		/// <summary>
@@ -97,42 +93,35 @@ namespace LanvaRa.Common
 
 		public static Move Recycle(DeckModel source, DeckModel target)
 		{
-			RecycleMove move = new RecycleMove()
+			return new RecycleMove()
 			{
 				Cards = new List<CardModel>(),
 				SourceDeck = source,
 				TargetDeck = target,
 				Type = MoveType.Recycle,
 			};
-
-			return move;
 		}
 
 		public static Move DrawThreeFromDealer(DeckModel source, DeckModel target)
 		{
-			Move move = new Move()
+			return new Move()
 			{
 				Cards = new List<CardModel>(),
 				SourceDeck = source,
 				TargetDeck = target,
 				Type = MoveType.DrawThreeFromDealer,
 			};
-
-			return move;
-
 		}
 
 		public static Move DrawSpiderWinStack(DeckModel source, DeckModel target)
 		{
-			Move move = new Move()
+			return new Move()
 			{
 				Cards = new List<CardModel>(),
 				SourceDeck = source,
 				TargetDeck = target,
 				Type = MoveType.DrawSpiderWinStack,
 			};
-
-			return move;
 		}
 		/// <summary>
 		/// The source deck is also the target. Cards stays unset, so it is null rather than an
@@ -140,27 +129,23 @@ namespace LanvaRa.Common
 		/// </summary>
 		public static Move DrawSpiderDealOne(DeckModel source)
 		{
-			Move move = new Move()
+			return new Move()
 			{
 				SourceDeck = source,
 				TargetDeck = source,
 				Type = MoveType.DrawSpiderDealOne,
 			};
-
-			return move;
 		}
 
 		public static Move DrawOne(DeckModel source, DeckModel target)
 		{
-			DrawMove move = new DrawMove()
+			return new DrawMove()
 			{
 				Cards = new List<CardModel>(),
 				SourceDeck = source,
 				TargetDeck = target,
 				Type = MoveType.DrawOne,
 			};
-
-			return move;
 		}
 
 		public bool IsHistoryContains(Move move)

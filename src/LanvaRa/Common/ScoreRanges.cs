@@ -39,9 +39,7 @@ namespace LanvaRa.Common
 			// If Input.Min equals Input.Max, this divides by zero and gives NaN, and the int cast
 			// turns that into an unspecified score.
 			double relation = (double)(value - Input.Min) / (Input.Max - Input.Min);
-			int score = (int)(relation * (Output.Max - Output.Min) + Output.Min);
-
-			return score;
+			return (int)(relation * (Output.Max - Output.Min) + Output.Min);
 		}
 
         public override string ToString()

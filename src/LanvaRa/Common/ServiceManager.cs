@@ -352,8 +352,7 @@ namespace LanvaRa.Common
 
         private AchievementsManager CreateAchievementsManager()
         {
-            AchievementsManager achievementsManager = new AchievementsManager();
-            return achievementsManager;
+            return new AchievementsManager();
         }
 
         #endregion AchievementsManager

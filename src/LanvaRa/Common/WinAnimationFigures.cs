@@ -163,8 +163,6 @@ namespace LanvaRa.Common
             Vector3 scale = winAnimation.CardScale;
             // All cards first gather at the last waypoint.
             Vector3 endPosition = waypoints[waypoints.Length - 1];
-            // The animation's CardScale is used as the scale tween target.
-            Vector3 rotation = scale;
 
             int cardsCount = _cards.Count;
 
@@ -178,7 +176,7 @@ namespace LanvaRa.Common
                 // child sprites of each card.
                 card.SortingOrder = i * Constants.Solitaire.SortingDistance;
                 sequence.AppendCallback(() => card.Rotate(true, 1.0f, true));
-                sequence.Append(card.transform.DOScale(rotation, 0.25f));
+                sequence.Append(card.transform.DOScale(scale, 0.25f));
                 sequence.Append(card.transform.DOMove(endPosition, 0.25f, false));
 
                 bool last = i == cardsCount - 1;
@@ -317,7 +315,7 @@ namespace LanvaRa.Common
                 Card card = _cards[i];
                 card.SetSide(false);
                 BackView backView = card.BackView;
-                Destroy(backView.gameObject); ;
+                Destroy(backView.gameObject);
                 card.BackView = null;
             }
             for (int i = 0; i < _notAnimateCards.Count; i++)
