@@ -185,7 +185,9 @@ namespace Game.Tests
 			Assert.Contains("score High Score", screen);
 			Assert.True(int.Parse(Line(run, "WinWindow/currentScoreLabel").Split(": ")[1]) > 200, "the time and moves bonus is added");
 
-			var order = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(run.Data, "SaveFile.es3")))["PyramidPreviousCardsOrder"]["value"];
+			var save = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(run.Data, "SaveFile.es3")));
+			Assert.Null(save["GameCardsState"]);
+			var order = save["PyramidPreviousCardsOrder"]["value"];
 			string deal = string.Concat(order.Select(i => ((int)i).ToString("00")));
 			Assert.Contains(deal, System.IO.File.ReadAllText(System.IO.Path.Combine(run.Data, "firebase-database.json")));
 

@@ -1155,7 +1155,7 @@ namespace LanvaRa.Pyramid
             
             // Once the game is won, no state is saved, matching WinRoutine deleting the saved
             // game.
-            if (State != GameState.Win)
+            if (!_isWin)
             {
                 // Only non-match moves recalculate free cards here. A match saved the board before
                 // its score and move were counted, so it is saved again.
